@@ -1,0 +1,115 @@
+using LanroVel.Inspector;
+using MiroRel.Logic.Core;
+using System.Collections.Generic;
+
+namespace MiroRel.Logic.IO
+{
+    /// <summary>
+    /// Builds the XML fragments stored in the workbook by string concatenation. Values are inserted
+    /// without escaping, so text containing '&lt;' or '&amp;' yields malformed XML.
+    /// </summary>
+    public class XMLCreator
+    {
+        public XMLCreator()
+        {
+        }
+
+
+        /// <summary>
+        /// Always writes data version 1.0, which matches the fallback GetDocumentDataVersion
+        /// returns when no node exists.
+        /// </summary>
+        public string CreateDataVersionNode()
+        {
+            return "<DataVersion major=\"" + 1.ToString() + "\" minor=\"" + 0.ToString() + "\"> </DataVersion>";
+        }
+
+        public string CreateAddinVersionNode(RLVersion version)
+        {
+
+            int year = version.Year;
+            int major = version.Major;
+            int minor = version.Minor;
+            int build = version.Build;
+
+            return "<AddInVersion year=\""+ year.ToString() +"\" major=\"" + major.ToString() + "\" minor=\"" + minor.ToString() + "\" build=\"" + build.ToString() + "\"></AddInVersion>";
+
+        }
+
+        /// <summary>
+        /// Element names must match the names GetSnapshots switches on, or those values are lost on
+        /// reading.
+        /// </summary>
+        public string CreateSnapshotsNode(string version, List<PWSnap> snaps)
+        {
+            string xmlsnaps = "<Snapshots><Version>" + version + "</Version>";
+
+            foreach (PWSnap snap in snaps)
+            {
+                xmlsnaps += "<Image>" +
+                        "<Workspace>" + snap.Context.Workspace + "</Workspace>" +
+                        "<Project>" + snap.Context.Project + "</Project>" +
+                        "<Piece>" + snap.Context.Piece + "</Piece>" +
+                        "<Report>" + snap.Context.Report + "</Report>" +
+                        "<ControlView>" + snap.Context.ControlView + "</ControlView>" +
+                        "<ControlViewName>" + snap.Context.ControlViewName + "</ControlViewName>" +
+                        "<ControlViewSnapshot>" + snap.Context.ControlViewSnapshot + "</ControlViewSnapshot>" +
+                        "<ReportItems>" + snap.Context.ReportItems + "</ReportItems>" +
+                        "<ReportItemSnapshot>" + snap.Context.ReportItemSnapshot + "</ReportItemSnapshot>" +
+                        "<ReportItemSnapshotName>" + snap.Context.ReportItemSnapshotName + "</ReportItemSnapshotName>" +
+                        "<RI>" + snap.RI.ToString() + "</RI>" +
+                        "<ID>" + snap.Id + "</ID>" +
+                  "</Image>";
+            }
+
+            xmlsnaps += "</Snapshots>";
+
+            return xmlsnaps;
+        }
+
+        /// <summary>
+        /// Nesting is ProjectData/Workspaces/Workspace/Projects/Project, the same path
+        /// GetProjectData walks.
+        /// </summary>
+        public string CreateProjectData(PWProjectData projectData)
+        {
+            string xmlprojects = string.Empty;
+            xmlprojects = "<ProjectData>" +
+                            "<Version>" + projectData.Version + "</Version>" +
+                            "<Workspaces>";
+
+            foreach (PWWorkspace ws in projectData.Workspaces)
+            {
+                xmlprojects += "<Workspace>" +
+                            "<FullPath>" + ws.Fullpath + "</FullPath>" +
+                            "<Id>" + ws.Id + "</Id>" +
+                            "<Projects>";
+
+                foreach (PWProject p in ws.Project)
+                {
+                    xmlprojects += "<Project> " +
+                            "<Name>" + p.Name + "</Name>" +
+                            "<Id>" + p.Id + "</Id>" +
+                            "<SourceVersion>" + p.SourceVersion + "</SourceVersion>" +
+                            "</Project>";
+                }
+
+                xmlprojects += "</Projects>" +
+                            "</Workspace>";
+            }
+
+            xmlprojects += "</Workspaces>" +
+                            "</ProjectData>";
+
+            return xmlprojects;
+        }
+
+        /// <summary>
+        /// Not part of the node that SaveAllXMLNodes writes.
+        /// </summary>
+        public string CreateMigrationLanguageFlag(bool flag)
+        {
+            return "<MigrationLanguageDone>" + (flag ? "true" : "false") + "</MigrationLanguageDone>";
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Microsoft.Office.Interop.Excel {
+    using System;
+    using System.Runtime.InteropServices;
+    
+    
+    /// <summary>
+    /// Delegate DocEvents_SelectionChangeEventHandler
+    /// </summary>
+    [TypeIdentifier("00020813-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Excel.DocEvents_SelectionChangeEventHandler")]
+    public delegate void DocEvents_SelectionChangeEventHandler([MarshalAs(UnmanagedType.Interface)] [In()] Range Target);
+}

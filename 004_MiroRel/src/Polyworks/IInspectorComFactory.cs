@@ -1,0 +1,12 @@
+using PWInspectorCOM;
+
+namespace MiroRel.Polyworks
+{
+    public interface IInspectorComFactory
+    {
+        /// <summary>
+        /// Creates an instance of IInspectorCOM.
+        /// </summary>
+        IInspectorCOM Create();
+    }
+}

@@ -1,0 +1,16 @@
+using PWInspectorCOM;
+using PWInspector.Common;
+
+namespace MiroRel.Polyworks
+{
+    /// <summary>
+    /// Creates a new COM object on each call, with no pooling.
+    /// </summary>
+    internal class InspectorComFactory : IInspectorComFactory
+    {
+        public IInspectorCOM Create()
+        {
+            return new InspectorCOM();
+        }
+    }
+}
