@@ -7,11 +7,11 @@ namespace LanroVel.Inspector
 {
     /// <summary>
     /// The converter picks the subclass from the "schemaType" field, looked up together with the
-    /// "PolyWorks.Inspector" namespace. That key must match the JSON name on SchemaType below
+    /// "LanroVel.Inspector" namespace. That key must match the JSON name on SchemaType below
     /// exactly, lower-case "s" included. If the two drift apart, the field is no longer found when
     /// reading.
     /// </summary>
-    [ JsonConverter(typeof(DiscriminatorConverter), typeof(Resource), "schemaType", "PolyWorks.Inspector") ]
+    [ JsonConverter(typeof(DiscriminatorConverter), typeof(Resource), "schemaType", "LanroVel.Inspector") ]
     // The Resource class.
     public class Resource
     {

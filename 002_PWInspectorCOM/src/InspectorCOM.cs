@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
-using GLib;
 using IMWorkspaceManagerLib;
 using PWInspectorCOM.Factory;
 using PWInspectorCOM.Util;

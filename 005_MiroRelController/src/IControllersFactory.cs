@@ -1,6 +1,4 @@
 using MiroRel.Controller.Forms;
-using MiroRel.Controller.Forms.MultiPieceReport;
-using MiroRel.Controller.Forms.MultiPieceReport.AcrossSheets;
 using MiroRel.Controller.Forms.Update;
 using MiroRel.Logic.Core;
 using MiroRel.Logic.UI.Forms;

@@ -1,6 +1,4 @@
-using MiroRel.Component.Inspector;
 using MiroRel.Controller.Forms;
-using MiroRel.Controller.Forms.SelectCells;
 using MiroRel.Controller.Forms.Update;
 using MiroRel.Controller.TaskPane;
 using MiroRel.Controller.Util;

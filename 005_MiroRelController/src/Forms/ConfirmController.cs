@@ -1,5 +1,4 @@
 using MiroRel.Logic.IO;
-using MiroRel.Logic.IO.UserPreferences;
 using MiroRel.Util;
 using System.Diagnostics.CodeAnalysis;
 

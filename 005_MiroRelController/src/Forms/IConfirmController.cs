@@ -1,9 +1,6 @@
-using MiroRel.Component;
-using MiroRel.Component.Inspector;
 using MiroRel.Controller.Util;
 using MiroRel.Logic.Core;
 using MiroRel.Logic.IO;
-using MiroRel.Logic.UI.Connect;
 using MiroRel.Logic.UI.Forms;
 
 namespace MiroRel.Controller.Forms

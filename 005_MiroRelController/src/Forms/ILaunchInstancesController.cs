@@ -1,5 +1,3 @@
-using MiroRel.Component;
-using MiroRel.Component.Inspector;
 using MiroRel.Controller.Util;
 using MiroRel.Logic.Core;
 using System.Threading;

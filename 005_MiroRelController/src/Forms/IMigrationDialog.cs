@@ -1,5 +1,4 @@
 using MiroRel.Logic.Core;
-using MiroRel.Logic.Core.Migration;
 
 namespace MiroRel.Controller.Forms
 {

@@ -1,4 +1,3 @@
-using MiroRel.Logic.Core.Migration;
 using System;
 
 namespace MiroRel.Controller.Forms

@@ -1,7 +1,5 @@
-using MiroRel.Component;
 using MiroRel.Controller.Util;
 using MiroRel.Logic.Core;
-using MiroRel.Logic.Core.Migration;
 using MiroRel.Logic.IO;
 using System;
 

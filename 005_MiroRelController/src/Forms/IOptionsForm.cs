@@ -1,4 +1,3 @@
-using MiroRel.Component;
 using MiroRel.Controller.Forms;
 using MiroRel.Controller.Util;
 using MiroRel.Logic.Core;

@@ -1,5 +1,4 @@
 using MiroRel.Controller.Forms;
-using MiroRel.Controller.Forms.SelectCells;
 using System;
 
 namespace MiroRel.Controller.Forms

@@ -1,7 +1,5 @@
 using MiroRel.Controller.Util;
 using MiroRel.Logic.Core;
-using MiroRel.Logic.Serializer;
-using MiroRel.Logic.UI.Connect;
 using MiroRel.Logic.UI.Forms;
 using System.Threading.Tasks;
 

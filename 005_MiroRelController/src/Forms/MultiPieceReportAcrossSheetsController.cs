@@ -1,6 +1,4 @@
 using LanroVel.Inspector;
-using PolyWorks.Reporter;
-using MiroRel.Component.Forms.MultiPieceReportAcrossSheets;
 using MiroRel.Controller.Factory;
 using MiroRel.Logic.Core;
 using MiroRel.Logic.UI.Forms;

@@ -1,6 +1,5 @@
 using LanroVel.Inspector;
 using MiroRel.Controller.Factory;
-using MiroRel.Classes;
 using MiroRel.Logic.Core;
 using MiroRel.Logic.UI.Forms;
 using MiroRel.Logic.Util;

@@ -2,7 +2,6 @@ using LanroVel.Inspector;
 using MiroRel.Controller.Factory;
 using MiroRel.Controller.Forms.AddPieces;
 using MiroRel.Logic.Core;
-using MiroRel.Logic.IO.UserPreferences;
 using MiroRel.Logic.UI.Forms;
 using MiroRel.Logic.Util;
 using MiroRel.Util;

@@ -1,4 +1,3 @@
-using LanroVel.Inspector;
 using MiroRel.Controller.Factory;
 using MiroRel.Logic.Core;
 using System;

@@ -1,6 +1,5 @@
 using PWInspector.Common.Models;
 using MiroRel.Controller.Managers;
-using MiroRel.Controller.Models;
 using MiroRel.Util;
 using System;
 using System.Data;
@@ -12,9 +11,9 @@ namespace MiroRel.UI.Controls
 {
     public partial class DimensionsGrid : UserControl
     {
-        private Util.TaskManager TaskManager { get; set; }
+        private MiroRel.Util.TaskManager TaskManager { get; set; }
         public Logic.UI.Controls.DimensionsGridLogic Logic { get; set; }
-        private UI.TaskPane.GridUtils GridUtils { get; set; }
+        private MiroRel.UI.TaskPane.GridUtils GridUtils { get; set; }
         private DimensionsSortManager SortController { get; set; }
         private Context Ctx { get; set; }
         private int ColumnHeaderIndex { get; set; }
@@ -27,11 +26,11 @@ namespace MiroRel.UI.Controls
         }
         private void Init(Logic.UI.Controls.DimensionsGridLogic logic)
         {
-            TaskManager = new Util.TaskManager();
+            TaskManager = new MiroRel.Util.TaskManager();
             Logic = logic;
             ColumnHeaderIndex = -1;
             InitializeComponent();
-            GridUtils = new UI.TaskPane.GridUtils(dgDimensions);
+            GridUtils = new MiroRel.UI.TaskPane.GridUtils(dgDimensions);
 
             dgDimensions.KeyDown += DataGridTable_KeyDown;
 
@@ -293,7 +292,7 @@ namespace MiroRel.UI.Controls
             {
                 if(row.Index != -1)
                 {
-                    SessionManager.RegisterRow(new Util.RowFilters
+                    SessionManager.RegisterRow(new MiroRel.Util.RowFilters
                     {
                         Index = row.Index,
                         Height = row.Height,

@@ -1,4 +1,3 @@
-using MiroRel.Controller.Controllers;
 using PWInspector.Common.Models;
 using System.Collections.Generic;
 using System.Windows.Forms;

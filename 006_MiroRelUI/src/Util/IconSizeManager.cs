@@ -7,7 +7,7 @@ namespace MiroRel.UI.Util
     {
         public static Bitmap GetStatusIcon(bool success, int height, int padding = -4)
         {
-            Bitmap bm = success ? Resources.MeasuredStatus64 : Resources.Error64;
+            Bitmap bm = success ? Properties.Resources.MeasuredStatus64 : Properties.Resources.Error64;
             // A negative padding shrinks the icon inside the given height, e.g. height 24 with the
             // default -4 gives a 20x20 bitmap.
             Size size = new Size(height + padding, height + padding);

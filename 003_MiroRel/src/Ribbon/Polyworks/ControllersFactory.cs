@@ -10,11 +10,9 @@ namespace MiroRel.Ribbon.Polyworks
     using MiroRel.Logic.Core;
     using MiroRel.Logic.Core.ObmeVoApp;
     using MiroRel.Logic.UI.Forms.Update;
-    using MiroRel.UI.Forms.MultipleSelection;
     using System.CodeDom;
     using System.Diagnostics.Eventing.Reader;
     using MiroRel.Controller;
-    using MiroRel.UI.Forms.Particle;
 
     /// <summary>
     /// Builds controllers with new views on each call; nothing is cached, so each caller gets its

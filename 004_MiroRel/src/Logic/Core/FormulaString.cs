@@ -1,6 +1,5 @@
 namespace MiroRel.Logic.Core
 {
-    using MiroRel.Logic.UI.Util;
     using MiroRel.Util;
     using System;
     using System.Text;

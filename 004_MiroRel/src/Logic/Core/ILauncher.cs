@@ -1,6 +1,5 @@
 using PWInspector.Common.Models;
 using MiroRel.Logic.IO;
-using MiroRel.Logic.IO.Xml;
 using MiroRel.Util;
 using System.Collections.Generic;
 using System.Threading;

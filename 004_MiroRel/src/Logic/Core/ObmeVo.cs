@@ -1,6 +1,3 @@
-using MiroRel.Logic.Analysis;
-using MiroRel.Logic.Communication;
-using MiroRel.Logic.SpreadSheet;
 using MiroRel.Logic.Util;
 using MiroRel.Logic.IO;
 using System;

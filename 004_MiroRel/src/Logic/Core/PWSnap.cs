@@ -1,7 +1,6 @@
 namespace MiroRel.Logic.Core
 {
     using PWInspector.Common.Models;
-    using PWReportInspector.Polyworks.Models;
     using MiroRel.Logic.Util;
     using MiroRel.Util;
     using System;

@@ -1,7 +1,4 @@
-using PWInspector.Common.Context;
-using PWInspector.Common.Formulas;
 using PWInspector.Common.Models;
-using PWInspectorCOM.Engine.Templates;
 using MiroRel.Polyworks;
 using MiroRel.Util;
 using System;

@@ -1,13 +1,8 @@
-using InspectorApi.StatisticsReport.ReportExecution;
 using PWInspector.Common.Models;
 using LanroVel.Inspector;
-using WeltaTia.IntegrationEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PWInspector.Common.Repositories;
-using PWInspector.Common.Enums;
-using PWInspector.Common.Models.Properties;
 using PWInspector.Common.Models;
 
 namespace MiroRel.Logic.Core

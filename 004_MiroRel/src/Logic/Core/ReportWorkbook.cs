@@ -9,8 +9,6 @@ using Excel = Microsoft.Office.Interop.Excel;
 using LanroVel.Inspector;
 using PWInspector.Common.Models;
 using PWInspector.Common.Util;
-using PWInspector.Common.XmlValues;
-using PWInspector.Common.XmlContext;
 using MiroRel.UI.Util;
 using MiroRel.Util;
 using MiroRel.Logic.Core;
@@ -20,14 +18,9 @@ using MiroRel.Logic.Undo;
 using MiroRel.Logic.IO;
 using System.Threading.Tasks;
 using MiroRel.Logic.Core.UDF;
-using MiroRel.Util.Common.Config;
-using MiroRel.Util.Watcher;
 using System.Threading;
 using MiroRel.UI;
 using MiroRel.Logic.Util;
-using MiroRel.PolyworksConnector.Util;
-using MiroRel.Util.Common.Config.Plugin;
-using PWInspector.Common.Util.ErrorNotification;
 
 namespace MiroRel.Logic.Core
 {

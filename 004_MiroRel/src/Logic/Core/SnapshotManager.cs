@@ -12,7 +12,6 @@ namespace MiroRel.Logic.Core
 	using MiroRel.Util;
 	using LanroVel.Inspector;
 	using Properties;
-	using Settings;
 	using PWInspector.Common.Models;
 
 	/// <summary>

@@ -1,12 +1,10 @@
 using MiroRel.Logic.Core;
-using MiroRel.Logic.IO.Xml;
 using MiroRel.Util;
 using Excel = Microsoft.Office.Interop.Excel;
 using System.Xml.Serialization;
 using LanroVel.Inspector;
 using PWInspector.Common.Models;
 using MiroRel.Polyworks;
-using Inspector.Interfaces;
 
 namespace MiroRel.Logic.IO
 {

@@ -143,7 +143,7 @@ namespace MiroRel.Logic.Migrations
             }
             catch (Exception ex)
             {
-                Util.Log.LogEntry(ex);
+                MiroRel.Util.Log.LogEntry(ex);
                 throw ex;
             }
         }

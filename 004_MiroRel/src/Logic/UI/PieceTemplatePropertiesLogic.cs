@@ -1,7 +1,5 @@
 using LanroVel.Inspector;
-using PWInspector.Common.Extensions;
 using PWInspector.Common.Models;
-using PWInspector.Common.UI;
 using PWInspector.Common.Util;
 using MiroRel.Logic.Core;
 using System;

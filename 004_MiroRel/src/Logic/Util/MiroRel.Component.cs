@@ -53,11 +53,9 @@ namespace MiroRel.Logic.UI
 
 	using MiroRel.Logic.Core;
 	using MiroRel.Logic.Core.UDF;
-	using MiroRel.Logic.UI.Model;
 	using MiroRel.Logic.UI.Properties;
 	using MiroRel.Logic.UI.TaskPane;
 	using MiroRel.Properties;
-	using MiroRel.Services;
 	using MiroRel.UI.TaskPane;
 
 	using PWInspector.Common.Models;

@@ -1,5 +1,4 @@
 using MiroRel.Controller.Forms;
-using MiroRel.Logic.UI.Forms.Migration;
 
 namespace MiroRel.Controller.Forms.Migration
 {

@@ -1,5 +1,4 @@
 using MiroRel.Controller.Forms.Migration;
-using MiroRel.Logic.UI.Forms.Migration;
 using System;
 
 namespace MiroRel.Controller.Forms.Migration

@@ -1,4 +1,3 @@
-using MiroRel.Logic.UI.Forms.Migration;
 
 namespace MiroRel.Controller.Forms.Migration
 {

@@ -1,4 +1,3 @@
-using PWInspector.UIComponent;
 using MiroRel.Resources.Language;
 using System.Diagnostics.CodeAnalysis;
 

@@ -1,5 +1,4 @@
 using PWInspector;
-using PWInspector.UIComponent;
 using MiroRel.Logic.Core;
 using MiroRel.Logic.UI.Forms.Update;
 using MiroRel.Resources.Language;

@@ -1,4 +1,3 @@
-using PWInspector.UIComponent;
 using MiroRel.Controller.Factory;
 using MiroRel.Logic.Core;
 using MiroRel.Logic.UI.Forms.Update;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using MiroRel.Controller.Forms;
-using MiroRel.Controller.Forms.AddCells;
 using MiroRel.Logic.UI.Forms;
 using MiroRel.Logic.UI.Properties;
 using MiroRel.Properties;
@@ -147,7 +146,7 @@ namespace MiroRel.UI.Forms.AddPieces
             // field instead.
             CreationDate.Name = new PiecesModel().DateTime.Id.ToString();
 
-            btnSelectedCells.BackgroundImage = Resources.cellselector_7_64x64;
+            btnSelectedCells.BackgroundImage = Properties.Resources.cellselector_7_64x64;
             btnSelectedCells.BackgroundImageLayout = ImageLayout.Zoom;
         }
 

@@ -1,10 +1,7 @@
 using MiroRel.Controller.Forms;
-using MiroRel.Controller.Properties;
-using MiroRel.Logic.Util.Forms;
 using MiroRel.UI.Controls;
 using MiroRel.UI.Util;
 using MiroRel.Util;
-using LanroVel.Inspector.Addins.ExcelAddIn.Legacy.MiroRel.Util;
 using PWInspector.Common.Util;
 using System;
 using System.Collections.Generic;
@@ -14,7 +11,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using MiroRel.Logic.UI.Forms;
-using MiroRel.Logic.UI.Util;
 using MiroRel.Logic.UI.Properties;
 using MiroRel.Logic.Util;
 

@@ -1,4 +1,3 @@
-using PolyWorks.Apix;
 using MiroRel.Logic.Core;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

@@ -5,6 +5,7 @@ using MiroRel.Logic.Core.UDF;
 using MiroRel.Polyworks;
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 
 

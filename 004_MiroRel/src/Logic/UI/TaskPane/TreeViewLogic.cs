@@ -1,5 +1,5 @@
 using IMOpenAPI;
-using PolyWorks;
+using LanroVel.Inspector;
 using PWInspector.Common.Models;
 using MiroRel.Logic.Core;
 using MiroRel.Logic.UI.Properties;
@@ -11,9 +11,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading.Tasks;
-using PWInspector.Common.Forms.TreeView;
-using PWInspector.Common.Pw.Controllers;
-using MiroRel.Logic.Forms;
 
 namespace MiroRel.Logic.UI.TaskPane
 {

@@ -1,5 +1,4 @@
 using Microsoft.Office.Interop.Excel;
-using Quaribex.PolyWorks.Api.Office;
 using System;
 
 namespace MiroRel.UI.TaskPane

@@ -36,7 +36,7 @@ namespace Microsoft.Office.Interop.Excel {
         /// DISPID: 6
         /// </summary>
         [DispId(6)]
-        object Value {
+        dynamic Value {
             // Value is passed as a VARIANT, so any COM-compatible type can be read or stored.
             [DispId(6)]
             [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
