@@ -30,7 +30,7 @@ namespace MiroRel.Addin
                 // the box waits for the user.
                 wb.ExistsChartSheets = true;
                 this.Views.CreatePolyMessageBox().Show(language.RL0155, language.RL0037);
-                Log.LogEntry(LoggingLevelType.Warn, "User has created a Chart Sheet, some ObmeVo functionalities might not work properly.");
+                Log.LogEntry(LoggingLevelType.Warning, "User has created a Chart Sheet, some ObmeVo functionalities might not work properly.");
             }
         }
     }

@@ -173,7 +173,7 @@ namespace MiroRel.Polyworks
                     }
                     catch (RestException ex)
                     {
-                        int hr = ex.StatusCode;
+                        int hr = (int)ex.StatusCode;
                     }
                 }
             }

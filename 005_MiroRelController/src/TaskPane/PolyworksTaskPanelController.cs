@@ -208,7 +208,7 @@ namespace MiroRel.Controller.TaskPane
             if (this.ObmeVo.ActiveWorkbook.ExistsChartSheets)
             {
                 this.ViewFactory.CreatePolyMessageBox().Show(LangModel.NoSupportChartSheetsMessage, LangModel.WarningTitleWindow);
-                Log.LogEntry(PWInspector.Common.Util.LoggingLevelType.WARNING, "The conection has failled, ObmeVo does not support chart sheets.");                
+                Log.LogEntry(PWInspector.Common.Util.LoggingLevelType.Warning, "The conection has failled, ObmeVo does not support chart sheets.");                
                 return;
             }
 
@@ -258,7 +258,7 @@ namespace MiroRel.Controller.TaskPane
                 Migration = CreateMigrationController();
                 if (Migration.HasLargeRange())
                 {
-                    Log.LogEntry(PWInspector.Common.Util.LoggingLevelType.INFO, "The report has a large range of used cells...");
+                    Log.LogEntry(PWInspector.Common.Util.LoggingLevelType.Info, "The report has a large range of used cells...");
                     LoadingForm.ShowForm(false);
                 }
 

@@ -9,7 +9,7 @@ namespace MiroRel.UI.Util
     class DialogUtil
     {
         /// <summary>
-        /// Any result that is not OK, Yes or No, such as Abort or Retry, is treated as CANCEL.
+        /// Any result that is not OK, Yes or No, such as Abort or Retry, is treated as Cancel.
         /// </summary>
         public static DialogResponse Convert(DialogResult dlgResult)
         {
@@ -25,7 +25,7 @@ namespace MiroRel.UI.Util
             {
                 return DialogResponse.YES;
             }
-            return DialogResponse.CANCEL;
+            return DialogResponse.Cancel;
         }
 
         /// <summary>

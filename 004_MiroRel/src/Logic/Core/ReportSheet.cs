@@ -129,7 +129,7 @@ namespace MiroRel.Logic.Core
                 var rowsCount = udfs.GetUpperBound(0) + 1;
                 var colsCount = udfs.GetUpperBound(1) + 1;
                 var message = $"Inserted UDF table {rowsCount}x{colsCount} in {watcher.ElapsedMilliseconds} miliseconds";
-                Log.LogEntry(LoggingLevelType.Informational, message);
+                Log.LogEntry(LoggingLevelType.Info, message);
             }
             finally
             {

@@ -1739,8 +1739,8 @@ namespace MiroRel.Logic.Core
         /// <returns>True, is the connection is stable.</returns>
         private async Task<bool> IsConnectionStable()
         {
-            // Any status other than CONNECTION_CLOSED counts as stable.
-            return (await DataSource.TestConnection()).Status != ConnectionStatusEnum.CONNECTION_CLOSED;
+            // Any status other than Unstable counts as stable.
+            return (await DataSource.TestConnection()).Status != ConnectionState.State.Unstable;
         }
 
         /// <summary>

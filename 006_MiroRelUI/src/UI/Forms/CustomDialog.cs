@@ -41,8 +41,8 @@ namespace MiroRel.UI.UI.Forms
             }
             else
             {
-                // Any result other than OK, including closing the window, is reported as CANCEL.
-                result.Result = DialogResponse.CANCEL;
+                // Any result other than OK, including closing the window, is reported as Cancel.
+                result.Result = DialogResponse.Cancel;
             }
 
             return result;

@@ -840,7 +840,7 @@ namespace MiroRel.UI.Ribbon.Polyworks
             if (MultiPieceController.ActiveReportWorkbook.ExcelApp.ActiveCell == null &&
                 MultiPieceController.ActiveReportWorkbook.ExistsChartSheets)
             {
-                Log.LogEntry(LoggingLevelType.Information, "Add Pieces - Specific cells cannot be opened. ObmeVo does not support chart sheets.");
+                Log.LogEntry(LoggingLevelType.Info, "Add Pieces - Specific cells cannot be opened. ObmeVo does not support chart sheets.");
                 return;
             }
 

@@ -199,7 +199,7 @@ namespace MiroRel.Logic.UI.TaskPane
                     var node = new TreeNodeObj();
                     node.Id = obj.Id;
                     node.Name = obj.Name;
-                    node.Type = TreeNodeObj.TreeNodeType.FeatureElement;
+                    node.Type = TreeNodeObj.TreeNodeType.Feature;
                     newNodes.Add(node);
                 }
                 if (newNodes.Count == 0)
@@ -236,12 +236,12 @@ namespace MiroRel.Logic.UI.TaskPane
                     if (reportItem is ReportItemSnapshot reportItemSnapshot)
                     {
                         node.Name = reportItemSnapshot.Name;
-                        node.Type = TreeNodeObj.TreeNodeType.ReportSnapshotItems;
+                        node.Type = TreeNodeObj.TreeNodeType.ReportItemSnapshot;
                     }
                     else if (reportItem is ReportItemTable reportItemTable)
                     {
                         node.Name = reportItemTable.Name;
-                        node.Type = TreeNodeObj.TreeNodeType.ReportTableItems;
+                        node.Type = TreeNodeObj.TreeNodeType.ReportItemTable;
                     }
                     newNodes.Add(node);
                 }
