@@ -1,7 +1,6 @@
 using LanroVel.Inspector;
 using PWInspector.Common.Models;
 using MiroRel.Polyworks;
-using MiroRel.Polyworks.ExtensionMethods;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
