@@ -6,11 +6,11 @@ namespace PWInspectorCOM
     public class ReleaseCom : IReleaseCom
     {
         /// <summary>
-        /// Decrements the runtime callable wrapper's COM reference count; o must be a COM object.
+        /// Decrements the runtime callable wrapper's COM reference count; anything else is left alone.
         /// </summary>
         public void Release(object o)
         {
-            Marshal.ReleaseComObject(o);
+            if (Marshal.IsComObject(o)) Marshal.ReleaseComObject(o);
         }
     }
 }

@@ -31,6 +31,8 @@ namespace IMInspectLib
     public interface IIMCommandCenter
     {
         int ScriptExecuteFromBuffer(string script, string arguments);
+        string ReturnValueGetAsString(int returnValue);
+        void ScriptVariableGetValueAsString(string name, int index, out string value);
     }
 
     public interface IIMInspectProject
@@ -48,6 +50,7 @@ namespace IMViewLib
 {
     public interface IIMView
     {
+        void ProjectGetCurrent(out IMInspectLib.IIMInspectProject project);
     }
 
     public interface IMView : IIMView
