@@ -21,7 +21,8 @@ namespace ObmeVo.Tests
         public int Port { get; }
         public string Url => "http://127.0.0.1:" + Port + "/";
 
-        public StandInServer()
+        /// <param name="options">More options for the server, e.g. "--versions 1.0,1.1".</param>
+        public StandInServer(string options = "")
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -34,7 +35,7 @@ namespace ObmeVo.Tests
             }
             string server = Path.Combine(root, "stubs", "Inspector", "Server");
             process = Process.Start(new ProcessStartInfo("dotnet",
-                $"\"{server}/bin/Debug/net10.0/InspectorStandIn.dll\" --port {Port} --data \"{server}/data/inspector-data.json\"")
+                $"\"{server}/bin/Debug/net10.0/InspectorStandIn.dll\" --port {Port} --data \"{server}/data/inspector-data.json\" {options}")
             { UseShellExecute = false, RedirectStandardOutput = true });
             process.StandardOutput.ReadLine(); // "Listening on …" once it serves
             Environment.SetEnvironmentVariable("INSPECTOR_STANDIN_URL", Url);
@@ -46,6 +47,15 @@ namespace ObmeVo.Tests
             using (var client = new WebClient())
             {
                 return JArray.Parse(client.DownloadString(Url + "modules"));
+            }
+        }
+
+        /// <summary>Puts the application into an edit mode or out of it.</summary>
+        public void EditMode(bool on)
+        {
+            using (var client = new WebClient())
+            {
+                client.UploadString(Url + "edit-mode", "{\"on\": " + (on ? "true" : "false") + "}");
             }
         }
 

@@ -6,7 +6,7 @@ namespace MiroRel.Polyworks
     /// <summary>
     /// Creates a new COM object on each call, with no pooling.
     /// </summary>
-    internal class InspectorComFactory : IInspectorComFactory
+    internal class InspectorComFactory : IInspectorComFactory, IInspectorFactory
     {
         public IInspectorCOM Create()
         {

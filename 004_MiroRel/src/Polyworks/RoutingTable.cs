@@ -28,7 +28,7 @@ namespace MiroRel.Polyworks
         [ExcludeFromCodeCoverage]
         public RoutingTable()
         {
-            ComFactory = new InspectorFactory();
+            ComFactory = new InspectorComFactory();
             Mscl = new MSCLWorkspaceManager();
             DataSourceFactory = new DataSourceFactor();
         }

@@ -1,7 +1,8 @@
 // Stand-in for the measurement application: a program holding its running instances and the data
 // tree read from a JSON data file, serving on 127.0.0.1 the endpoints that the SDK stand-in
-// (stubs/Inspector/Sdk) calls: module listing and starting, and scripts run in a module.
-// Usage: dotnet InspectorStandIn.dll --port N --data FILE
+// (stubs/Inspector/Sdk) calls: module listing and starting, and scripts run in a module; and
+// the REST server of user data with its notifications (UserData.cs).
+// Usage: dotnet InspectorStandIn.dll --port N --data FILE [--versions 1.0,1.1,1.2,2.0]
 using System.Net;
 using System.Text;
 using System.Text.Encodings.Web;
@@ -11,10 +12,11 @@ using System.Text.RegularExpressions;
 
 namespace InspectorStandIn;
 
-/// <summary>A failure told to the caller: an HTTP status for a route, a return code's message for a script.</summary>
-public class StandInError(string message, int status = 404) : Exception(message)
+/// <summary>A failure told to the caller: an HTTP status (and an error id) for a route, a return code's message for a script.</summary>
+public class StandInError(string message, int status = 404, string? id = null) : Exception(message)
 {
     public int Status => status;
+    public string? Id => id;
 }
 
 public static class Program
@@ -60,6 +62,7 @@ public static class Program
             Instance? module = id == null ? null : Store.Instances.FirstOrDefault(i => i.Id.ToString() == id) ?? throw new StandInError("The module is no longer running");
             return new Script(Store, module).Run((string?)body["script"] ?? string.Empty);
         });
+        UserData.Register((args.SkipWhile(a => a != "--versions").Skip(1).FirstOrDefault() ?? "1.0,1.1,1.2,2.0").Split(','));
 
         var listener = new HttpListener();
         listener.Prefixes.Add($"http://127.0.0.1:{Port}/");
@@ -75,6 +78,11 @@ public static class Program
 
     private static void Handle(HttpListenerContext context)
     {
+        if (context.Request.IsWebSocketRequest)
+        {
+            UserData.Watch(context).Wait();
+            return;
+        }
         object answer;
         try
         {
@@ -94,7 +102,7 @@ public static class Program
         catch (Exception e)
         {
             context.Response.StatusCode = e is StandInError error ? error.Status : 500;
-            answer = new JsonObject { ["message"] = e.Message };
+            answer = new JsonObject { ["id"] = (e as StandInError)?.Id, ["message"] = e.Message };
         }
         byte[] bytes = answer as byte[] ?? Encoding.UTF8.GetBytes(((JsonNode)answer).ToJsonString(JsonOptions));
         context.Response.ContentType = answer is byte[] ? "image/png" : "application/json";

@@ -1,7 +1,8 @@
 // Stand-in for the measurement application's script language, as far as the add-in's COM layer
 // (002_PWInspectorCOM) writes it: variables (DECLARE, SET, $name, --name, ++name), IF/ELSE/ENDIF,
 // WHILE/ENDWHILE, # comments, and the commands that layer sends. A script answers a return code
-// (0 for success), its message, and the values of its variables.
+// (0 for success), its message, and the values of its variables. Changing, saving a project and
+// opening a piece are notified to the watch sockets of the REST server (UserData.cs).
 using System.Globalization;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -39,15 +40,19 @@ public class Script
             ["FILE OPEN_WORKSPACE"] = c => store.CurrentWorkspace = store.Workspace(c.V(0)),
             ["FILE CLOSE_WORKSPACE"] = c => Close(store.Workspace(c.V(0))),
             ["FILE EXIT"] = c => Close(null),
-            ["TREEVIEW POLYWORKS_INSPECTOR_PROJECT COUNT GET"] = c => c.Out(0, Store.List(Workspace, "projects").Count()),
-            ["TREEVIEW POLYWORKS_INSPECTOR_PROJECT NAME GET"] = c => c.Out(1, Store.Name(Store.List(Workspace, "projects").ElementAtOrDefault(c.Int(0) - 1)
+            ["TREEVIEW *_INSPECTOR_PROJECT COUNT GET"] = c => c.Out(0, Store.List(Workspace, "projects").Count()),
+            ["TREEVIEW *_INSPECTOR_PROJECT NAME GET"] = c => c.Out(1, Store.Name(Store.List(Workspace, "projects").ElementAtOrDefault(c.Int(0) - 1)
                 ?? throw new StandInError("No project at index " + c.V(0)))),
-            ["FILE OPEN_PROJECT_IN_PWK"] = c => store.Load(module ?? store.Instances.FirstOrDefault(i => i.Type == "inspect")
-                ?? throw new StandInError("No inspection module is running"), c.V(0), c.V(1), c.Count > 2 ? c.V(2) : null),
-            ["MODULE POLYWORKS_INSPECTOR START"] = c => c.Out(1, store.Start("inspect", c.V(0), null, null).Id),
+            ["FILE OPEN_PROJECT_IN_PWK"] = c =>
+            {
+                store.Load(module ?? store.Instances.FirstOrDefault(i => i.Type == "inspect")
+                    ?? throw new StandInError("No inspection module is running"), c.V(0), c.V(1), c.Count > 2 ? c.V(2) : null);
+                UserData.Notify(UserData.PieceChanged);
+            },
+            ["MODULE *_INSPECTOR START"] = c => c.Out(1, store.Start("inspect", c.V(0), null, null).Id),
             ["CONFIG LOAD"] = c => store.Configuration = File.Exists(c.V(0)) ? c.V(0) : throw new StandInError($"Configuration file \"{c.V(0)}\" not found"),
             ["CONFIG EXPORT"] = c => File.WriteAllText(c.V(0), new JsonObject { ["configuration"] = store.Configuration, ["language"] = (string?)store.Data["language"] }.ToJsonString()),
-            ["CONFIG RESTORE_POLYWORKS_DEFAULTS"] = c => store.Configuration = "default",
+            ["CONFIG RESTORE_*_DEFAULTS"] = c => store.Configuration = "default",
             ["CONFIG LANGUAGE GET"] = c => c.Out(0, (string?)store.Data["language"]),
             ["DATALOOP CONNECTED GET"] = c => c.Out(0, store.DataloopUser != null ? "On" : "Off"),
             ["DATALOOP LOG_IN"] = c => store.DataloopUser = store.DataloopActive != null ? c.V(0) : throw new StandInError("No DataLoop connection is active"),
@@ -55,16 +60,16 @@ public class Script
             ["DATALOOP CONNECTION CREATE"] = c => store.DataloopConnections[c.V(0)] = c.V(1),
             ["DATALOOP CONNECTION ACTIVE"] = c => store.DataloopActive = store.DataloopConnections.ContainsKey(c.V(0)) ? c.V(0)
                 : throw new StandInError($"DataLoop connection \"{c.V(0)}\" not found"),
-            ["DATALOOP OPTIONS MANAGE_POLYWORKS_DATA"] = c => store.DataloopManageData = c.V(0),
+            ["DATALOOP OPTIONS MANAGE_*_DATA"] = c => store.DataloopManageData = c.V(0),
             ["REST_API SERVER START"] = c => c.Out(1, Module.RestPort = Program.Port),
             ["PROJECT PROPERTIES CUSTOMIZABLE"] = c => SetProperty(Project, "User Properties", c.V(0), c.V(1)),
             ["PIECE PROPERTIES CUSTOMIZABLE"] = c => SetProperty(Store.Find(Project, "pieces", c.V(0), "Piece", "Piece"), "User Properties", c.V(1), c.V(2)),
-            ["PIECE OPEN"] = c => Module.PieceId = (string?)Store.Find(Project, "pieces", c.V(0), "Piece", "Piece")["Id"],
-            ["PIECE TEMPLATE OPEN"] = c => Module.PieceId = (string?)Store.Find(Project, "pieces", c.V(0), "Piece template", "PieceTemplate")["Id"],
+            ["PIECE OPEN"] = c => Open(Store.Find(Project, "pieces", c.V(0), "Piece", "Piece")),
+            ["PIECE TEMPLATE OPEN"] = c => Open(Store.Find(Project, "pieces", c.V(0), "Piece template", "PieceTemplate")),
             ["PIECE NEW"] = c => NewPiece(c.V(0)),
             ["PIECE DELETE"] = c => DeletePiece(Store.Find(Project, "pieces", c.V(0), "Piece", "Piece")),
             ["PIECE TEMPLATE DELETE"] = c => DeletePiece(Store.Find(Project, "pieces", c.V(0), "Piece template", "PieceTemplate")),
-            ["FILE SAVE_PROJECT"] = c => { _ = Project; Module.Saved = true; },
+            ["FILE SAVE_PROJECT"] = c => { _ = Project; Module.Saved = true; UserData.Notify(UserData.ProjectSaved); },
             ["VIEW POSE Z_POS"] = c => Module.Pose = c.V(0),
             ["MEASURE CONTROL_VIEW UPDATE"] = c => { Store.Find(Piece, "controlViews", c.V(0), "Control view"); Modified(); },
             ["TREEVIEW OBJECT SELECT NONE"] = c => Module.Selected.Clear(),
@@ -237,13 +242,13 @@ public class Script
                 args.Clear();
             }
         }
-        if (commands.TryGetValue(string.Join(' ', words), out Action<Call>? command))
+        if (Lookup(commands, string.Join(' ', words)) is Action<Call> command)
         {
             command(new Call(this, string.Empty, args));
         }
-        else if (words.Length > 1 && families.TryGetValue(string.Join(' ', words[..^1]), out command))
+        else if (words.Length > 1 && Lookup(families, string.Join(' ', words[..^1])) is Action<Call> family)
         {
-            command(new Call(this, words[^1], args));
+            family(new Call(this, words[^1], args));
         }
         else
         {
@@ -251,8 +256,28 @@ public class Script
         }
     }
 
+    /// <summary>
+    /// The command of a name; "*" in a key stands for a part of a word in capitals (the
+    /// application's own name, in five commands).
+    /// </summary>
+    private static Action<Call>? Lookup(Dictionary<string, Action<Call>> table, string name)
+    {
+        return table.TryGetValue(name, out Action<Call>? command) ? command
+            : table.FirstOrDefault(e => e.Key.Contains('*') && Regex.IsMatch(name, "^" + Regex.Escape(e.Key).Replace(@"\*", "[A-Z]+") + "$")).Value;
+    }
+
     /// <summary>Marks the module's project as changed since it was last saved.</summary>
-    private void Modified() => Module.Saved = false;
+    private void Modified()
+    {
+        Module.Saved = false;
+        UserData.Notify(UserData.ProjectModified);
+    }
+
+    private void Open(JsonObject piece)
+    {
+        Module.PieceId = Id(piece);
+        UserData.Notify(UserData.PieceChanged);
+    }
 
     private void Select(string id, bool on)
     {
