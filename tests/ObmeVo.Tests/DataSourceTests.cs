@@ -53,7 +53,7 @@ namespace ObmeVo.Tests
                 Assert.Equal(48, (await ds.GetReportItemSnapshotImage(ws, p, piece, items[0].Id)).Height);
                 Assert.Equal(6, (await ds.GetReportItemTable(ws, p, piece, items[1].Id)).Content.Count);
 
-                SPCControl diameter = (await ds.GetSPCControls(ws, p, "Summary", "Circle 1")).First();
+                SPCControl diameter = (await ds.GetSPCControls(ws, p, "Housing 001", "Circle 1")).First();
                 Assert.Equal(new object[] { "Diameter", 24.9795 }, new object[] { diameter.Id, diameter.Meas });
             }
         }
