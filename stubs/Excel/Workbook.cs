@@ -1,0 +1,199 @@
+// Stand-in for Excel's Workbook and Sheets objects (Microsoft.Office.Interop.Excel): a workbook in
+// memory with its sheets, custom XML parts and events, saved to and read from the stand-in's own
+// file format (WorkbookFile).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.InteropServices;
+using Microsoft.Office.Interop.Excel;
+
+namespace ExcelStandIn
+{
+    public class XlWorkbook : Workbook
+    {
+        private readonly List<XlWorksheet> sheets = new List<XlWorksheet>();
+        private bool saved = true;
+        private int sheetCounter;
+
+        internal XlWorkbook(XlApplication app, string name)
+        {
+            App = app;
+            Name = name;
+            Path = "";
+            Sheets = new XlSheets(this);
+            CustomXMLParts = new XlCustomXMLParts(this);
+        }
+
+        internal XlApplication App { get; }
+        internal List<XlWorksheet> SheetList => sheets;
+        internal XlWorksheet Active { get; set; }
+        internal WorkbookEvents_BeforeCloseEventHandler BeforeCloseHandlers => BeforeClose;
+
+        public string Name { get; private set; }
+        public string Path { get; private set; }
+        public string FullName => Path == "" ? Name : System.IO.Path.Combine(Path, Name);
+        public Sheets Sheets { get; }
+        public Sheets Worksheets => Sheets;
+        public dynamic ActiveSheet => Active;
+        public bool CheckCompatibility { get; set; } = true;
+        public bool DoNotPromptForConvert { get; set; }
+        public XlFileFormat FileFormat { get; internal set; } = XlFileFormat.xlOpenXMLWorkbook;
+        public Microsoft.Office.Core.CustomXMLParts CustomXMLParts { get; }
+        public bool MultiUserEditing => false;
+        public bool HasVBProject => false;
+
+        public bool Saved
+        {
+            get { return saved; }
+            set { saved = value; App.Changed(); }
+        }
+
+        public event WorkbookEvents_BeforeCloseEventHandler BeforeClose;
+        public event WorkbookEvents_SheetActivateEventHandler SheetActivate;
+        public event WorkbookEvents_NewSheetEventHandler NewSheet;
+        public event WorkbookEvents_SheetBeforeDeleteEventHandler SheetBeforeDelete;
+        public event WorkbookEvents_AfterSaveEventHandler AfterSave;
+
+        public void Activate() { App.OnMain(() => App.ActivateWorkbook(this)); }
+
+        public void Close(object SaveChanges = null, object Filename = null, object RouteWorkbook = null)
+        {
+            App.CloseWorkbook(this, XlApplication.Arg(SaveChanges), XlApplication.Arg(Filename));
+        }
+
+        /// <summary>Saves under its name; a workbook never saved goes to the default folder.</summary>
+        public void Save()
+        {
+            if (Path == "") SaveAs(System.IO.Path.Combine(App.DefaultFilePath, Name + ".xlsx"));
+            else Write(FullName, false);
+        }
+
+        /// <summary>Saves in the stand-in's own file format, whatever the name or format asked; the
+        /// format is only remembered.</summary>
+        public void SaveAs(object Filename = null, object FileFormat = null, object Password = null, object WriteResPassword = null,
+            object ReadOnlyRecommended = null, object CreateBackup = null, XlSaveAsAccessMode AccessMode = XlSaveAsAccessMode.xlNoChange,
+            object ConflictResolution = null, object AddToMru = null, object TextCodepage = null, object TextVisualLayout = null, object Local = null)
+        {
+            var file = XlApplication.Arg(Filename) as string ?? FullName;
+            if (XlApplication.Arg(FileFormat) != null) this.FileFormat = (XlFileFormat)Convert.ToInt32(FileFormat);
+            Write(System.IO.Path.GetFullPath(file), true);
+        }
+
+        public void ExportAsFixedFormat(XlFixedFormatType Type, object Filename = null, object Quality = null, object IncludeDocProperties = null,
+            object IgnorePrintAreas = null, object From = null, object To = null, object OpenAfterPublish = null, object FixedFormatExtClassPtr = null)
+        {
+            throw new COMException("The Excel stand-in cannot export PDF or XPS.");
+        }
+
+        private void Write(string file, bool saveAsUi)
+        {
+            App.OnMain(() =>
+            {
+                var args = XlApplication.Raise(App.WorkbookBeforeSaveHandlers, this, saveAsUi, false);
+                if ((bool)args[2]) return;
+                WorkbookFile.Write(this, file);
+                SetFile(file);
+                Saved = true;
+                XlApplication.Raise(AfterSave, true);
+            });
+        }
+
+        internal void SetFile(string file)
+        {
+            Name = System.IO.Path.GetFileName(file);
+            Path = System.IO.Path.GetDirectoryName(file);
+            App.Changed();
+        }
+
+        internal void Dirty() { Saved = false; }
+
+        /// <summary>Adds a sheet before or after one (by default before the active one), filled as
+        /// given, and activates it: NewSheet, then SheetActivate. Null names are Excel's next "SheetN".</summary>
+        internal XlWorksheet AddSheet(XlWorksheet before, XlWorksheet after, string name = null, Action<XlWorksheet> fill = null)
+        {
+            var sheet = new XlWorksheet(this, name ?? "Sheet" + ++sheetCounter);
+            fill?.Invoke(sheet);
+            int at = before != null ? sheets.IndexOf(before) : after != null ? sheets.IndexOf(after) + 1 : Active != null ? sheets.IndexOf(Active) : sheets.Count;
+            sheets.Insert(at, sheet);
+            App.AddSheet(sheet);
+            Dirty();
+            XlApplication.Raise(NewSheet, sheet);
+            ActivateSheet(sheet);
+            return sheet;
+        }
+
+        /// <summary>Adds a sheet read from a file (no events).</summary>
+        internal XlWorksheet LoadSheet(string name)
+        {
+            var sheet = new XlWorksheet(this, name);
+            sheets.Add(sheet);
+            sheetCounter++;
+            App.AddSheet(sheet);
+            return sheet;
+        }
+
+        internal void ActivateSheet(XlWorksheet sheet)
+        {
+            if (Active == sheet) return;
+            Active = sheet;
+            App.Changed();
+            XlApplication.Raise(SheetActivate, sheet);
+        }
+
+        /// <summary>Worksheet.Delete: SheetBeforeDelete, then gone; a neighbour becomes active.</summary>
+        internal void DeleteSheet(XlWorksheet sheet)
+        {
+            if (sheets.Count == 1) throw new COMException("A workbook must contain at least one visible worksheet.");
+            XlApplication.Raise(SheetBeforeDelete, sheet);
+            int at = sheets.IndexOf(sheet);
+            sheets.Remove(sheet);
+            App.RemoveSheet(sheet);
+            Dirty();
+            if (Active == sheet) ActivateSheet(sheets[Math.Min(at, sheets.Count - 1)]);
+        }
+
+        internal XlWorksheet Find(string name)
+        {
+            return sheets.FirstOrDefault(s => string.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase));
+        }
+    }
+
+    public class XlSheets : Sheets
+    {
+        private readonly XlWorkbook book;
+
+        internal XlSheets(XlWorkbook book) { this.book = book; }
+
+        public int Count => book.SheetList.Count;
+
+        /// <summary>A sheet by 1-based position or name.</summary>
+        public dynamic this[object Index]
+        {
+            get
+            {
+                var sheet = Index is string name ? book.Find(name) : book.SheetList.ElementAtOrDefault(Convert.ToInt32(Index) - 1);
+                if (sheet == null) throw new COMException("Invalid index.", unchecked((int)0x8002000B));
+                return sheet;
+            }
+        }
+
+        /// <summary>Adds Count worksheets (1 by default); returns the last, which is active.</summary>
+        public dynamic Add(object Before = null, object After = null, object Count = null, object Type = null)
+        {
+            return book.App.OnMain(() =>
+            {
+                var before = XlApplication.Arg(Before) as XlWorksheet;
+                var after = XlApplication.Arg(After) as XlWorksheet;
+                XlWorksheet sheet = null;
+                for (int i = XlApplication.Arg(Count) == null ? 1 : Convert.ToInt32(Count); i > 0; i--)
+                {
+                    sheet = book.AddSheet(before, before == null && after != null ? sheet ?? after : null);
+                }
+                return sheet;
+            });
+        }
+
+        public IEnumerator GetEnumerator() { return book.SheetList.ToList().GetEnumerator(); }
+    }
+}
