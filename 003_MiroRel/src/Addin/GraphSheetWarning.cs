@@ -3,6 +3,7 @@ using MiroRel.Controller.Factory;
 using MiroRel.Util;
 using MiroRel.Resources.Language;
 using PWInspector.Common.Util;
+using Log = MiroRel.Util.Log;
 
 namespace MiroRel.Addin
 {

@@ -1,3 +1,5 @@
+using PWInspector.Common.Models;
+
 namespace MiroRel.Polyworks
 {
     /// <summary>
@@ -11,5 +13,17 @@ namespace MiroRel.Polyworks
         public string WorkspaceFullPath { get; set; }
         public string ProjectId { get; set; }
         public string ProjectName { get; set; }
+
+        /// <summary>
+        /// The workspace and project served, as a context to match report objects against.
+        /// </summary>
+        public Context Context => new Context
+        {
+            Workspace = WorkspaceId,
+            WorkspaceName = WorkspaceName,
+            WorkspaceFullPath = WorkspaceFullPath,
+            Project = ProjectId,
+            ProjectName = ProjectName
+        };
     }
 }

@@ -12,6 +12,7 @@ using System.Threading.Tasks;
 using MiroRel.Controller.Forms.AddPieces;
 using MiroRel.Util;
 using PWInspector.Common.Util;
+using Log = MiroRel.Util.Log;
 
 namespace MiroRel.Controller.Forms
 {

@@ -7,6 +7,7 @@ namespace MiroRel.Logic.Core
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
+    using Log = MiroRel.Util.Log;
 
     public class CacheUtil : ICacheUtil
     {

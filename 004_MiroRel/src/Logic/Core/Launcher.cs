@@ -10,6 +10,7 @@ using MiroRel.Util;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Diagnostics.CodeAnalysis;
+using Log = MiroRel.Util.Log;
 
 namespace MiroRel.Logic.Core
 {

@@ -12,6 +12,7 @@ using MiroRel.Logic.Util;
 using MiroRel.Logic.Undo;
 using PWInspector.Common.Util;
 using PWInspectorCOM.Util;
+using Log = MiroRel.Util.Log;
 
 namespace MiroRel.Logic.Core
 {

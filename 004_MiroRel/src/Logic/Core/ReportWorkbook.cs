@@ -21,6 +21,7 @@ using MiroRel.Logic.Core.UDF;
 using System.Threading;
 using MiroRel.UI;
 using MiroRel.Logic.Util;
+using Log = MiroRel.Util.Log;
 
 namespace MiroRel.Logic.Core
 {

@@ -56,7 +56,6 @@ namespace MiroRel.Logic.UI
 	using MiroRel.Logic.UI.Properties;
 	using MiroRel.Logic.UI.TaskPane;
 	using MiroRel.Properties;
-	using MiroRel.UI.TaskPane;
 
 	using PWInspector.Common.Models;
 	using PWInspector.Common.Util;
@@ -608,7 +607,6 @@ namespace MiroRel.Logic.UI
 	using MiroRel.Logic.Core.UDF;
 	using MiroRel.Logic.UI.TaskPane;
 	using MiroRel.Logic.Util;
-	using MiroRel.UI.TaskPane;
 
 	using PWInspector.Common.Models;
 

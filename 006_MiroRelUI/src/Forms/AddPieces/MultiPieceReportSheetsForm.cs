@@ -13,6 +13,7 @@ using System.Windows.Forms;
 using MiroRel.Logic.UI.Forms;
 using MiroRel.Logic.UI.Properties;
 using MiroRel.Logic.Util;
+using Log = MiroRel.Util.Log;
 
 namespace MiroRel.UI.Forms.AddPieces
 {

@@ -19,6 +19,7 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Log = MiroRel.Util.Log;
 
 namespace MiroRel.UI.Ribbon.Polyworks
 {
