@@ -100,7 +100,7 @@ namespace ObmeVo.Tests
 
                 Assert.True(test.ChangeProjectProp("Organization", "Plant 9"));
                 Assert.False(test.ChangeProjectProp("Nope", "x"));
-                Assert.True(test.ChangePieceProp(Gearbox, "Housing", "Housing 001", "Serial Number", "SN-9"));
+                Assert.True(test.ChangePieceProp(Gearbox, "Housing", "Housing 001", "Serial number", "SN-9"));
                 Assert.True(test.CVChangeCtrlProperty(Gearbox, "Housing", "Diameter", "C-77", "Circle 1", CVProperty.CharNo));
                 Assert.False(test.CVChangeCtrlProperty(Gearbox, "Housing", "Diameter", "C-77", "Circle 1", (CVProperty)7));
                 Assert.False(test.CVChangeCtrlProperty(Gearbox, "Housing", "Diameter", "C-77", "Circle 9", CVProperty.Note));
