@@ -122,6 +122,7 @@ namespace Microsoft.Office.Interop.Excel
         dynamic Formula { get; set; }
         dynamic HasFormula { get; }
         dynamic MergeCells { get; }
+        dynamic RowHeight { get; set; }
         Range MergeArea { get; }
         Validation Validation { get; }
         RangeAddressAccessor Address { get; }

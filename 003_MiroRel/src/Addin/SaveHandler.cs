@@ -6,6 +6,8 @@ namespace MiroRel.Addin
 {
     partial class SaveHandler : ISaveHandler
     {
+        private IExcelSaveUtil SaveUtil { get; set; }
+
         /// <summary>
         /// The save routine is passed in by the caller, so every save goes through the one shared
         /// routine.

@@ -8,7 +8,7 @@ namespace MiroRel.Ribbon.Polyworks
     using MiroRel.UI.Forms.Premigration;
     using MiroRel.UI.Forms.Update;
     using MiroRel.Logic.Core;
-    using MiroRel.Logic.Core.ObmeVoApp;
+    using static MiroRel.Logic.Core.ObmeVoApp;
     using MiroRel.Logic.UI.Forms.Update;
     using System.CodeDom;
     using System.Diagnostics.Eventing.Reader;

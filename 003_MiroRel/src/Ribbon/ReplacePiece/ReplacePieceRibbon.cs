@@ -5,7 +5,7 @@ namespace MiroRel.Ribbon.ReplacePiece
     using MiroRel.Controller.Forms;
     using MiroRel.Controller.Ribbon.ReplacePiece;
     using MiroRel.Controller.Forms.ReplacePiece;
-    using MiroRel.Logic.Core.ObmeVoApp;
+    using static MiroRel.Logic.Core.ObmeVoApp;
     using MiroRel.UI.Forms;
     using MiroRel.UI.Forms.ReplacePiece;
     using MiroRel.Logic.UI.Forms.ReplacePiece;

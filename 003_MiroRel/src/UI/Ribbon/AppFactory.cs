@@ -17,5 +17,10 @@ namespace MiroRel.UI.Ribbon
         {
             this.AppExcel = excel;
         }
+
+        public ObmeVoAppImp Create()
+        {
+            return new ObmeVoAppImp(this.AppExcel);
+        }
     }
 }

@@ -5,7 +5,7 @@ namespace MiroRel.UI.Ribbon
     using ExcelDna.Integration.Extensibility;
     using System.Runtime.InteropServices;
     using MiroRel.Logic.Core;
-    using MiroRel.Logic.Core.ObmeVoApp;
+    using static MiroRel.Logic.Core.ObmeVoApp;
     using MiroRel.UI.Forms;
     using MiroRel.Util;
     using MiroRel.Resources.Language;

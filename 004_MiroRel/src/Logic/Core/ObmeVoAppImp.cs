@@ -1,5 +1,9 @@
 using Microsoft.Office.Interop.Excel;
+using MiroRel.Addin;
+using MiroRel.Controller.Util;
+using MiroRel.UI.UI.Forms;
 using System;
+using System.Linq;
 
 namespace MiroRel.Logic.Core
 {
@@ -15,6 +19,65 @@ namespace MiroRel.Logic.Core
         private IGraphSheetWarning GraphWarning { get; set; }
 
         private ISaveHandler SaveHandler { get; set; }
+
+        /// <summary>
+        /// Tracks the workbooks of this Excel instance: those already open, then each one opened or
+        /// created, from Excel's workbook events.
+        /// </summary>
+        public ObmeVoAppImp(Application app)
+        {
+            ExcelApp = app;
+            ObmeVo = new ObmeVo(app);
+            SaveHandler = new SaveHandler(new ExcelSaveUtil(new CustomDialog()));
+
+            ExcelApp.WorkbookOpen += ExcelApp_WorkbookOpen;
+            // A new workbook is loaded like an opened one, before Workbooks.Add returns, which
+            // ObmeVo.CreateWorkbook relies on.
+            ExcelApp.NewWorkbook += ExcelApp_WorkbookOpen;
+            ExcelApp.WorkbookActivate += ExcelApp_WorkbookActivate;
+            ExcelApp.WorkbookBeforeClose += ExcelApp_WorkbookBeforeClose;
+            ExcelApp.WorkbookBeforeSave += ExcelApp_WorkbookBeforeSave;
+
+            foreach (Workbook wb in ExcelApp.Workbooks)
+            {
+                AddWorkbook(wb);
+            }
+        }
+
+        /// <summary>
+        /// Stops following Excel's events.
+        /// </summary>
+        public void Finish()
+        {
+            ExcelApp.WorkbookOpen -= ExcelApp_WorkbookOpen;
+            ExcelApp.NewWorkbook -= ExcelApp_WorkbookOpen;
+            ExcelApp.WorkbookActivate -= ExcelApp_WorkbookActivate;
+            ExcelApp.WorkbookBeforeClose -= ExcelApp_WorkbookBeforeClose;
+            ExcelApp.WorkbookBeforeSave -= ExcelApp_WorkbookBeforeSave;
+
+            foreach (IReportWorkbook report in ObmeVo.Workbooks.ToArray())
+            {
+                RemoveWorkbook(report.Workbook);
+            }
+        }
+
+        private void AddWorkbook(Workbook wb)
+        {
+            ObmeVo.LoadWorkbook(wb);
+            wb.SheetActivate += Wb_SheetActivate;
+            wb.NewSheet += NewSheet;
+            wb.SheetBeforeDelete += RemoveSheet;
+            UpdateActiveWorkbook();
+            OnLoadWorkbook?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void RemoveWorkbook(Workbook wb)
+        {
+            wb.SheetActivate -= Wb_SheetActivate;
+            wb.NewSheet -= NewSheet;
+            wb.SheetBeforeDelete -= RemoveSheet;
+            ObmeVo.UnLoadWorkbook(wb);
+        }
 
         public void UpdateActiveWorkbook()
         {

@@ -46,6 +46,31 @@ namespace MiroRel.Logic.Core
             OnChange?.Invoke(this, cell);
         }
 
+        /// <summary>
+        /// A worksheet keeps its id in a custom property, so the id survives saving; a worksheet
+        /// without one gets a new id.
+        /// </summary>
+        public ReportSheet(Excel.Worksheet sheet, IPolyworksDataSource ds, Excel.Application app, ISheetCopy sheetCopy)
+        {
+            Worksheet = sheet;
+            ExcelApp = app;
+            SheetCopier = sheetCopy;
+            ExcelTask = new ExcelTask();
+            ComExecution = new ComExecution();
+            FormulasContainer = new FormulaContainer();
+            ListSnap = new List<PWSnap>();
+            Snapshots = new SnapshotManager(this);
+            DataSource = ds;
+            Id = ReadSheetId();
+            if (Id == null)
+            {
+                Id = Guid.NewGuid().ToString();
+                WriteSheetId(Id);
+            }
+            Worksheet.Change += Worksheet_Change;
+            Worksheet.SelectionChange += NotifySelectionChange;
+        }
+
         public string Id { get; private set; }
 
         public string Name => Worksheet.Name;

@@ -220,6 +220,32 @@ namespace MiroRel.Logic.Core
         }
 
         /// <summary>
+        /// Sets up the workbook's sheets, report data, update and registration handling. Not
+        /// connected yet: pending formulas are registered on the first connection.
+        /// </summary>
+        private void Init(Excel.Workbook ws, Excel.Application app, IInspectorUDF udf)
+        {
+            Workbook = ws;
+            ExcelApp = app;
+            UDF = udf;
+            Sheets = new List<IReportSheet>();
+            SheetFactory = new ReportSheetFactory();
+            ReportXML = new ReportIO(ws);
+            ContextUpdater = new WorkbookContextUpdater();
+            Update = new FormulaUpdate(new InspectorPieceController(udf.InspectorCached), new IFErrorMacro());
+            RibbonState = new RibbonWorkbook();
+            ExcelTask = new ExcelTask();
+            ElapsedTime = new ElapsedTime(1000);
+            ReportSources = new List<PWWorkspace>();
+            ProjectData = new PWProjectData();
+            VerifyPendingUDFs = true;
+
+            UDF.OnRegistration += UDF_OnRegistration;
+            UDF.OnUnRegistration += UDF_OnUnRegistration;
+            Workbook.AfterSave += Ws_AfterSave;
+        }
+
+        /// <summary>
         /// Load new excel worksheet.
         /// </summary>
         /// <param name="sh">Excel worksheet.</param>

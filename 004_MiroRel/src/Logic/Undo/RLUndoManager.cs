@@ -16,6 +16,19 @@ public class RLUndoManager: IRLUndoManager
         public event EventHandler OnBeforeWorksheetDelete;
         public event EventHandler OnAfterInsert;
 
+        /// <summary>
+        /// Records what the workbook's inserts replace, and forgets a sheet's records when the
+        /// sheet is deleted.
+        /// </summary>
+        public RLUndoManager(Core.IReportWorkbook book)
+        {
+            Book = book;
+            RLUndoLogic = new RLUndoLogic();
+            RLUndoLogic.OnObjectNotFound += RLUndoLogic_OnObjectNotFound;
+            Book.BeforeInsert += App_BeforeInsert;
+            Book.Workbook.SheetBeforeDelete += Workbook_SheetBeforeDelete;
+        }
+
 
         private void RLUndoLogic_OnObjectNotFound(object sender, UndoErrorType e)
         {
@@ -44,7 +57,7 @@ public class RLUndoManager: IRLUndoManager
         private void App_BeforeInsert(object sender, BeforeInsertEventData e)
         {
             InsertType insertType = e.InsertType;
-            if (insertType == InsertType.NewObject)
+            if (insertType == InsertType.NormalInsert)
             {
                 bool isSnapshot = e.IsSnapshot;
                 Core.PWSnap snap = e.Snap;
