@@ -34,15 +34,15 @@ namespace MiroRel.Controller.Forms
 
         /// <summary>
         /// Only a true answer from the dialog changes the preference, and it goes to
-        /// DontShowWarning for the session preferences; after that this call shows nothing.
+        /// False for the session preferences; after that this call shows nothing.
         /// </summary>
         public void NotifyInsertionWarning()
         {
-            if (SessionManager.Preferences.InsertWarning == ConfirmType.ShowWarning)
+            if (SessionManager.Preferences.InsertWarning == ConfirmType.True)
             {
                 if (Form.GetConfirmResponse(Model))
                 {
-                    SessionManager.Preferences.InsertWarning = ConfirmType.DontShowWarning;
+                    SessionManager.Preferences.InsertWarning = ConfirmType.False;
                 }
             }
         }

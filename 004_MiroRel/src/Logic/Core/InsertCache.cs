@@ -1,7 +1,6 @@
 namespace MiroRel.Logic.Core
 {
     using MiroRel.Logic.Undo;
-    using MiroRel.Logic.UI.AddInBar;
     using MiroRel.Logic.Util;
     using System.Threading.Tasks;
 
