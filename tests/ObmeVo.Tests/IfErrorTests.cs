@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
+using System.Threading.Tasks;
 using ExcelDna.Integration;
 using ExcelStandIn;
 using IMOpenAPI;
 using Microsoft.Office.Interop.Excel;
 using MiroRel.Logic;
 using MiroRel.Logic.Core;
+using MiroRel.Logic.Core.UDF;
 using MiroRel.Polyworks;
 using Xunit;
 
@@ -14,6 +17,7 @@ namespace ObmeVo.Tests
     /// <summary>
     /// How formula text is wrapped in IFERROR with the value a cell keeps where the call cannot run.
     /// </summary>
+    [Collection(StandInServer.Collection)]
     public class IfErrorTests
     {
         private const string Call = "=PW_ReportTableValue(\"Gear, box\",\"(Housing)\",\"Housing 001\",\"Summary Table\",2,1)";
@@ -61,6 +65,32 @@ namespace ObmeVo.Tests
             Assert.Equal("say \"hi\"", cells[1, 1].Value);
             Assert.Equal(-0.11, cells[2, 1].Value);
             Assert.Equal("#MISSING!", cells[3, 1].Value);
+        }
+    
+        [Fact]
+        public async Task AnUpdateRewritesEachFormulasCellWithItsNewValueAsFallback()
+        {
+            using (new StandInServer())
+            {
+                var client = new InspectorClient((await new RoutingTable().StartInstanceServer("C:/Inspections/Gearbox.pwk", "Housing")).DataSource);
+                var app = new XlApplication();
+                Workbook book = app.Workbooks.Add();
+                Worksheet ws = book.Worksheets[1];
+                var report = new ReportWorkbook(book, app, (IObmeVo)null);
+                IReportSheet sheet = report.LoadSheet(ws);
+                Range cells = ws.Cells;
+                const string Meas = "PW_ReportTableValue(\"Gearbox\",\"Housing\",\"Housing 001\",\"Summary Table\",2,1)";
+                cells[2, 3].Formula = "=IFERROR(" + Meas + ",\"old\")";
+                cells[4, 1].Formula = "=IFERROR(PW_A(1),PW_B(2))";
+                IReportObject Formula(int row, int col, int tableCol) => new PW_ReportTableValue(client, Argument.ToArray("Gearbox", "Housing", "Housing 001", "Summary Table", tableCol, 1))
+                    { ReportSheetId = sheet.Id, RowIndex = row, ColumnIndex = col };
+
+                await new UpdateAlgorithm(new IFErrorMacro(report)).Update(new List<IReportObject> { Formula(1, 2, 2), Formula(3, 0, 3) });
+
+                Assert.Equal("=IFERROR(" + Meas + ",0.012)", cells[2, 3].Formula);
+                Assert.Equal(0.012, cells[2, 3].Value);
+                Assert.Equal("=IFERROR(PW_A(1),PW_B(2))", cells[4, 1].Formula);
+            }
         }
     }
 }
