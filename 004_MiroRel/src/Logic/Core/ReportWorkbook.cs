@@ -232,7 +232,7 @@ namespace MiroRel.Logic.Core
             SheetFactory = new ReportSheetFactory();
             ReportXML = new ReportIO(ws);
             ContextUpdater = new WorkbookContextUpdater();
-            Update = new FormulaUpdate(new InspectorPieceController(udf.InspectorCached), new IFErrorMacro());
+            Update = new FormulaUpdate(new InspectorPieceController(udf.InspectorCached), new IFErrorMacro(this));
             RibbonState = new RibbonWorkbook();
             ExcelTask = new ExcelTask();
             ElapsedTime = new ElapsedTime(1000);
