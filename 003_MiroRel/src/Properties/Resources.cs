@@ -10,13 +10,13 @@ namespace MiroRel.Properties
     internal static class Resources
     {
         /// <summary>
-        /// The custom UI XML of the ribbon tab, read from the embedded PolyworksRibbon.xml.
+        /// The custom UI XML of the ribbon tab, read from the embedded Ribbon.xml.
         /// </summary>
         public static string PolyworksRibbon
         {
             get
             {
-                using (Stream stream = typeof(Resources).Assembly.GetManifestResourceStream("MiroRel.Properties.PolyworksRibbon.xml"))
+                using (Stream stream = typeof(Resources).Assembly.GetManifestResourceStream("MiroRel.Properties.Ribbon.xml"))
                 using (var reader = new StreamReader(stream))
                 {
                     return reader.ReadToEnd();
