@@ -1,3 +1,5 @@
+using System.Reflection;
+
 namespace PWInspector.Common.Models
 {
     /// <summary>
@@ -73,9 +75,7 @@ namespace PWInspector.Common.Models
 
         public Context CreateCopy()
         {
-            var copy = new Context();
-            copy.Copy(this);
-            return copy;
+            return (Context)MemberwiseClone();
         }
 
         /// <summary>
@@ -83,16 +83,10 @@ namespace PWInspector.Common.Models
         /// </summary>
         public void Copy(Context source)
         {
-            foreach (var property in typeof(Context).GetProperties())
+            foreach (var field in typeof(Context).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
-                if (property.CanWrite)
-                {
-                    property.SetValue(this, property.GetValue(source));
-                }
+                field.SetValue(this, field.GetValue(source));
             }
-            workspaceIdOrName = source.workspaceIdOrName;
-            projectIdOrName = source.projectIdOrName;
-            pieceIdOrName = source.pieceIdOrName;
         }
 
         private static bool Matches(string idOrName, string id, string name)
