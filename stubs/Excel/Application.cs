@@ -148,13 +148,7 @@ namespace ExcelStandIn
                 var wb = new XlWorkbook(this, "Book" + ++bookCounter);
                 if (template != null) WorkbookFile.Read(wb, template);
                 else wb.AddSheet(null, null);
-                books.Add(wb);
-                CalculateVolatile(wb);
-                wb.Saved = true;
-                Raise(NewWorkbook, wb);
-                ActivateWorkbook(wb);
-                Changed();
-                return wb;
+                return Track(wb, NewWorkbook);
             });
         }
 
@@ -173,14 +167,20 @@ namespace ExcelStandIn
                 var wb = new XlWorkbook(this, System.IO.Path.GetFileName(full));
                 WorkbookFile.Read(wb, full);
                 wb.SetFile(full);
-                books.Add(wb);
-                CalculateVolatile(wb);
-                wb.Saved = true;
-                Raise(WorkbookOpen, wb);
-                ActivateWorkbook(wb);
-                Changed();
-                return wb;
+                return Track(wb, WorkbookOpen);
             });
+        }
+
+        /// <summary>A workbook just made or read joins the open ones, calculated and unchanged; the event given, then WorkbookActivate.</summary>
+        private XlWorkbook Track(XlWorkbook wb, Delegate arrived)
+        {
+            books.Add(wb);
+            CalculateVolatile(wb);
+            wb.Saved = true;
+            Raise(arrived, wb);
+            ActivateWorkbook(wb);
+            Changed();
+            return wb;
         }
 
         internal void ActivateWorkbook(XlWorkbook wb)
