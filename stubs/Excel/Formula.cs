@@ -32,7 +32,8 @@ namespace ExcelStandIn
         public readonly bool Volatile;
 
         /// <summary>Calls the method: a reference is passed as ExcelReference where the argument allows
-        /// it, else as its value (ExcelEmpty for an empty cell, object[,] for a block).</summary>
+        /// it, else as its value (ExcelEmpty for an empty cell, object[,] for a block);
+        /// an argument the formula leaves out is ExcelMissing.</summary>
         public object Invoke(List<object> args)
         {
             if (args.Count > Parameters.Length) return ExcelError.ExcelErrorValue;
@@ -45,7 +46,7 @@ namespace ExcelStandIn
                     arg = AllowReference[i] ? new ExcelReference(area.R1 - 1, area.R2 - 1, area.C1 - 1, area.C2 - 1, area.Sheet.SheetId)
                         : ((IExcelDnaHost)area.Sheet.App).GetValue(new ExcelReference(area.R1 - 1, area.R2 - 1, area.C1 - 1, area.C2 - 1, area.Sheet.SheetId));
                 }
-                values[i] = arg ?? ExcelEmpty.Value;
+                values[i] = arg ?? ExcelMissing.Value;
                 if (Parameters[i].ParameterType != typeof(object))
                 {
                     try { values[i] = Convert.ChangeType(values[i], Parameters[i].ParameterType, CultureInfo.InvariantCulture); }

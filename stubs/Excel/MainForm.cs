@@ -47,6 +47,14 @@ namespace ExcelStandIn
                 if (Sheet != null) Try(() => Sheet.ActiveCell.Formula = formulaBar.Text);
                 e.SuppressKeyPress = true;
             };
+            // The formula bar takes over an edit begun in the cell, so that ending it there later
+            // does not write the cell's old text over the entry.
+            formulaBar.Enter += (sender, e) =>
+            {
+                if (!grid.IsCurrentCellInEditMode) return;
+                formulaBar.Text = grid.EditingControl.Text;
+                CancelEdit();
+            };
             split.SplitterMoved += (sender, e) =>
             {
                 foreach (var pane in paneHosts.Keys) pane.Width = split.Panel2.Width;
@@ -194,10 +202,15 @@ namespace ExcelStandIn
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
             if (keyData != Keys.Escape || !grid.IsCurrentCellInEditMode) return base.ProcessCmdKey(ref msg, keyData);
+            CancelEdit();
+            return true;
+        }
+
+        private void CancelEdit()
+        {
             cancelling = true;
             grid.EndEdit();
             cancelling = false;
-            return true;
         }
 
         private XlRange Cell(int rowIndex, int columnIndex)

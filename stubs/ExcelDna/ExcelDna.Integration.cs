@@ -129,6 +129,13 @@ namespace ExcelDna.Integration
         private ExcelEmpty() { }
     }
 
+    /// <summary>What a worksheet function gets for an argument the formula leaves out.</summary>
+    public sealed class ExcelMissing
+    {
+        public static readonly ExcelMissing Value = new ExcelMissing();
+        private ExcelMissing() { }
+    }
+
     public delegate void ExcelAction();
     public delegate IExcelObservable ExcelObservableSource();
 

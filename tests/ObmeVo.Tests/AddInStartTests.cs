@@ -56,6 +56,12 @@ namespace ObmeVo.Tests
             IObmeVo tracker = ObmeVoApp.App;
             Workbook second = app.Workbooks.Add();
             IReportWorkbook report = tracker.FindWorkbook(second);
+            Assert.Same(second.Sheets[1], report.ActiveSheet.Worksheet);
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xlsx");
+            first.SaveAs(file);
+            first.Close();
+            first = ((XlWorkbooks)app.Workbooks).Open(file);
+            Assert.Same(first.Sheets[1], tracker.FindWorkbook(first).ActiveSheet.Worksheet);
 
             Worksheet newSheet = second.Sheets.Add(After: second.Sheets[1]);
             Assert.Equal(2, report.Sheets.Count);

@@ -64,6 +64,8 @@ namespace MiroRel.Logic.Core
         private void AddWorkbook(Workbook wb)
         {
             ObmeVo.LoadWorkbook(wb);
+            // Excel raises no sheet activation for the sheet a workbook opens on.
+            FindReportWorkbook(wb)?.UpdateActiveSheet();
             wb.SheetActivate += Wb_SheetActivate;
             wb.NewSheet += NewSheet;
             wb.SheetBeforeDelete += RemoveSheet;
