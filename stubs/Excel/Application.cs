@@ -90,7 +90,7 @@ namespace ExcelStandIn
         public Workbook ActiveWorkbook => active;
         public Workbooks Workbooks { get; }
         public Range ActiveCell => active?.Active?.ActiveCell;
-        public dynamic ActiveSheet => active?.Active;
+        public dynamic ActiveSheet => active?.ActiveTab;
         public dynamic Selection => active?.Active?.Selection;
         public bool ScreenUpdating { get; set; } = true;
         public bool DisplayAlerts { get; set; } = true;

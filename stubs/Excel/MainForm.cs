@@ -1,6 +1,7 @@
-// Stand-in for Excel's window: File menu (New, Open, Save, Save As, Close, Exit), Window menu, a
+// Stand-in for Excel's window: File menu (New, Open, Save, Save As, Close, Exit), Edit menu (Find,
+// Replace), Window menu, a
 // toolbar for each add-in ribbon, a formula bar, the grid of the active sheet with its pictures,
-// sheet tabs, and the task-pane area. It is a view over XlApplication, read again when that changes.
+// sheet tabs (with a chart sheet's tab, the grid is empty), and the task-pane area. It is a view over XlApplication, read again when that changes.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -93,6 +94,9 @@ namespace ExcelStandIn
             file.DropDownItems.Add("Save &As...", null, (s, e) => Command("FileSaveAs", () => Save(Book, true)));
             file.DropDownItems.Add("&Close", null, (s, e) => Command("FileClose", () => Book.Close()));
             file.DropDownItems.Add("E&xit", null, (s, e) => Close());
+            var edit = new ToolStripMenuItem("&Edit");
+            edit.DropDownItems.Add(new ToolStripMenuItem("&Find...", null, (s, e) => Command("FindDialogExcel", FindReplace), Keys.Control | Keys.F));
+            edit.DropDownItems.Add(new ToolStripMenuItem("&Replace...", null, (s, e) => Command("ReplaceDialog", FindReplace), Keys.Control | Keys.H));
             var window = new ToolStripMenuItem("&Window");
             window.DropDownItems.Add(new ToolStripMenuItem());
             window.DropDownOpening += (s, e) =>
@@ -103,7 +107,12 @@ namespace ExcelStandIn
                     window.DropDownItems.Add(new ToolStripMenuItem(wb.Name, null, (s2, e2) => wb.Activate()) { Checked = wb == Book });
                 }
             };
-            return new MenuStrip { Items = { file, window } };
+            return new MenuStrip { Items = { file, edit, window } };
+        }
+
+        private void FindReplace()
+        {
+            using (var dialog = new FindReplaceDialog(() => Sheet)) dialog.ShowDialog(this);
         }
 
         /// <summary>Runs a built-in command unless an add-in's repurposing callback cancels it.</summary>
@@ -292,25 +301,26 @@ namespace ExcelStandIn
             }
             if (sheet != null) ShowFormula(sheet, sheet.ActiveRow, sheet.ActiveColumn);
             grid.Invalidate();
-            ShowTabs(sheet);
+            ShowTabs(Book?.ActiveTab);
             ShowTaskPanes();
         }
 
-        private void ShowTabs(XlWorksheet active)
+        private void ShowTabs(object active)
         {
             var book = Book;
-            var names = book == null ? "" : string.Join("\n", book.SheetList.Select(s => (s == active ? "*" : "") + s.Name));
+            var names = book == null ? "" : string.Join("\n", book.TabList.Select(s => (s == active ? "*" : "") + XlWorkbook.TabName(s)));
             if (names == tabsShown) return;
             tabsShown = names;
             tabs.Items.Clear();
             if (book == null) return;
-            foreach (var sheet in book.SheetList)
+            foreach (var sheet in book.TabList)
             {
-                var tab = new ToolStripButton(sheet.Name) { Checked = sheet == active };
-                tab.Click += (s, e) => Try(sheet.Activate);
+                var tab = new ToolStripButton(XlWorkbook.TabName(sheet)) { Checked = sheet == active };
+                tab.Click += (s, e) => Try(() => ((dynamic)sheet).Activate());
                 tabs.Items.Add(tab);
             }
-            tabs.Items.Add(new ToolStripButton("+", null, (s, e) => Try(() => book.Sheets.Add(After: book.SheetList.Last()))));
+            tabs.Items.Add(new ToolStripButton("+", null, (s, e) => Try(() => book.Sheets.Add(After: book.TabList.Last()))));
+            tabs.Items.Add(new ToolStripButton("+ Chart", null, (s, e) => Try(() => book.Charts.Add())));
         }
 
         /// <summary>Shows the visible task panes of the active workbook's window beside the grid.</summary>

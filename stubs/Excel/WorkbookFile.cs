@@ -1,5 +1,5 @@
-// Stand-in for Excel's workbook file: the stand-in's own plain JSON format (not Excel's): sheets with
-// their cells (formula, last value, input message), pictures (image bytes in base64), custom
+// Stand-in for Excel's workbook file: the stand-in's own plain JSON format (not Excel's): sheets
+// (worksheets, and chart sheets by their name only) with their cells (formula, last value, input message), pictures (image bytes in base64), custom
 // properties and visibility, and the workbook's custom XML parts and file format.
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -24,6 +24,8 @@ namespace ExcelStandIn
         private class SheetData
         {
             public string Name;
+            [JsonProperty(DefaultValueHandling = DefaultValueHandling.Ignore)]
+            public bool Chart;
             public XlSheetVisibility Visible;
             public List<CellData> Cells = new List<CellData>();
             public List<PictureData> Pictures = new List<PictureData>();
@@ -60,9 +62,15 @@ namespace ExcelStandIn
 
         public static void Write(XlWorkbook book, string file)
         {
-            var data = new BookData { FileFormat = book.FileFormat, ActiveSheet = book.SheetList.IndexOf(book.Active) + 1 };
-            foreach (var sheet in book.SheetList)
+            var data = new BookData { FileFormat = book.FileFormat, ActiveSheet = book.TabList.IndexOf(book.ActiveTab) + 1 };
+            foreach (var tab in book.TabList)
             {
+                var sheet = tab as XlWorksheet;
+                if (sheet == null)
+                {
+                    data.Sheets.Add(new SheetData { Name = ((XlChart)tab).Name, Chart = true });
+                    continue;
+                }
                 var s = new SheetData { Name = sheet.Name, Visible = sheet.Visible };
                 foreach (var e in sheet.CellEntries().OrderBy(e => e.Key))
                 {
@@ -89,6 +97,11 @@ namespace ExcelStandIn
             book.FileFormat = data.FileFormat;
             foreach (var s in data.Sheets)
             {
+                if (s.Chart)
+                {
+                    book.LoadChart(s.Name);
+                    continue;
+                }
                 var sheet = book.LoadSheet(s.Name);
                 sheet.Visible = s.Visible;
                 foreach (var c in s.Cells)
@@ -105,7 +118,7 @@ namespace ExcelStandIn
                 foreach (var p in s.CustomProperties) sheet.Properties.Add(new XlCustomProperty(sheet, p.Name, p.Value is long n ? (double)n : p.Value));
             }
             foreach (var xml in data.CustomXmlParts) book.CustomXMLParts.Add(xml);
-            book.Active = book.SheetList.ElementAtOrDefault(data.ActiveSheet - 1) ?? book.SheetList.First();
+            book.ActiveTab = book.TabList.ElementAtOrDefault(data.ActiveSheet - 1) ?? book.TabList.First();
         }
     }
 }
