@@ -6,7 +6,7 @@ namespace MiroRel.Logic.Core
     /// </summary>
     public static class ObmeVoApp
     {
-        private static ObmeVoAppImp Imp { get; set; }
+        public static ObmeVoAppImp Imp { get; private set; }
 
         public static IObmeVo App => Imp?.ObmeVo;
 
