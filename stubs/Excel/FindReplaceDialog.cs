@@ -20,7 +20,7 @@ namespace ExcelStandIn
             sheet = activeSheet;
             Text = "Find and Replace";
             FormBorderStyle = FormBorderStyle.FixedDialog;
-            ClientSize = new Size(340, 140);
+            ClientSize = new Size(450, 140);
             Controls.Add(new Label { Text = "Find what:", Left = 12, Top = 15, Width = 85 });
             Controls.Add(new Label { Text = "Replace with:", Left = 12, Top = 45, Width = 85 });
             Controls.Add(what);
@@ -31,8 +31,11 @@ namespace ExcelStandIn
             replaceAll.Click += (s, e) => ReplaceAll();
             Controls.Add(findNext);
             Controls.Add(replaceAll);
+            var close = new Button { Text = "Close", Left = 330, Top = 75, Width = 105, DialogResult = DialogResult.Cancel };
+            Controls.Add(close);
             Controls.Add(status);
             AcceptButton = findNext;
+            CancelButton = close;
         }
 
         /// <summary>Selects the next cell after the active one (row by row, wrapping) holding the text.</summary>

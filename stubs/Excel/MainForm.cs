@@ -272,6 +272,7 @@ namespace ExcelStandIn
             var sheet = Sheet;
             Text = (Book == null ? "" : Book.Name + (Book.Saved ? "" : " *") + " - ") + "Excel stand-in";
             grid.Enabled = sheet != null;
+            grid.Visible = !(Book?.ActiveTab is XlChart);
             syncing = true;
             try
             {
