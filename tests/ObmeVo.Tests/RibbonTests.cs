@@ -194,7 +194,7 @@ namespace ObmeVo.Tests
         }
 
         [Fact]
-        public async Task AChartSheetAddedToAConnectedWorkbookWarnsOthersDoNot()
+        public void AChartSheetAddedToAConnectedWorkbookWarnsOthersDoNot()
         {
             using (new StandInServer())
             {
@@ -203,7 +203,8 @@ namespace ObmeVo.Tests
                 ((XlWorkbook)book).Charts.Add();
                 Assert.False(report.ExistsChartSheets);
 
-                await report.Connect((await new RoutingTable().StartInstanceServer("C:/Inspections/Gearbox.pwk", "Housing")).DataSource);
+                // Connected off the test's thread, as the task pane connects; the warning shows on this one.
+                Task.Run(async () => await report.Connect((await new RoutingTable().StartInstanceServer("C:/Inspections/Gearbox.pwk", "Housing")).DataSource)).Wait();
                 string caption = null;
                 using (Answering<Form>(box =>
                 {
@@ -216,7 +217,6 @@ namespace ObmeVo.Tests
 
                 Assert.True(report.ExistsChartSheets);
                 Assert.Equal(MiroRel.Resources.Language.language.RL0037, caption);
-                await report.Disconnect();
                 QuitUnchanged(app);
             }
         }
