@@ -381,11 +381,11 @@ namespace MiroRel.Controller.TaskPane
                     {
                         // Example: with two open workspaces the user picks one and its server
                         // instance is started here before the workbook connects to it.
-                        var selectedSrc = await RoutingTable.StartInstanceServer(sourceConnected.WorkspaceName, sourceConnected.ProjectName);
+                        var selectedSrc = await RoutingTable.StartInstanceServer(sourceConnected.WorkspaceFullPath, sourceConnected.ProjectName);
 
                         CurrentReport = ObmeVo.ActiveWorkbook;
                         await CurrentReport.Connect(selectedSrc.DataSource);
-                        CurrentReport.Context.ActiveWorkspace.FullPath = sourceConnected.WorkspaceName;
+                        CurrentReport.Context.ActiveWorkspace.FullPath = sourceConnected.WorkspaceFullPath;
                         // The connection counts as live only if the data source answers a
                         // workspace query; any exception there means not connected.
                         var status = await GetConnectionStatus(selectedSrc.DataSource);
@@ -402,7 +402,7 @@ namespace MiroRel.Controller.TaskPane
                             this.Ribbon.EnableMultiPiecesReportButton();
                             this.Ribbon.EnableReplacePieceButton(true);
 
-                            CurrentReport.RegisterReportSource(sourceConnected.WorkspaceName, selectedSrc.WorkspaceId,
+                            CurrentReport.RegisterReportSource(sourceConnected.WorkspaceFullPath, selectedSrc.WorkspaceId,
                                 selectedSrc.ProjectId, selectedSrc.ProjectName, selectedSrc.DataSource.GetVersion());
 
                             await UpdateOnConnect();
@@ -460,11 +460,11 @@ namespace MiroRel.Controller.TaskPane
             // preference is not consulted.
             if (formulas.Count > 0 || reportObjects.Count > 0)
             {
-                if (SessionManager.Preferences.UpdateOnconnect == UpdateOnConnectOption.Automatically)
+                if (SessionManager.Preferences.UpdateOnconnect == UpdateOnConnectOption.True)
                 {
                     await UpdateWorkbookAsync(CurrentReport);
                 }
-                else if (SessionManager.Preferences.UpdateOnconnect == UpdateOnConnectOption.Nevertheless)
+                else if (SessionManager.Preferences.UpdateOnconnect == UpdateOnConnectOption.Confirm)
                 {
                     // Asks the user only when some formula or object points at the currently
                     // active piece; otherwise it never updates.

@@ -65,6 +65,15 @@ namespace MiroRel.UI.TaskPane
             await Task.Delay(0);
         }
 
+        /// <summary>
+        /// Empties the tree, as on a disconnect.
+        /// </summary>
+        public void Clear()
+        {
+            UseInvoke(() => treeView.Nodes.Clear());
+            Init();
+        }
+
         public async Task RestoreExpand()
         {
             await Task.Delay(0);

@@ -69,7 +69,7 @@ namespace MiroRel.Logic.UI.Controls
             }
             // This also throws when every object failed or none matched.
             if (allControls == null || allControls.Count == 0)
-                throw new CustomException(CustomException.ManagedException.NoDimensions);
+                throw new CustomException(CustomException.ManagedException.CV_NoControl);
             return allControls;
         }
 

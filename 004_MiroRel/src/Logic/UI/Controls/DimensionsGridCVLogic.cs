@@ -32,9 +32,9 @@ namespace MiroRel.Logic.UI.Controls
             // missing view condition; any other value reports a view that has no dimensions.
             if (controlView == null || controlView.listDimensions.Count <= 0)
                 if (Context.ControlViewSnapshot == string.Empty)
-                    throw new CustomException(CustomException.ManagedException.NoControlViewCondition);
+                    throw new CustomException(CustomException.ManagedException.CV_NoItemsNoSnaps);
                 else
-                    throw new CustomException(CustomException.ManagedException.NoControlViewDimensions);
+                    throw new CustomException(CustomException.ManagedException.CV_NoItems);
             return controlView.listDimensions.Select(e => {
                 return new DimensionRow { Dimension = e };
             }).ToList();

@@ -276,7 +276,7 @@ namespace MiroRel.Logic.UI.TaskPane
                 {
                     Id = controlviewname,
                     Name = LangModel.TreeViewNode_AllControls,
-                    Type = TreeNodeObj.TreeNodeType.AllControls
+                    Type = TreeNodeObj.TreeNodeType.Inspector
                 }
             };
         }
