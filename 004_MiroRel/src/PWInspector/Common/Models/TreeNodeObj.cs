@@ -48,7 +48,7 @@ namespace PWInspector.Common.Models
         public string Name { get; set; }
         public TreeNodeType Type { get; set; }
         public object Value { get; set; }
-        public List<TreeNodeObj> Children { get; set; }
+        public List<TreeNodeObj> Children { get; set; } = new List<TreeNodeObj>();
         public TreeNodeGenerator Generator { get; set; }
     }
 }
