@@ -24,55 +24,88 @@ namespace ObmeVo.Tests
     [Collection(StandInServer.Collection)]
     public class TaskPaneTests
     {
+        private static Form window;
+
         /// <summary>
-        /// Runs body on a new thread that owns a window and its message loop; modal dialogs that
-        /// open meanwhile are answered by answer (their form), checked every 100 ms.
+        /// The one thread of these tests that owns windows, with its message loop (WinForms on Mono
+        /// takes one such thread per process), as Excel's main thread.
+        /// </summary>
+        private static Form Window()
+        {
+            lock (typeof(TaskPaneTests))
+            {
+                if (window == null)
+                {
+                    var ready = new ManualResetEventSlim();
+                    var thread = new Thread(() =>
+                    {
+                        var form = new Form { ShowInTaskbar = false };
+                        form.Load += (s, e) => { window = form; ready.Set(); };
+                        Application.Run(form);
+                    }) { IsBackground = true };
+                    thread.SetApartmentState(ApartmentState.STA);
+                    thread.Start();
+                    ready.Wait();
+                }
+                return window;
+            }
+        }
+
+        /// <summary>
+        /// Runs body on the window thread with Excel and the add-in started; modal dialogs that
+        /// open meanwhile are handed to answer, checked every 100 ms (none expected without it).
         /// </summary>
         private static void OnUiThread(Func<XlApplication, Task> body, Action<Form> answer = null)
         {
-            Exception failure = null;
-            var thread = new Thread(() =>
+            Exception failure = null, unexpected = null;
+            var done = new ManualResetEventSlim();
+            Form main = Window();
+            main.BeginInvoke((Action)(async () =>
             {
-                var window = new Form { ShowInTaskbar = false };
                 var timer = new System.Windows.Forms.Timer { Interval = 100 };
                 timer.Tick += (s, e) =>
                 {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != window && f.Modal).ToList())
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != main && f.Modal).ToList())
                     {
-                        answer?.Invoke(f);
-                    }
-                };
-                window.Load += async (s, e) =>
-                {
-                    var app = new XlApplication();
-                    try
-                    {
-                        app.AttachWindow(SynchronizationContext.Current, window.Handle);
-                        app.Workbooks.Add();
-                        app.LoadAddIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObmeVoForExcel_Inspector.dna"));
-                        timer.Start();
-                        await body(app);
-                    }
-                    catch (Exception ex)
-                    {
-                        failure = ex;
-                    }
-                    finally
-                    {
-                        timer.Stop();
-                        foreach (Microsoft.Office.Interop.Excel.Workbook wb in app.Workbooks)
+                        if (answer == null)
                         {
-                            wb.Saved = true;
+                            unexpected = unexpected ?? new InvalidOperationException("unexpected dialog: " + f.Text);
+                            f.Close();
+                            continue;
                         }
-                        app.Quit();
-                        window.Close();
+                        answer(f);
                     }
                 };
-                Application.Run(window);
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            Assert.True(thread.Join(TimeSpan.FromMinutes(2)), "the UI thread did not finish");
+                var app = new XlApplication();
+                try
+                {
+                    app.AttachWindow(SynchronizationContext.Current, main.Handle);
+                    app.Workbooks.Add();
+                    app.LoadAddIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObmeVoForExcel_Inspector.dna"));
+                    timer.Start();
+                    await body(app);
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                }
+                finally
+                {
+                    timer.Stop();
+                    foreach (Microsoft.Office.Interop.Excel.Workbook wb in app.Workbooks)
+                    {
+                        wb.Saved = true;
+                    }
+                    app.Quit();
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != main).ToList())
+                    {
+                        f.Close();
+                    }
+                    done.Set();
+                }
+            }));
+            Assert.True(done.Wait(TimeSpan.FromMinutes(2)), "the UI thread did not finish");
+            failure = failure ?? unexpected;
             if (failure != null)
             {
                 ExceptionDispatchInfo.Capture(failure).Throw();
@@ -123,6 +156,55 @@ namespace ObmeVo.Tests
                     Assert.True(active.NodeFont.Bold);
                     Assert.True(active.IsExpanded);
                     Assert.Equal(new[] { "RL0162", "RL0167", "RL0170" }, active.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                });
+            }
+        }
+        /// <summary>Waits, letting the message loop run, until the condition holds (at most 20 s).</summary>
+        private static async Task Until(Func<bool> condition)
+        {
+            for (int i = 0; i < 200 && !condition(); i++)
+            {
+                await Task.Delay(100);
+            }
+            Assert.True(condition());
+        }
+
+        private static TreeNode Node(TreeView tree, string path)
+        {
+            return All(tree.Nodes).Single(n => Path_(n).EndsWith(path));
+        }
+
+        private static System.Collections.Generic.IEnumerable<TreeNode> All(TreeNodeCollection nodes)
+        {
+            return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
+        }
+
+        [Fact]
+        public void OpeningAPieceFromTheTreesMenuMakesItTheActivePieceAndTheTreeFollows()
+        {
+            using (var server = new StandInServer())
+            {
+                OnUiThread(async app =>
+                {
+                    var source = new ConnectFormLogic().SetDataSources(new RoutingTable().FindDataSources()).Single(s => s.ProjectName == "Housing");
+                    var pane = await ConnectedPane(source);
+                    TreeView tree = Tree(pane);
+                    TreeNode other = Node(tree, "/Housing/Housing 002");
+
+                    // A right click on the collapsed piece gives it its menu; its one item opens it.
+                    var click = typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                    click.Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Right, 1, other.Bounds.X + 2, other.Bounds.Y + 2, 0) });
+                    ToolStripItem open = other.ContextMenuStrip.Items.Cast<ToolStripItem>().Single();
+                    Assert.Equal("RL0296", open.Text);
+                    typeof(ToolStrip).GetMethod("OnItemClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(other.ContextMenuStrip, new object[] { new ToolStripItemClickedEventArgs(open) });
+
+                    Assert.Equal("Housing 002", server.Modules().Single(m => (string)m["project"] == "Housing")["piece"]);
+                    // The tree is rebuilt on the notification, the new active piece bold and expanded.
+                    await Until(() => All(tree.Nodes).Any(n => n.Text == "Housing 002" && n.NodeFont != null && n.NodeFont.Bold && n.IsExpanded)
+                        && tree.SelectedNode == tree.Nodes[0]);
+                    Assert.False(Node(tree, "/Housing/Housing 001").NodeFont?.Bold ?? false);
+                    Assert.Equal("Housing 002", ObmeVoApp.App.ActiveWorkbook.Context.ActivePiece.BaseName);
                 });
             }
         }
