@@ -9,7 +9,7 @@ using System.Windows.Forms;
 
 namespace MiroRel.UI.Controls
 {
-    public partial class DimensionsGrid : UserControl
+    public partial class DimensionsGrid : UserControl, MiroRel.UI.TaskPane.IViewTreeDisplay
     {
         private MiroRel.Util.TaskManager TaskManager { get; set; }
         public Logic.UI.Controls.DimensionsGridLogic Logic { get; set; }
@@ -72,7 +72,7 @@ namespace MiroRel.UI.Controls
         {
             return this;
         }
-        public async Task LoadDisplayAsync(string id, Context ctx)
+        public async Task LoadDisplayAsync(TreeNodeObj obj, Context ctx)
         {
             Ctx = ctx;
             // Created once and reused. The model is read through a lambda, so sorting always sees
@@ -84,7 +84,7 @@ namespace MiroRel.UI.Controls
                                                                         );
             // RefreshUI is handed over as the callback for after the model update. CancelLoading
             // cancels through the same TaskManager.
-            await TaskManager.Run(() => { return UpdateModelAsync(id, ctx); }, RefreshUI);
+            await TaskManager.Run(() => { return UpdateModelAsync(obj.Id, ctx); }, RefreshUI);
         }
         public bool ShouldDisplay(TreeNodeObj obj)
         {
@@ -110,11 +110,11 @@ namespace MiroRel.UI.Controls
                 // are passed either way.
                 if (chkTranspose.Checked)
                 {
-                    await Logic.InsertUDFRangeTransposedAsync(leftColumn, topRow, bottomRow, rightColumn, cellIndexes, rowIndexFlags);
+                    await Logic.InsertUDFRangeTransposedAsync(topRow, leftColumn, bottomRow - topRow + 1, rightColumn - leftColumn + 1, cellIndexes, rowIndexFlags);
                 }
                 else
                 {
-                    await Logic.InsertUDFRangeAsync(leftColumn, topRow, bottomRow, rightColumn, cellIndexes, rowIndexFlags);
+                    await Logic.InsertUDFRangeAsync(topRow, leftColumn, bottomRow - topRow + 1, rightColumn - leftColumn + 1, cellIndexes, rowIndexFlags);
                 }
             }
             catch (Exception ex)
@@ -239,7 +239,7 @@ namespace MiroRel.UI.Controls
                     bool[] rowIndexFlags;
                     GridUtils.GetSelectionLimits(out leftColumn, out topRow, out rightColumn, out bottomRow, out cellIndexes, out rowIndexFlags);
 
-                    string tableTextFormat = Logic.CreateUDFRangeAsString(leftColumn, topRow, bottomRow, rightColumn, cellIndexes, rowIndexFlags);
+                    string tableTextFormat = Logic.CreateUDFRangeAsString(topRow, leftColumn, bottomRow - topRow + 1, rightColumn - leftColumn + 1, cellIndexes, rowIndexFlags);
                     Clipboard.SetData(DataFormats.Text, tableTextFormat);
                 }
             }
