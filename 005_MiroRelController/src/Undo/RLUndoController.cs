@@ -52,8 +52,8 @@ namespace MiroRel.Controller.Undo
 
         private void RLUndoLogic_OnUndoObjectNotFound(object sender, UndoErrorType error)
         {
-            // Only a missing range produces a message; other undo error types are ignored.
-            if (error == UndoErrorType.RangeNotFoundMessage)
+            // Only a missing snapshot produces a message; other undo error types are ignored.
+            if (error == UndoErrorType.SnapshotNotFound)
             {
                 PolyworksMessage.Show(MiroRel.Resources.Language.language.RL0148, "Message");
             }
