@@ -208,5 +208,124 @@ namespace ObmeVo.Tests
                 });
             }
         }
+        private static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        [Fact]
+        public void ConnectingOffersTheRunningInstancesAndTakesTheOneChosen()
+        {
+            using (new StandInServer())
+            {
+                OnUiThread(async app =>
+                {
+                    var form = new ConnectForm();
+                    form.SetLangModel(new PolyworksTaskPanelLangModel());
+                    form.SetDataSources(new ConnectFormLogic().SetDataSources(new RoutingTable().FindDataSources()));
+                    Assert.Equal("Gearbox - Cover", form.SelSource.InstanceName);
+
+                    Assert.Equal(MiroRel.Controller.Forms.DialogResponse.OK, form.ShowForm());
+                    ConnectSource chosen = form.SelSource;
+                    Assert.Equal(new[] { "C:/Inspections/Gearbox.pwk", "Housing" }, new[] { chosen.WorkspaceFullPath, chosen.ProjectName });
+
+                    var pane = await ConnectedPane(chosen);
+                    Assert.Equal("RL0021 Gearbox - Housing", Find<Label>(pane, "lblStatus").Text);
+                    Assert.Equal("Housing", ObmeVoApp.App.ActiveWorkbook.Context.ActiveProject.Name);
+                    Assert.False(Find<Button>(pane, "btnConnect").Enabled);
+                }, dialog =>
+                {
+                    var list = Find<ListBox>(dialog, "lstSources");
+                    list.SelectedIndex = 1;
+                    Find<Button>(dialog, "btnOk").PerformClick();
+                });
+            }
+        }
+
+        [Fact]
+        public void DisconnectingAsksThenStopsTheNotificationsAndResetsThePane()
+        {
+            using (var server = new StandInServer())
+            {
+                bool yes = false;
+                OnUiThread(async app =>
+                {
+                    var source = new ConnectFormLogic().SetDataSources(new RoutingTable().FindDataSources()).Single(s => s.ProjectName == "Housing");
+                    var pane = await ConnectedPane(source);
+                    var dialog = new DisconnectDialog();
+                    dialog.SetLangModel(new PolyworksTaskPanelLangModel());
+                    Assert.Equal(MiroRel.Controller.Forms.DialogResponse.NO, dialog.ShowForm());
+                    yes = true;
+                    Assert.Equal(MiroRel.Controller.Forms.DialogResponse.YES, dialog.ShowForm());
+
+                    IReportWorkbook report = ObmeVoApp.App.ActiveWorkbook;
+                    int refreshes = 0;
+                    report.OnRefreshTreeview += (s, e) => refreshes++;
+                    await report.Disconnect();
+                    pane.Reset();
+
+                    Assert.Empty(Tree(pane).Nodes);
+                    Assert.False(pane.Model.IsConnected);
+                    Assert.Equal("RL0022", Find<Label>(pane, "lblStatus").Text);
+                    Assert.True(Find<Button>(pane, "btnConnect").Enabled);
+                    Assert.False(Find<Button>(pane, "btnDisconnect").Enabled);
+                    new PWInspectorCOM.InspectorCOM().Save(source.WorkspaceFullPath, "Housing");
+                    await Task.Delay(1000);
+                    Assert.Equal(0, refreshes);
+                }, dialog => Find<Button>(dialog, yes ? "btnYes" : "btnNo").PerformClick());
+            }
+        }
+
+        [Fact]
+        public void SelectingANodeShowsThePanelThatTakesIt()
+        {
+            using (new StandInServer())
+            {
+                OnUiThread(async app =>
+                {
+                    var source = new ConnectFormLogic().SetDataSources(new RoutingTable().FindDataSources()).Single(s => s.ProjectName == "Housing");
+                    var pane = await ConnectedPane(source);
+                    TreeView tree = Tree(pane);
+                    var panels = Find<TabControl>(pane, "tabPanels");
+
+                    tree.SelectedNode = Node(tree, "Gearbox/Housing");
+                    await Until(() => panels.Visible);
+                    Assert.IsType<ProjectProperties>(panels.SelectedTab.Controls[0]);
+                    tree.SelectedNode = Node(tree, "/Housing/Housing 001");
+                    Assert.IsType<PieceProperties>(panels.SelectedTab.Controls[0]);
+                    tree.SelectedNode = Node(tree, "Gearbox - Housing/Gearbox");
+                    Assert.False(panels.Visible);
+                });
+            }
+        }
+
+        [Fact]
+        public void TheFontSizeChosenInThePaneAndThePaneWidthAreKeptInThePreferencesFile()
+        {
+            using (new StandInServer())
+            {
+                OnUiThread(async app =>
+                {
+                    var source = new ConnectFormLogic().SetDataSources(new RoutingTable().FindDataSources()).Single(s => s.ProjectName == "Housing");
+                    var pane = await ConnectedPane(source);
+                    pane.ApplyFontSize(9);
+
+                    Find<Button>(pane, "btnIncreaseFont").PerformClick();
+                    Assert.Equal(11, MiroRel.Util.SessionManager.Preferences.FontSize);
+                    Assert.Equal(11f, Tree(pane).Font.Size);
+                    Assert.Equal(11f, Node(tree: Tree(pane), path: "/Housing/Housing 001").NodeFont.Size);
+                    Find<Button>(pane, "btnIncreaseFont").PerformClick();
+                    Find<Button>(pane, "btnIncreaseFont").PerformClick();
+                    Assert.Equal(13, MiroRel.Util.SessionManager.Preferences.FontSize);
+
+                    MiroRel.Logic.IO.RLPreferencesHelper.SaveAllPreferences(420);
+                    var saved = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(new MiroRel.Util.Config().PreferencesFilePath + "RLPreferences.json"));
+                    Assert.Equal(13, (int)saved["FontSize"]);
+                    Assert.Equal(420, (int)saved["Boundaries"]["TaskPanelWidth"]);
+                    pane.ApplyFontSize(9);
+                    MiroRel.Logic.IO.RLPreferencesHelper.SaveAllPreferences(350);
+                });
+            }
+        }
     }
 }

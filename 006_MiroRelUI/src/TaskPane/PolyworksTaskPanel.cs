@@ -1,5 +1,6 @@
 using MiroRel.Controller.TaskPane;
 using MiroRel.Logic.UI.TaskPane;
+using MiroRel.UI.Controls;
 using MiroRel.UI.Forms;
 using MiroRel.UI.Util;
 using MiroRel.Util;
@@ -73,7 +74,14 @@ namespace MiroRel.UI.TaskPane
                 SizeMode = TabSizeMode.Fixed,
                 Visible = false
             };
+            AddDisplayPanel(new ProjectProperties());
+            AddDisplayPanel(new PieceProperties());
+            AddDisplayPanel(new PieceTemplateProperties());
+            AddDisplayPanel(new ControlViewDimensions());
+            AddDisplayPanel(new DimensionsGrid());
+            AddDisplayPanel(new ObjectProperties());
             AddDisplayPanel(new ReportItemSnapshot());
+            AddDisplayPanel(new ReportItemTable());
 
             this.splitContainer = new SplitContainer { Name = "splitContainer", Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
             this.splitContainer.Panel1.Controls.Add(this.treeViewPanel);
@@ -119,6 +127,15 @@ namespace MiroRel.UI.TaskPane
             lblLoading.Text = langModel.LoadingTreeViewMessage;
             lblWarningOutOfRange.Text = langModel.WarningOutOfRangeLabel;
             treeViewPanel.SetLangModel(langModel);
+            foreach (TabPage page in tabPanels.TabPages)
+            {
+                Control panel = page.Controls[0];
+                (panel as ProjectProperties)?.SetLangModel(langModel);
+                (panel as PieceProperties)?.SetLangModel(langModel);
+                (panel as ControlViewDimensions)?.SetLangModel(langModel);
+                (panel as DimensionsGrid)?.SetLangModel(langModel);
+                (panel as ObjectProperties)?.SetLangModel(langModel);
+            }
             if (Model == null || !Model.IsConnected)
             {
                 lblStatus.Text = langModel.DisconnectedLabel;
