@@ -405,8 +405,12 @@ namespace MiroRel.Logic.Core
 				var height = (float)tempPW.SnapData.Height;
 
 				// Every render overwrites the same temp file, which is why the save and the add
-				// are locked together.
-				img.Save(tempFilePath, System.Drawing.Imaging.ImageFormat.Png);
+				// are locked together. The file is written through System.IO, which maps the
+				// backslash path on Mono (MONO_IOMAP); GDI+ writing it itself does not.
+				using (var file = System.IO.File.Create(tempFilePath))
+				{
+					img.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+				}
 
 				// The picture is inserted as an embedded copy, not a link, so the temp file can be
 				// overwritten later.
