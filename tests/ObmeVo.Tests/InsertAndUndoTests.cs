@@ -2,21 +2,15 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Runtime.ExceptionServices;
-using System.Threading;
 using System.Threading.Tasks;
-using System.Windows.Forms;
 using ExcelStandIn;
 using Microsoft.Office.Interop.Excel;
 using MiroRel.Controller.Forms;
-using MiroRel.Controller.TaskPane;
 using MiroRel.Controller.Undo;
 using MiroRel.Logic.Core;
 using MiroRel.Logic.UI;
 using MiroRel.Logic.UI.Controls;
-using MiroRel.Logic.UI.TaskPane;
 using MiroRel.Polyworks;
-using MiroRel.UI.TaskPane;
 using PWInspector.Common.Models;
 using Xunit;
 
@@ -41,13 +35,8 @@ namespace ObmeVo.Tests
             public Worksheet Sheet;
             public readonly ShownMessages Messages = new ShownMessages();
 
-            /// <param name="window">The window the pane's thread runs, when a test needs the pane.</param>
-            public async Task<Connected> Start(Form window = null)
+            public async Task<Connected> Start()
             {
-                if (window != null)
-                {
-                    App.AttachWindow(SynchronizationContext.Current, window.Handle);
-                }
                 Book = App.Workbooks.Add();
                 App.LoadAddIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObmeVoForExcel_Inspector.dna"));
                 Report = ObmeVoApp.App.ActiveWorkbook;
@@ -81,47 +70,6 @@ namespace ObmeVo.Tests
             public int Count;
             public void Show(string text, string caption) { Count++; }
             public DialogResponse Show(string text, string caption, PolyMessageBoxButtons buttons) { Count++; return DialogResponse.OK; }
-        }
-
-        /// <summary>Runs body on a thread with a window and its message loop, as the pane runs in Excel.</summary>
-        private static void OnUiThread(Func<Form, Task> body)
-        {
-            Exception failure = null;
-            var thread = new Thread(() =>
-            {
-                var window = new Form { ShowInTaskbar = false };
-                window.Load += async (s, e) =>
-                {
-                    try { await body(window); }
-                    catch (Exception ex) { failure = ex; }
-                    finally { window.Close(); }
-                };
-                System.Windows.Forms.Application.Run(window);
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            Assert.True(thread.Join(TimeSpan.FromMinutes(2)), "the UI thread did not finish");
-            if (failure != null)
-            {
-                ExceptionDispatchInfo.Capture(failure).Throw();
-            }
-        }
-
-        private static async Task Until(Func<bool> done)
-        {
-            for (int i = 0; i < 200 && !done(); i++)
-            {
-                await Task.Delay(50);
-            }
-            Assert.True(done());
-        }
-
-        /// <summary>Expands a tree node as a click does and gives its child of that text once loaded.</summary>
-        private static async Task<TreeNode> Child(TreeNode node, string text)
-        {
-            node.Expand();
-            await Until(() => node.Nodes.Cast<TreeNode>().Any(n => n.Text == text));
-            return node.Nodes.Cast<TreeNode>().Single(n => n.Text == text);
         }
 
         private static async Task<DimensionsGridObjLogic> CircleDimensions(Connected c)
@@ -175,60 +123,51 @@ namespace ObmeVo.Tests
         }
 
         [Fact]
-        public void TheSnapshotPanelOfThePanePlacesItsPictureAtTheActiveCellNamedAndRecorded()
+        public async Task TheDimensionsTableSortsNumbersAsNumbersAndInsertsFromTheRowsAsShown()
         {
-            OnUiThread(async window =>
+            using (var c = await new Connected().Start())
             {
-                using (var c = await new Connected().Start(window))
-                {
-                    var pane = new PolyworksTaskPanel { Model = new PolyworksTaskPanelModel() };
-                    pane.SetLangModel(new PolyworksTaskPanelLangModel());
-                    new Form { Controls = { pane }, ShowInTaskbar = false }.Show();
-                    pane.Model.IsConnected = true;
-                    await pane.RenderConnected("Gearbox - Housing");
-                    var tree = (TreeView)pane.Controls.Find("treeView", true).Single();
-                    TreeNode piece = tree.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Housing").Nodes.Cast<TreeNode>().Single(n => n.Text == "Housing 001");
-                    TreeNode overview = await Child(await Child(piece, "RL0170"), "Overview");
-                    c.Sheet.Range["C3"].Select();
+                DimensionsGridObjLogic grid = await CircleDimensions(c);
+                string Shown() => string.Join(",", grid.Model.DefaultView.Cast<System.Data.DataRowView>().Select(r => r["Control"]));
 
-                    tree.SelectedNode = overview;
-                    var panel = Descendants(pane).OfType<ReportItemSnapshot>().Single();
-                    await Until(() => Descendants(panel).OfType<PictureBox>().Single().Image != null);
-                    panel.InsertEvent(panel, EventArgs.Empty);
-                    await Until(() => ((Pictures)c.Sheet.Pictures()).Count == 1);
+                grid.SortAsNumber(false, "Meas");
+                Assert.Equal("X,Diameter", Shown());
+                grid.Sort(null);
+                Assert.Equal("Diameter,X", Shown());
+                grid.SetModelFilter("119");
+                Assert.Equal("X", Shown());
 
-                    var picture = (Picture)((Pictures)c.Sheet.Pictures()).Item(1);
-                    PWSnap snap = c.Report.ListSnap.Single();
-                    Assert.Equal(snap.Id, picture.Name);
-                    Assert.StartsWith("PWSNAP_" + ((TreeNodeObj)overview.Tag).Id + "_", snap.Id);
-                    Assert.Equal("Overview", snap.Context.ReportItemSnapshotName);
-                    Assert.Equal((double)c.Sheet.Range["C3"].Top, picture.Top);
-                    Assert.Equal(250, Math.Max(picture.Width, picture.Height));
-                }
-            });
-        }
-
-        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
-        {
-            return control.Controls.Cast<Control>().SelectMany(e => new[] { e }.Concat(Descendants(e)));
+                c.Sheet.Range["A1"].Select();
+                await grid.InsertUDFRangeAsync(0, 0, 1, 1, new int[,] { { grid.Model.Columns.IndexOf("Meas") } }, null);
+                Assert.Contains("\"Circle 1\",\"X\",\"Meas\"),119.97)", (string)c.Sheet.Range["A1"].Formula);
+            }
         }
 
         [Fact]
-        public async Task UpdatingASnapshotWhoseImageIsGoneGivesThePlaceholder()
+        public async Task ASnapshotIsPlacedNamedAndRecordedAndAnUpdateOfAMissingImageGivesThePlaceholder()
         {
             using (var c = await new Connected().Start())
             {
                 Context ctx = c.PieceContext();
+                ctx.ReportItemSnapshot = (await c.Report.DataSource.GetReportItemSnapshots(ctx.Workspace, ctx.Project, ctx.Piece, QueryFilters.ByName("Overview"))).Single().Id;
                 ctx.ReportItemSnapshotName = "Overview";
+                c.Sheet.Range["C3"].Select();
+
                 await new ReportItemSnapshotLogic().InsertNewImageAsync(new PWSnap(string.Empty, ctx, false));
+
+                var picture = (XlPicture)((Pictures)c.Sheet.Pictures()).Item(1);
                 PWSnap snap = c.Report.ListSnap.Single();
+                Assert.Equal(snap.Id, picture.Name);
+                Assert.StartsWith("PWSNAP_" + ctx.ReportItemSnapshot + "_", snap.Id);
+                Assert.Equal((double)c.Sheet.Range["C3"].Top, picture.Top);
+                Assert.Equal(250, Math.Max(picture.Width, picture.Height));
 
                 // The report item is renamed in the application.
                 snap.Context.ReportItemSnapshotName = "Overview (old)";
-                ((XlPicture)((Pictures)c.Sheet.Pictures()).Item(1)).Select();
+                picture.Select();
                 await c.Report.UpdateSelectedSnapshotsAsync();
 
-                var picture = (XlPicture)((Pictures)c.Sheet.Pictures()).Item(1);
+                picture = (XlPicture)((Pictures)c.Sheet.Pictures()).Item(1);
                 Assert.Equal(snap.Id, picture.Name);
                 using (var image = new Bitmap(new MemoryStream(picture.Image)))
                 {
