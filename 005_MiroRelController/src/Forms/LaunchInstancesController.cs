@@ -80,15 +80,15 @@ namespace MiroRel.Controller.Forms
             {
                 return objects;
             }
-            if (t == UpdateType.UpdateSheet)
+            if (t == UpdateType.Sheet)
             {
                 objects = await this.Launcher.GetUnkownObjectsFromSelectedSheet(token);
             }
-            else if (t == UpdateType.UpdateCell)
+            else if (t == UpdateType.SelectedCells)
             {
                 objects = await this.Launcher.GetUnkownObjectsFromSelectedCells(token);
             }
-            else if (t == UpdateType.UpdateSnapShot)
+            else if (t == UpdateType.SelectedSnapshots)
             {
                 objects = await this.Launcher.GetUnkownObjectsFromSelectedSnaps(token);
             }

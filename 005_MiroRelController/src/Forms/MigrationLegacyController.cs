@@ -139,7 +139,7 @@ namespace MiroRel.Controller.Forms
                 StartProgress();
                 if (Migration.ShouldLaunchInstances())
                 {
-                    await this.LaunchInstances.LaunchInstances(UpdateType.UpdateAll, token);
+                    await this.LaunchInstances.LaunchInstances(UpdateType.Workbook, token);
                     // The launch can move focus to another application, so the form is brought
                     // back before the progress is shown again.
                     Form.ActivateForm();

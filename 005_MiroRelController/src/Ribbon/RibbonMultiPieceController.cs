@@ -99,7 +99,7 @@ namespace MiroRel.Controller.Ribbon
         /// </summary>
         public bool ShouldSaveInspector()
         {
-            if (DataSource.GetSaveStatus() == SaveStatus.PartialySaved)
+            if (DataSource.GetSaveStatus() == SaveStatus.Unsaved)
             {
                 ShowUnsavedMessage();
                 return true;

@@ -100,7 +100,7 @@ namespace MiroRel.Controller.Ribbon
         {
             Func<Task> updateFunc = async () => 
             {
-                await UpdateProcess(UpdateType.Cell); 
+                await UpdateProcess(UpdateType.SelectedCells); 
                 return; 
             };
             await HandleUpdateError(updateFunc, excelInEditMode, "Error OnUpdateCellsButton event in Ribbon");
@@ -110,7 +110,7 @@ namespace MiroRel.Controller.Ribbon
         {
             Func<Task> updateFunc = async () => 
             { 
-                await UpdateProcess(UpdateType.Snapshot);
+                await UpdateProcess(UpdateType.SelectedSnapshots);
                 return; 
             };
             await HandleUpdateError(updateFunc, excelInEditMode, "Error OnUpdateSnapshotButton event in Ribbon");

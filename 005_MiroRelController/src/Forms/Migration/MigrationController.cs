@@ -160,7 +160,7 @@ namespace MiroRel.Controller.Forms.Migration
                 {
                     // Inspector instances are launched before the groups are calculated, because
                     // the calculation reads project pieces from them.
-                    await LaunchInstances.LaunchInstances(UpdateType.UpdateWithoutSafeMode);
+                    await LaunchInstances.LaunchInstances(UpdateType.Workbook);
                     List<GroupToMigrateOldId> data = await Logic.CalcGroupsToMigrate();
                     SetData(data);
                     CreateFormDataModel();

@@ -37,7 +37,7 @@ namespace MiroRel.Controller.Forms.Update
         private bool IsUpdating { get; set; }
 
         [ExcludeFromCodeCoverage]
-        public UpdateFormController(IUpdateForm form, IReportWorkbook workbook, UpdateType type = UpdateType.UpdateAll)
+        public UpdateFormController(IUpdateForm form, IReportWorkbook workbook, UpdateType type = UpdateType.Workbook)
         {
             var logic = new UpdateFormLogic(workbook) { UpdateType = type };
             Init(logic, form, type);

@@ -154,16 +154,16 @@ namespace MiroRel.Controller.Forms.Update
         {
             switch (t)
             {
-                case UpdateType.UpdateFile:
+                case UpdateType.SelectedSnapshots:
                     Show(language.RL0121);
                     break;
-                case UpdateType.UpdateCurrent:
+                case UpdateType.Sheet:
                     Show(language.RL0122);
                     break;
-                case UpdateType.UpdateList:
+                case UpdateType.SelectedCells:
                     Show(language.RL0120);
                     break;
-                case UpdateType.UpdateAll:
+                case UpdateType.Workbook:
                     Show(language.RL0015);
                     break;
                 default:
@@ -223,7 +223,7 @@ namespace MiroRel.Controller.Forms.Update
         /// </summary>
         public void CurrentUpdateForm_OnClosed(object sender, EventArgs e)
         {
-            CurrentUpdateForm.OnClosed += CurrentUpdateForm_OnClosed;
+            CurrentUpdateForm.OnClosed -= CurrentUpdateForm_OnClosed;
             CurrentUpdateForm = null;
             IsInProgress = false;
             OnClosed?.Invoke(this, e);
