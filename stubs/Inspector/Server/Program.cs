@@ -2,7 +2,10 @@
 // tree read from a JSON data file, serving on 127.0.0.1 the endpoints that the SDK stand-in
 // (stubs/Inspector/Sdk) calls: module listing and starting, and scripts run in a module; and
 // the REST server of user data with its notifications (UserData.cs).
-// Usage: dotnet InspectorStandIn.dll --port N --data FILE [--versions 1.0,1.1,1.2,2.0]
+// Usage: dotnet InspectorStandIn.dll --port N --data FILE [--versions 1.0,1.1,1.2,2.0] [--instance-ports]
+// With --instance-ports the REST server started in a module listens on a port of its own and
+// serves that module only, as the application's do; without it every module's REST server is the
+// main port, serving all open projects.
 using System.Net;
 using System.Text;
 using System.Text.Encodings.Web;
@@ -23,6 +26,8 @@ public static class Program
 {
     public static int Port { get; private set; }
     public static Store Store { get; private set; } = null!;
+    public static bool InstancePorts { get; private set; }
+    private static readonly HttpListener Listener = new();
 
     private static readonly JsonSerializerOptions JsonOptions = new() { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
     private static readonly List<(string Method, Regex Pattern, Func<HttpListenerRequest, Dictionary<string, string>, object> Handler)> Routes = [];
@@ -47,6 +52,7 @@ public static class Program
         string Arg(string name) => args.SkipWhile(a => a != name).Skip(1).FirstOrDefault() ?? throw new ArgumentException("Usage: InspectorStandIn --port N --data FILE");
         Port = int.Parse(Arg("--port"));
         Store = new Store(Arg("--data"));
+        InstancePorts = args.Contains("--instance-ports");
 
         Route("GET", "/modules", (_, _) => Store.Modules());
         Route("POST", "/modules", (request, _) =>
@@ -64,16 +70,45 @@ public static class Program
         });
         UserData.Register((args.SkipWhile(a => a != "--versions").Skip(1).FirstOrDefault() ?? "1.0,1.1,1.2,2.0").Split(','));
 
-        var listener = new HttpListener();
-        listener.Prefixes.Add($"http://127.0.0.1:{Port}/");
-        listener.Prefixes.Add($"http://localhost:{Port}/");
-        listener.Start();
+        Listen(Port);
+        Listener.Start();
         Console.WriteLine($"Listening on http://127.0.0.1:{Port}/");
         while (true)
         {
-            HttpListenerContext context = listener.GetContext();
+            HttpListenerContext context = Listener.GetContext();
             Task.Run(() => Handle(context));
         }
+    }
+
+    private static void Listen(int port)
+    {
+        Listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+        Listener.Prefixes.Add($"http://localhost:{port}/");
+    }
+
+    /// <summary>The port of a module's REST server: with instance ports a free one of its own, kept while it runs.</summary>
+    public static int RestPort(Instance module)
+    {
+        if (!InstancePorts)
+        {
+            return Port;
+        }
+        if (module.RestPort == 0)
+        {
+            var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            module.RestPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Listen(module.RestPort);
+        }
+        return module.RestPort;
+    }
+
+    /// <summary>The module whose REST server the request came to; null for the main port, which serves all.</summary>
+    public static Instance? Served(HttpListenerRequest request)
+    {
+        int port = request.LocalEndPoint.Port;
+        return port == Port ? null : Store.Instances.FirstOrDefault(i => i.RestPort == port) ?? throw new StandInError("The module of this REST server is no longer running");
     }
 
     private static void Handle(HttpListenerContext context)

@@ -45,9 +45,10 @@ public class Script
                 ?? throw new StandInError("No project at index " + c.V(0)))),
             ["FILE OPEN_PROJECT_IN_PWK"] = c =>
             {
-                store.Load(module ?? store.Instances.FirstOrDefault(i => i.Type == "inspect")
-                    ?? throw new StandInError("No inspection module is running"), c.V(0), c.V(1), c.Count > 2 ? c.V(2) : null);
-                UserData.Notify(UserData.PieceChanged);
+                Instance loaded = module ?? store.Instances.FirstOrDefault(i => i.Type == "inspect")
+                    ?? throw new StandInError("No inspection module is running");
+                store.Load(loaded, c.V(0), c.V(1), c.Count > 2 ? c.V(2) : null);
+                UserData.Notify(UserData.PieceChanged, loaded);
             },
             ["MODULE *_INSPECTOR START"] = c => c.Out(1, store.Start("inspect", c.V(0), null, null).Id),
             ["CONFIG LOAD"] = c => store.Configuration = File.Exists(c.V(0)) ? c.V(0) : throw new StandInError($"Configuration file \"{c.V(0)}\" not found"),
@@ -61,7 +62,7 @@ public class Script
             ["DATALOOP CONNECTION ACTIVE"] = c => store.DataloopActive = store.DataloopConnections.ContainsKey(c.V(0)) ? c.V(0)
                 : throw new StandInError($"DataLoop connection \"{c.V(0)}\" not found"),
             ["DATALOOP OPTIONS MANAGE_*_DATA"] = c => store.DataloopManageData = c.V(0),
-            ["REST_API SERVER START"] = c => c.Out(1, Module.RestPort = Program.Port),
+            ["REST_API SERVER START"] = c => c.Out(1, Module.RestPort = Program.RestPort(Module)),
             ["PROJECT PROPERTIES CUSTOMIZABLE"] = c => SetProperty(Project, "User Properties", c.V(0), c.V(1)),
             ["PIECE PROPERTIES CUSTOMIZABLE"] = c => SetProperty(Store.Find(Project, "pieces", c.V(0), "Piece", "Piece"), "User Properties", c.V(1), c.V(2)),
             ["PIECE OPEN"] = c => Open(Store.Find(Project, "pieces", c.V(0), "Piece", "Piece")),
@@ -69,7 +70,7 @@ public class Script
             ["PIECE NEW"] = c => NewPiece(c.V(0)),
             ["PIECE DELETE"] = c => DeletePiece(Store.Find(Project, "pieces", c.V(0), "Piece", "Piece")),
             ["PIECE TEMPLATE DELETE"] = c => DeletePiece(Store.Find(Project, "pieces", c.V(0), "Piece template", "PieceTemplate")),
-            ["FILE SAVE_PROJECT"] = c => { _ = Project; Module.Saved = true; UserData.Notify(UserData.ProjectSaved); },
+            ["FILE SAVE_PROJECT"] = c => { _ = Project; Module.Saved = true; UserData.Notify(UserData.ProjectSaved, Module); },
             ["VIEW POSE Z_POS"] = c => Module.Pose = c.V(0),
             ["MEASURE CONTROL_VIEW UPDATE"] = c => { Store.Find(Piece, "controlViews", c.V(0), "Control view"); Modified(); },
             ["TREEVIEW OBJECT SELECT NONE"] = c => Module.Selected.Clear(),
@@ -270,13 +271,13 @@ public class Script
     private void Modified()
     {
         Module.Saved = false;
-        UserData.Notify(UserData.ProjectModified);
+        UserData.Notify(UserData.ProjectModified, Module);
     }
 
     private void Open(JsonObject piece)
     {
         Module.PieceId = Id(piece);
-        UserData.Notify(UserData.PieceChanged);
+        UserData.Notify(UserData.PieceChanged, Module);
     }
 
     private void Select(string id, bool on)

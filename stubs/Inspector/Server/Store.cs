@@ -59,10 +59,24 @@ public class Store
             ?? throw new StandInError($"{what} \"{name}\" not found");
     }
 
+    /// <summary>
+    /// The workspace at a path. A workspace file on disk (the stand-in's own format: a JSON object
+    /// with the "Id" of a workspace of the data file) is that workspace moved there: opening it
+    /// makes the file its full path.
+    /// </summary>
     public JsonObject Workspace(string? path)
     {
-        return List(Data, "workspaces").FirstOrDefault(w => string.Equals((string?)w["FullPath"], path, StringComparison.OrdinalIgnoreCase))
-            ?? throw new StandInError($"Workspace \"{path}\" not found");
+        JsonObject? workspace = List(Data, "workspaces").FirstOrDefault(w => string.Equals((string?)w["FullPath"], path, StringComparison.OrdinalIgnoreCase));
+        if (workspace == null && File.Exists(path))
+        {
+            string? id = (string?)JsonNode.Parse(File.ReadAllText(path))?["Id"];
+            workspace = List(Data, "workspaces").FirstOrDefault(w => (string?)w["Id"] == id);
+            if (workspace != null)
+            {
+                workspace["FullPath"] = path;
+            }
+        }
+        return workspace ?? throw new StandInError($"Workspace \"{path}\" not found");
     }
 
     /// <summary>Opens a project in a module; an empty piece name opens the project's first piece.</summary>

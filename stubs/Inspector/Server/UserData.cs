@@ -2,7 +2,8 @@
 // user-data operation under /api/userdata/v{version}/ (the versions given with --versions),
 // honouring filter and fields, errors as exception content ({id, message}), snapshot images as
 // PNG bytes, and the WebSocket .../watch pushing save-state and piece notifications. Only projects
-// open in a module answer, and below a piece only the piece active in its module.
+// open in a module answer, and below a piece only the piece active in its module; a module's own
+// REST server (--instance-ports) answers for that module only and notifies what happens in it.
 using System.Globalization;
 using System.Net;
 using System.Net.WebSockets;
@@ -35,6 +36,8 @@ public static class UserData
     private static readonly List<Watcher> Watchers = [];
     private static string[] versions = [];
     private static bool editMode;
+    /// <summary>The module whose REST server answers the request being handled (under the store's lock); null: all.</summary>
+    private static Instance? served;
 
     private static Store Store => Program.Store;
 
@@ -73,7 +76,7 @@ public static class UserData
     private static JsonObject Project(Dictionary<string, string> v)
     {
         JsonObject project = ById(Workspace(v), "projects", v["p"], "Project");
-        return Store.Instances.Any(i => i.Project == project) ? project : throw new StandInError($"Project \"{v["p"]}\" is not open");
+        return Open.Any(i => i.Project == project) ? project : throw new StandInError($"Project \"{v["p"]}\" is not open");
     }
 
     private static JsonObject Piece(Dictionary<string, string> v) => ById(Project(v), "pieces", v["pc"], "Piece");
@@ -81,8 +84,10 @@ public static class UserData
     private static JsonObject ActivePiece(Dictionary<string, string> v)
     {
         JsonObject piece = Piece(v);
-        return Store.Instances.Any(i => i.PieceId == v["pc"]) ? piece : throw new StandInError($"Piece \"{v["pc"]}\" is not active");
+        return Open.Any(i => i.PieceId == v["pc"]) ? piece : throw new StandInError($"Piece \"{v["pc"]}\" is not active");
     }
+
+    private static IEnumerable<Instance> Open => served == null ? Store.Instances : [served];
 
     private static JsonObject Object(Dictionary<string, string> v) => ById(ActivePiece(v), "measurementObjects", v["mo"], "Object");
     private static JsonObject ControlView(Dictionary<string, string> v) => ById(ActivePiece(v), "controlViews", v["cv"], "Control view");
@@ -99,6 +104,7 @@ public static class UserData
             {
                 throw new StandInError($"Version {values["version"]} of the API is not served");
             }
+            served = Program.Served(request);
             return editMode ? throw new StandInError("The application is in an edit mode", 503, EditModeError) : answer(values, request);
         });
     }
@@ -121,12 +127,12 @@ public static class UserData
             .Select(p => KeyValuePair.Create(p.Key, p.Value?.DeepClone())));
     }
 
-    /// <summary>Sends a notification to every open watch socket.</summary>
-    public static void Notify(string id)
+    /// <summary>Sends a notification of what happened in a module to the watch sockets of the main port and of that module's server.</summary>
+    public static void Notify(string id, Instance module)
     {
         lock (Watchers)
         {
-            Watchers.ForEach(w => w.Send(id));
+            Watchers.Where(w => w.Module == null || w.Module == module).ToList().ForEach(w => w.Send(id));
         }
     }
 
@@ -143,15 +149,20 @@ public static class UserData
             context.Response.Close();
             return;
         }
+        Instance? module;
+        lock (Store)
+        {
+            module = Program.Served(context.Request);
+        }
         WebSocket socket = (await context.AcceptWebSocketAsync(null)).WebSocket;
-        var watcher = new Watcher(socket);
+        var watcher = new Watcher(socket, module);
         lock (Store)
         {
             lock (Watchers)
             {
                 Watchers.Add(watcher);
             }
-            watcher.Send(Store.Instances.All(i => i.Saved) ? ProjectSaved : ProjectModified);
+            watcher.Send((module == null ? Store.Instances : [module]).All(i => i.Saved) ? ProjectSaved : ProjectModified);
         }
         try
         {
@@ -175,9 +186,11 @@ public static class UserData
     }
 
     /// <summary>An open watch socket; what it sends goes out one message at a time, in order.</summary>
-    private class Watcher(WebSocket socket)
+    private class Watcher(WebSocket socket, Instance? module)
     {
         private Task queue = Task.CompletedTask;
+
+        public Instance? Module => module;
 
         public void Send(string id)
         {

@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using ExcelStandIn;
+using Microsoft.Office.Interop.Excel;
+using MiroRel.Controller.Forms;
+using MiroRel.Controller.Forms.Update;
+using MiroRel.Logic.Core;
+using MiroRel.Logic.UI.Forms.Update;
+using MiroRel.Polyworks;
+using MiroRel.UI.Forms;
+using MiroRel.UI.Forms.Update;
+using PWInspector.Common.Models;
+using Xunit;
+
+namespace ObmeVo.Tests
+{
+    /// <summary>
+    /// Updating values from the program (J13), launching the instances a workbook needs (J24) and
+    /// the refresh the measurement application's notifications drive (J12), against the stand-in
+    /// with a REST server per instance.
+    /// </summary>
+    [Collection(StandInServer.Collection)]
+    public class UpdateTests
+    {
+        private const string Gearbox = "C:/Inspections/Gearbox.pwk";
+        private const string HousingPlane = "=PW_ObjectProperty(\"Gearbox\",\"Housing\",\"Housing 002\",\"Plane 1\",\"Std Dev\")";
+        private const string CoverName = "=PW_ProjectProperty(\"Gearbox\",\"Cover\",\"Name\")";
+
+        /// <summary>The add-in in the Excel stand-in, with a new workbook connected to Housing.</summary>
+        private static async Task<IReportWorkbook> ConnectedWorkbook(Range cells, string[] formulas)
+        {
+            IReportWorkbook report = ObmeVoApp.App.ActiveWorkbook;
+            await report.Connect((await new RoutingTable().StartInstanceServer(Gearbox, "Housing")).DataSource);
+            for (int i = 0; i < formulas.Length; i++)
+            {
+                cells[i + 1, 1].Formula = formulas[i];
+            }
+            return report;
+        }
+
+        private static Range StartExcel(out XlApplication app)
+        {
+            app = new XlApplication();
+            app.LoadAddIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObmeVoForExcel_Inspector.dna"));
+            return ((Worksheet)app.Workbooks.Add().Worksheets[1]).Cells;
+        }
+
+        private static void Quit(XlApplication app)
+        {
+            foreach (Workbook wb in app.Workbooks)
+            {
+                wb.Saved = true;
+            }
+            app.Quit();
+        }
+
+        /// <summary>Runs a script in a module of the stand-in (1: Housing, 2: Cover; null: the workspace manager).</summary>
+        private static void Script(StandInServer server, string module, string script)
+        {
+            using (var client = new WebClient())
+            {
+                client.UploadString(server.Url + "script", "{\"module\": " + (module == null ? "null" : "\"" + module + "\"") + ", \"script\": " + Newtonsoft.Json.JsonConvert.ToString(script) + "}");
+            }
+        }
+
+        /// <summary>Lets the windows work until the condition holds.</summary>
+        private static void WaitFor(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddSeconds(60);
+            while (!condition() && DateTime.Now < end)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            Assert.True(condition());
+        }
+
+        private static Control Find(Control form, string name) => form.Controls.Find(name, true).Single();
+
+        [Fact]
+        public async Task J13_UpdatingTheWorkbookRereadsEveryProjectItNamesThenRestoresTheConnection()
+        {
+            using (var server = new StandInServer("--instance-ports"))
+            {
+                Range cells = StartExcel(out XlApplication app);
+                IReportWorkbook report = await ConnectedWorkbook(cells, new[] { HousingPlane, CoverName });
+                Assert.Equal("#MISSING!", cells[2, 1].Value);
+
+                List<UpdateData> data = await new UpdateProcessLogic(report).FindDataToUpdate(UpdateType.Workbook);
+                var form = new UpdateForm();
+                new UpdateFormController(form, report, UpdateType.Workbook).Start(data);
+                ((Button)Find(form, "btnContinue")).PerformClick();
+                WaitFor(() => Find(form, "btnClose").Visible);
+
+                Assert.Equal(new[] { "Housing 002" }, data.Single(d => d.ProjectName == "Housing").PiecesUpdated.Select(p => p.Name));
+                Assert.Equal(0.004, cells[1, 1].Value);
+                Assert.Equal("Cover", cells[2, 1].Value);
+                Assert.Equal("Housing", report.Context.ActiveProject.Name);
+                Assert.Equal("Housing 001", report.Context.ActivePiece.BaseName);
+                Assert.All(server.Modules(), m => Assert.True((bool)m["saved"]));
+                form.CloseForm();
+                Quit(app);
+            }
+        }
+
+        [Fact]
+        public async Task UnsavedProjectsAreFoundAndSavedBeforeTheUpdate()
+        {
+            using (var server = new StandInServer("--instance-ports"))
+            {
+                Range cells = StartExcel(out XlApplication app);
+                IReportWorkbook report = await ConnectedWorkbook(cells, new[] { HousingPlane, CoverName });
+                Script(server, "2", "PROJECT PROPERTIES CUSTOMIZABLE(\"Organization\", \"Plant 9\")");
+                var logic = new UpdateProcessLogic(report);
+
+                List<SaveVerificationStatus> status = await logic.GetSaveStatus(await logic.FindDataToUpdate(UpdateType.Workbook));
+                Assert.Equal(new[] { "Cover" }, status.Where(s => !s.IsSaved).Select(s => s.UpdateData.ProjectName));
+                await logic.SaveProjects(status.Where(s => !s.IsSaved).Select(s => s.UpdateData).ToList(), true);
+
+                Assert.True((bool)server.Modules().Single(m => (string)m["project"] == "Cover")["saved"]);
+                Assert.False(report.SkipNextSaveNotification);
+                Quit(app);
+            }
+        }
+
+        [Fact]
+        public async Task J24_AFormulaOfAProjectNoInstanceHasOpenLaunchesTheWorkspaceFileTheUserPicks()
+        {
+            using (var server = new StandInServer("--instance-ports"))
+            {
+                Range cells = StartExcel(out XlApplication app);
+                IReportWorkbook report = await ConnectedWorkbook(cells, new[] { HousingPlane, CoverName });
+                await report.Disconnect();
+                Script(server, null, "FILE CLOSE_WORKSPACE(\"" + Gearbox + "\")");
+                string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "Gearbox.pwk");
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.WriteAllText(file, "{\"Id\": \"f786cdd7-9ec9-4341-b8ec-9e964dc3cdac\"}");
+                var picker = new Thread(() => PickFile(file)) { IsBackground = true };
+                picker.Start();
+
+                bool launched = await new LaunchInstancesController(report, new LaunchInstancesDialog()).LaunchInstances(UpdateType.Workbook);
+
+                Assert.True(launched);
+                Assert.Equal(new[] { "Cover", "Housing" }, server.Modules().Select(m => (string)m["project"]).OrderBy(p => p));
+                Assert.All(server.Modules(), m => Assert.Equal(file, (string)m["workspace"]));
+                Quit(app);
+            }
+        }
+
+        /// <summary>Types the file's path into the open-file dialog once it shows, and accepts it.</summary>
+        private static void PickFile(string file)
+        {
+            for (int i = 0; i < 600; i++)
+            {
+                Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.AcceptButton != null && f.Visible);
+                if (dialog != null)
+                {
+                    dialog.Invoke((Action)(() =>
+                    {
+                        dialog.Controls.Find("fileNameComboBox", true).DefaultIfEmpty(dialog.Controls.OfType<Control>().SelectMany(Descendants).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown)).First().Text = file;
+                        dialog.AcceptButton.PerformClick();
+                    }));
+                    return;
+                }
+                Thread.Sleep(100);
+            }
+        }
+
+        private static IEnumerable<Control> Descendants(Control control) => new[] { control }.Concat(control.Controls.Cast<Control>().SelectMany(Descendants));
+
+        [Fact]
+        public async Task J12_APieceChangeUpdatesTheNewPiecesFormulasAndASaveReportsTheUpdatedPieces()
+        {
+            using (var server = new StandInServer("--instance-ports"))
+            {
+                Range cells = StartExcel(out XlApplication app);
+                IReportWorkbook report = await ConnectedWorkbook(cells, new[] { HousingPlane });
+                int refreshes = 0;
+                UpdatedProject saved = null;
+                report.OnRefreshTreeview += (s, e) => refreshes++;
+                report.OnInspectorSave += (s, e) => saved = e;
+                Assert.Equal("#MISSING!", cells[1, 1].Value);
+
+                Script(server, "1", "PIECE OPEN(\"Housing 002\")");
+                WaitFor(() => 0.004.Equals(cells[1, 1].Value));
+                Script(server, "1", "TREEVIEW OBJECT PROPERTIES STD_DEV(\"0.009\", \"Plane 1\")\nFILE SAVE_PROJECT");
+                WaitFor(() => saved != null);
+
+                Assert.Equal("0.009", Convert.ToString(cells[1, 1].Value));
+                Assert.Equal(new[] { "Housing 002" }, saved.Pieces);
+                Assert.True(refreshes >= 2);
+                Quit(app);
+            }
+        }
+
+        [Fact]
+        public void AFilterOnProjectsTakesTheirObjectsAndOneOnTheActivePieceOnlyThatPiecesOrThoseOfNoPiece()
+        {
+            var housing = new Context { Workspace = "ws", WorkspaceName = "Gearbox", Project = "p1", ProjectName = "Housing", Piece = "pc1", PieceName = "Housing 001" };
+            var projects = new UpdateFilter(new List<Context> { housing });
+            var activePiece = new UpdateFilter(housing);
+
+            Assert.True(projects.Contains(new Context { WorkspaceName = "Gearbox", ProjectName = "Housing", PieceName = "Housing 002" }));
+            Assert.False(projects.Contains(new Context { WorkspaceName = "Gearbox", ProjectName = "Cover" }));
+            Assert.True(activePiece.Contains(new Context { Workspace = "ws", Project = "p1", Piece = "pc1" }));
+            Assert.True(activePiece.Contains(new Context { WorkspaceName = "Gearbox", ProjectName = "Housing" }));
+            Assert.False(activePiece.Contains(new Context { WorkspaceName = "Gearbox", ProjectName = "Housing", PieceName = "Housing 002" }));
+            Assert.False(new UpdateFilter((List<Context>)null).Contains(housing));
+        }
+    }
+}
