@@ -81,6 +81,23 @@ namespace ObmeVo.Tests
             Assert.True(condition());
         }
 
+        /// <summary>Runs the task as on Excel's window thread, whose message loop its continuations come back to.</summary>
+        private static T OnWindowThread<T>(Func<Task<T>> start)
+        {
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            try
+            {
+                Task<T> task = start();
+                WaitFor(() => task.IsCompleted);
+                return task.Result;
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
+
         private static Control Find(Control form, string name) => form.Controls.Find(name, true).Single();
 
         [Fact]
@@ -144,7 +161,7 @@ namespace ObmeVo.Tests
                 var picker = new Thread(() => PickFile(file)) { IsBackground = true };
                 picker.Start();
 
-                bool launched = await new LaunchInstancesController(report, new LaunchInstancesDialog()).LaunchInstances(UpdateType.Workbook);
+                bool launched = OnWindowThread(() => new LaunchInstancesController(report, new LaunchInstancesDialog()).LaunchInstances(UpdateType.Workbook));
 
                 Assert.True(launched);
                 Assert.Equal(new[] { "Cover", "Housing" }, server.Modules().Select(m => (string)m["project"]).OrderBy(p => p));
@@ -158,17 +175,24 @@ namespace ObmeVo.Tests
         {
             for (int i = 0; i < 600; i++)
             {
-                Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.AcceptButton != null && f.Visible);
-                if (dialog != null)
-                {
-                    dialog.Invoke((Action)(() =>
-                    {
-                        dialog.Controls.Find("fileNameComboBox", true).DefaultIfEmpty(dialog.Controls.OfType<Control>().SelectMany(Descendants).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown)).First().Text = file;
-                        dialog.AcceptButton.PerformClick();
-                    }));
-                    return;
-                }
                 Thread.Sleep(100);
+                try
+                {
+                    Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray().FirstOrDefault(f => f.AcceptButton != null && f.Visible);
+                    if (dialog != null)
+                    {
+                        dialog.Invoke((Action)(() =>
+                        {
+                            Descendants(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                            dialog.AcceptButton.PerformClick();
+                        }));
+                        return;
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                    // The list of open windows changed while it was read.
+                }
             }
         }
 
