@@ -54,6 +54,7 @@ namespace ExcelStandIn
                 if (!grid.IsCurrentCellInEditMode) return;
                 formulaBar.Text = grid.EditingControl.Text;
                 CancelEdit();
+                BeginInvoke((Action)(() => formulaBar.Focus()));
             };
             split.SplitterMoved += (sender, e) =>
             {
