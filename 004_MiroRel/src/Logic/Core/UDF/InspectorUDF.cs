@@ -5,7 +5,6 @@ using MiroRel.Logic.Core.UDF;
 using MiroRel.Polyworks;
 using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 
 
@@ -232,12 +231,8 @@ namespace MiroRel.Logic.Core.UDF
             {
 
 
+                // An error value is kept as it is: Excel-DNA shows it in the cell as that error.
                 object value = this.Registration.GetValuePreviousRegistration(sheetId, indexRow, indexCol);
-                if (ExcelError.IsExcelError(value))
-                {
-                    value = new ErrorWrapper(value);
-
-                }
 
                 // A null value becomes an empty string so the cell shows blank rather than no
                 // value.

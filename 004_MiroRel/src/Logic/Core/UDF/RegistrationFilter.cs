@@ -1,6 +1,5 @@
 using ExcelDna.Integration;
 using System;
-using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 
 namespace MiroRel.Logic.Core.UDF
@@ -35,14 +34,9 @@ namespace MiroRel.Logic.Core.UDF
 
                 // Row and column are taken from the caller when the filter is built, so the replay
                 // uses the cell the formula was entered in.
+                // An error value is returned as it is, as the result of the call and not its
+                // failure: Excel-DNA shows it in the cell as that error.
                 object value = this.Registration.GetValuePreviousRegistration(sheetId, indexRow, indexCol);
-                if (ExcelError.IsExcelError(value))
-                {
-                    // Error values are wrapped so the error itself is returned as a result instead
-                    // of being treated as a failure of the async call.
-                    value = new ErrorWrapper(value);
-
-                }
 
                 // Notifying marks this cell as registered; it must come after the lookup so the
                 // previous value is read first.
