@@ -104,7 +104,7 @@ namespace ExcelDna.Integration
         }
     }
 
-    /// <summary>An Excel error value; a class here, as the add-in also asks it IsExcelError.</summary>
+    /// <summary>An Excel error value; a class here, so that each value carries the text a cell shows.</summary>
     public sealed class ExcelError
     {
         public static readonly ExcelError ExcelErrorValue = new ExcelError("#VALUE!");
@@ -119,7 +119,6 @@ namespace ExcelDna.Integration
         {
             return new[] { ExcelErrorValue, ExcelErrorNA, ExcelErrorName, ExcelErrorRef }.FirstOrDefault(e => e.text == text);
         }
-        public static bool IsExcelError(object value) { return value is ExcelError; }
         public override string ToString() { return text; }
     }
 
