@@ -40,7 +40,8 @@ namespace MiroRel.Logic.Undo
         NormalInsert,
         MultiPiecesReport,
         MultiPiecesReportResetCells,
-        UpdateFormula
+        UpdateFormula,
+        MultiPiecesReportInsertData
     }
 
     public enum UndoErrorType

@@ -129,9 +129,9 @@ namespace MiroRel.Controller.Forms.ReplacePiece
             // references become null and are dropped later by SortPieces.
             PiecesToReplace = NormalizeDataIntoPiecesToReplace(PiecesToReplace, PiecesToReport);
             PiecesToReplace = Logic.RemovePiecesByType(PiecesToReplace, ReplacePiecePiece.EType.FOLDER);
-            PiecesToReplace = Logic.RemovePiecesByType(PiecesToReplace, ReplacePiecePiece.EType.PIECE_TEMPLATE);
+            PiecesToReplace = Logic.RemovePiecesByType(PiecesToReplace, ReplacePiecePiece.EType.PieceTemplate);
             PiecesToReport = Logic.RemovePiecesByType(PiecesToReport, ReplacePiecePiece.EType.FOLDER);
-            PiecesToReport = Logic.RemovePiecesByType(PiecesToReport, ReplacePiecePiece.EType.PIECE_TEMPLATE);
+            PiecesToReport = Logic.RemovePiecesByType(PiecesToReport, ReplacePiecePiece.EType.PieceTemplate);
 
             if (PiecesToReplace.Count == 0)
             {
@@ -257,7 +257,7 @@ namespace MiroRel.Controller.Forms.ReplacePiece
 
                 // The target object type follows the selected piece's type, and templates use Name
                 // instead of PieceName.
-                if (PieceToReport.Type == ReplacePiecePiece.EType.PIECE_TEMPLATE)
+                if (PieceToReport.Type == ReplacePiecePiece.EType.PieceTemplate)
                 {
                     piece = new PieceTemplate()
                     {

@@ -938,13 +938,13 @@ namespace MiroRel.UI.Forms.AddPieces
         private void BtnInsertDirectionByColumn_Click(object sender, EventArgs e)
         {
             GetOrientationColor(true);
-            OnInsertDirectionClick?.Invoke(this, InsertDirection.fromLeftToRight);
+            OnInsertDirectionClick?.Invoke(this, InsertDirection.ByColum);
         }
 
         private void BtnInsertDirectionByRow_Click(object sender, EventArgs e)
         {
             GetOrientationColor(false);
-            OnInsertDirectionClick?.Invoke(this, InsertDirection.fromUpToDown);
+            OnInsertDirectionClick?.Invoke(this, InsertDirection.ByRow);
         }
 
         private void btnInsertDirectionByColumn_MouseEnter(object sender, EventArgs e)

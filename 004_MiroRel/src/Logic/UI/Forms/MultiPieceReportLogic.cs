@@ -820,7 +820,7 @@ namespace MiroRel.Logic.UI.Forms
                     {
                         newSheet.UpdateSnap(backupId, s);
                     }
-                    else if (missingSnapOpt == MissingSnapshotBehaviorOpts.PlaceNotFoundImageInSheet)
+                    else if (missingSnapOpt == MissingSnapshotBehaviorOpts.PlaceNotFoundImage)
                     {
                         newSheet.PlaceNotFoundImageInSnap(backupId, s);
                         NotifyMissingSnap();

@@ -330,7 +330,7 @@ namespace MiroRel.Logic.UI.Forms.ReplacePiece {
   }
 
   public class ReplacePiecePiece {
-    public enum EType { Piece, PieceTemplate, Unknown };
+    public enum EType { Piece, PieceTemplate, Unknown, FOLDER };
     public ReplacePiecePiece.EType Type { get; set; }
     public string Id { get; set; }
     public string PieceName { get; set; }
