@@ -33,6 +33,11 @@ namespace MiroRel.UI.Forms.ReplacePiece
         /// </summary>
         private bool closingByCode;
 
+        /// <summary>
+        /// True while a list is refilled, so only a chosen piece raises the changed events.
+        /// </summary>
+        private bool filling;
+
         public event EventHandler OnReplace;
         public event EventHandler OnClose;
         public event EventHandler OnCancel;
@@ -109,7 +114,9 @@ namespace MiroRel.UI.Forms.ReplacePiece
             {
                 string chosen = cbPieceToReport.SelectedItem as string;
                 FillCombo(cbPieceToReport, piecesToReplace);
+                filling = true;
                 cbPieceToReport.SelectedIndex = chosen == null ? -1 : piecesToReplace.IndexOf(chosen);
+                filling = false;
                 OnPieceToReportChanged?.Invoke(this, cbPieceToReport.SelectedIndex);
                 EnableReplace();
             });
@@ -163,8 +170,9 @@ namespace MiroRel.UI.Forms.ReplacePiece
             btnReplace.Enabled = cbPieceToReplace.SelectedIndex >= 0 && cbPieceToReport.SelectedIndex >= 0;
         }
 
-        private static void FillCombo(ComboBox comboBox, List<string> names)
+        private void FillCombo(ComboBox comboBox, List<string> names)
         {
+            filling = true;
             comboBox.BeginUpdate();
             comboBox.Items.Clear();
             foreach (string name in names)
@@ -173,6 +181,7 @@ namespace MiroRel.UI.Forms.ReplacePiece
             }
             comboBox.SelectedIndex = -1;
             comboBox.EndUpdate();
+            filling = false;
         }
 
         private void UseInvoke(Action action)
@@ -187,14 +196,16 @@ namespace MiroRel.UI.Forms.ReplacePiece
             }
         }
 
-        private void CbPieceToReplace_SelectionChangeCommitted(object sender, EventArgs e)
+        private void CbPieceToReplace_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (filling) return;
             OnPieceToReplaceChanged?.Invoke(this, cbPieceToReplace.SelectedIndex);
             EnableReplace();
         }
 
-        private void CbPieceToReport_SelectionChangeCommitted(object sender, EventArgs e)
+        private void CbPieceToReport_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (filling) return;
             OnPieceToReportChanged?.Invoke(this, cbPieceToReport.SelectedIndex);
             EnableReplace();
         }
@@ -221,8 +232,8 @@ namespace MiroRel.UI.Forms.ReplacePiece
             btnCancel = new Button { Name = "btnCancel", Size = new Size(80, 23) };
             btnReplace = new Button { Name = "btnReplace", Size = new Size(80, 23), Enabled = false };
 
-            cbPieceToReplace.SelectionChangeCommitted += CbPieceToReplace_SelectionChangeCommitted;
-            cbPieceToReport.SelectionChangeCommitted += CbPieceToReport_SelectionChangeCommitted;
+            cbPieceToReplace.SelectedIndexChanged += CbPieceToReplace_SelectedIndexChanged;
+            cbPieceToReport.SelectedIndexChanged += CbPieceToReport_SelectedIndexChanged;
             btnReplace.Click += (s, e) => OnReplace?.Invoke(this, e);
             btnCancel.Click += (s, e) => OnCancel?.Invoke(this, e);
             btnClose.Click += (s, e) => Close();
