@@ -160,7 +160,7 @@ namespace MiroRel.Controller.Forms
                 Form.HideForm();
                 // Choosing to skip still stamps the workbook as current, so it is not offered for
                 // migration again.
-                if (ErrorHandler.AskUser(error) == MigrationErrorResult.UpdateLabelsAndSkipMigration)
+                if (ErrorHandler.AskUser(error) == MigrationErrorUserResponse.ContinueAnyWay)
                 {
                     Migration.SetSkipMigrationFlag(true);
                     Migration.UpdateToCurrentVersion();

@@ -173,7 +173,7 @@ namespace MiroRel.Controller.Forms.Migration
             }
             catch (Exception ex)
             {
-                // Cancel raises OnCancel; any other answer, including Ignore, raises OnClose.
+                // Cancel raises OnCancel; any other answer, including ContinueAnyWay, raises OnClose.
                 if (HandleMigrationError(ex) == MigrationErrorUserResponse.Cancel)
                 {
                     OnCancel?.Invoke(this, null);
@@ -236,9 +236,9 @@ namespace MiroRel.Controller.Forms.Migration
             catch (Exception ex)
             {
                 Log.LogEntry(ex);
-                // Only Ignore keeps the run counted as completed; HandleMigrationError has already
+                // Only ContinueAnyWay keeps the run counted as completed; HandleMigrationError has already
                 // marked the legacy migration as skipped and updated the version.
-                if (HandleMigrationError(ex) != MigrationErrorUserResponse.Ignore)
+                if (HandleMigrationError(ex) != MigrationErrorUserResponse.ContinueAnyWay)
                 {
                     completed = false;
                 }
@@ -324,9 +324,9 @@ namespace MiroRel.Controller.Forms.Migration
         private MigrationErrorUserResponse HandleMigrationError(Exception error)
         {
             MigrationErrorUserResponse userResponse = ErrorHandler.AskUser(error, ErrorMsgInContinueAnyWay);
-            // Ignore means the user accepts an incomplete conversion: further legacy migration is
+            // ContinueAnyWay means the user accepts an incomplete conversion: further legacy migration is
             // skipped and the workbook is still stamped with the current version.
-            if (userResponse == MigrationErrorUserResponse.Ignore)
+            if (userResponse == MigrationErrorUserResponse.ContinueAnyWay)
             {
                 MigrationLegacy.SetSkipMigrationFlag(true);
                 MigrationLegacy.UpdateToCurrentVersion();
