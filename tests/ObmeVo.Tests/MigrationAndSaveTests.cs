@@ -5,9 +5,14 @@ using System.Threading;
 using System.Windows.Forms;
 using ExcelStandIn;
 using Microsoft.Office.Interop.Excel;
+using MiroRel.Controller;
 using MiroRel.Controller.Forms;
+using MiroRel.Controller.Forms.Migration;
 using MiroRel.Logic.Core;
+using MiroRel.UI.Forms.Migration;
 using MiroRel.UI.Forms.Premigration;
+using MiroRel.UI.Util;
+using PWInspector.Common.Models;
 using Xunit;
 using Application = System.Windows.Forms.Application;
 using Button = System.Windows.Forms.Button;
@@ -23,6 +28,9 @@ namespace ObmeVo.Tests
     public class MigrationAndSaveTests
     {
         private const string PieceName = "=PW_PieceProperty(\"Gearbox\",\"Housing\",\"Housing 001\",\"Piece Name\")";
+        private const string Gearbox = "f786cdd7-9ec9-4341-b8ec-9e964dc3cdac";
+        private const string Housing = "04c00ec5-1dc9-47b8-a6f3-5471a4764e93";
+        private const string Housing002 = "a5dd09c3-961f-4cae-8d72-18cfa3c9c85c";
 
         private static XlApplication StartExcel()
         {
@@ -36,15 +44,14 @@ namespace ObmeVo.Tests
         /// A workbook written by the given version of the add-in: saved with that version in its
         /// report part, closed and opened again.
         /// </summary>
-        private static IReportWorkbook OpenOldWorkbook(XlApplication app, RLVersion version, params string[] formulas)
+        private static IReportWorkbook OpenOldWorkbook(XlApplication app, RLVersion version, string formula, Action<IReportSheet> fill = null)
         {
             Workbook book = app.Workbooks.Add();
             Worksheet ws = book.Worksheets[1];
-            for (int i = 0; i < formulas.Length; i++)
-            {
-                ws.Cells[i + 1, 1].Formula = formulas[i];
-            }
-            ObmeVoApp.App.FindWorkbook(book).ReportVersion = version;
+            ws.Cells[1, 1].Formula = formula;
+            IReportWorkbook report = ObmeVoApp.App.FindWorkbook(book);
+            fill?.Invoke(report.Sheets[0]);
+            report.ReportVersion = version;
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xlsx");
             book.SaveAs(file);
             book.Close();
@@ -130,6 +137,110 @@ namespace ObmeVo.Tests
                 Assert.True(IsVersion(report.ReportVersion, MiroRel.Logic.Core.ObmeVo.GetAddinVersion()));
                 Assert.Empty(Application.OpenForms.OfType<MigrationLegacyForm>());
                 report.Workbook.Saved = true;
+                app.Quit();
+            }
+        }
+    
+
+        [Fact]
+        public void SkippingTheConversionLeavesTheWorkbookAsItWas()
+        {
+            using (new StandInServer())
+            {
+                XlApplication app = StartExcel();
+                IReportWorkbook report = OpenOldWorkbook(app, new RLVersion { Year = 20, Major = 1 }, PieceName);
+                bool closed = false;
+                IMigrationLegacyController controller = LegacyController(() => closed = true);
+
+                Assert.True(controller.IsMigrationNeeded());
+                controller.LaunchForm();
+                Click(Application.OpenForms.OfType<MigrationLegacyForm>().Single(), "btnCancel");
+                Pump(() => closed);
+
+                Assert.Equal(PieceName, ((Worksheet)report.Workbook.Worksheets[1]).Cells[1, 1].Formula);
+                Assert.True(IsVersion(report.ReportVersion, new RLVersion { Year = 20, Major = 1 }));
+                report.Workbook.Saved = true;
+                app.Quit();
+            }
+        }
+
+        [Fact]
+        public void AWorkbookOf2021WithControlNamesIsConvertedAgainstTheRunningInstances()
+        {
+            using (new StandInServer())
+            {
+                XlApplication app = StartExcel();
+                const string Control = "=PW_ControlPropertyFromObject(\"Gearbox\",\"Housing\",\"Housing 001\",\"Circle 1\",\"Diameter\",\"Meas\")";
+                IReportWorkbook report = OpenOldWorkbook(app, new RLVersion { Year = 21, Major = 4 }, Control);
+                bool closed = false;
+                IMigrationLegacyController controller = LegacyController(() => closed = true);
+
+                Assert.True(controller.IsMigrationNeeded());
+                controller.LaunchForm();
+                WhenShown<MigrationDialog>(dialog => Click(dialog, "btnOk"));
+                Click(Application.OpenForms.OfType<MigrationLegacyForm>().Single(), "btnConvert");
+                Pump(() => closed);
+
+                Assert.Contains("\"Circle 1\",\"Diameter\",\"Meas\")", ((Worksheet)report.Workbook.Worksheets[1]).Cells[1, 1].Formula);
+                Assert.True(IsVersion(report.ReportVersion, MiroRel.Logic.Core.ObmeVo.GetAddinVersion()));
+                report.Workbook.Saved = true;
+                app.Quit();
+            }
+        }
+
+        [Fact]
+        public void OldPieceIdsOf2022AreReplacedByThePiecesTheUserChoosesAfterAPreview()
+        {
+            using (new StandInServer())
+            {
+                XlApplication app = StartExcel();
+                string oldId = Guid.NewGuid().ToString(), oldSnapId = Guid.NewGuid().ToString(), snapId = "PWSNAP_FrontView_" + Guid.NewGuid();
+                string png = Path.Combine(Path.GetTempPath(), snapId + ".png");
+                new System.Drawing.Bitmap(64, 48).Save(png);
+                IReportWorkbook report = OpenOldWorkbook(app, new RLVersion { Year = 21, Major = 6 }, PieceName.Replace("Housing 001", oldId), sheet =>
+                {
+                    sheet.Worksheet.Shapes.AddPicture(png, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoCTrue, 0, 40, 64, 48);
+                    ((Picture)sheet.Worksheet.Pictures(1)).Name = snapId;
+                    sheet.ListSnap.Add(new PWSnap(snapId, new Context { Workspace = Gearbox, Project = Housing, Piece = oldSnapId }));
+                });
+                Workbook book = report.Workbook;
+                Assert.Equal(1, ((Worksheet)book.Worksheets[1]).Pictures().Count);
+                Assert.Equal(snapId, report.Sheets[0].GetSnaps().Single().Id);
+                bool closed = false;
+                var controller = new MigrationController(report, new MigrationIdsForm(), new MigrationIdsDialog(),
+                    new MigrationErrorHandler(new MigrationDialog()), new LaunchInstancesController(report, null), new SnapPreviewForm(), new ClipboardUtil());
+                controller.OnClose += (s, e) =>
+                {
+                    if (controller.MigrationWasCompleted())
+                    {
+                        controller.UpdateVersion();
+                    }
+                    closed = true;
+                };
+
+                Assert.True(controller.IsMigrationNeeded());
+                WhenShown<MigrationIdsDialog>(dialog => Click(dialog, "btnOk"));
+                var launch = controller.LaunchConfirmationDialog();
+                Pump(() => launch.IsCompleted);
+                MigrationIdsForm form = Application.OpenForms.OfType<MigrationIdsForm>().Single();
+                var grid = (DataGridView)form.Controls.Find("grid", true).Single();
+                Assert.Equal(new[] { oldId, oldSnapId }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["colPieceId"].Value));
+                typeof(DataGridView).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(grid, new object[] { new DataGridViewCellEventArgs(grid.Columns["colCellValue"].Index, 1) });
+                SnapPreviewForm preview = Application.OpenForms.OfType<SnapPreviewForm>().Single();
+                // The picture goes through the system clipboard, which carries no images under Mono.
+                Assert.True(preview.Visible);
+                grid.Rows[0].Cells["colPieceName"].Value = "Housing 002";
+                grid.Rows[1].Cells["colPieceName"].Value = "Housing 002";
+                Click(form, "btnConvert");
+                Pump(() => form.Controls.Find("lblResult", true).Single().Visible);
+                Click(form, "btnCancel");
+                Pump(() => closed);
+
+                Assert.Contains(PieceName.Replace("Housing 001", Housing002).Substring(1), (string)((Worksheet)book.Worksheets[1]).Cells[1, 1].Formula);
+                Assert.Equal(Housing002, report.Sheets[0].ListSnap.Single().Context.Piece);
+                Assert.True(IsVersion(report.ReportVersion, MiroRel.Logic.Core.ObmeVo.GetAddinVersion()));
+                book.Saved = true;
                 app.Quit();
             }
         }
