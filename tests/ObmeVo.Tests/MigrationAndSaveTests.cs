@@ -181,7 +181,7 @@ namespace ObmeVo.Tests
                 Click(Application.OpenForms.OfType<MigrationLegacyForm>().Single(), "btnConvert");
                 Pump(() => closed);
 
-                Assert.Contains("\"Circle 1\",\"Diameter\",\"Meas\")", ((Worksheet)report.Workbook.Worksheets[1]).Cells[1, 1].Formula);
+                Assert.Contains("\"Circle 1\",\"Diameter\",\"Meas\")", (string)((Worksheet)report.Workbook.Worksheets[1]).Cells[1, 1].Formula);
                 Assert.True(IsVersion(report.ReportVersion, MiroRel.Logic.Core.ObmeVo.GetAddinVersion()));
                 report.Workbook.Saved = true;
                 app.Quit();
