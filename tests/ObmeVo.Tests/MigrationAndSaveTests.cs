@@ -73,10 +73,15 @@ namespace ObmeVo.Tests
         /// <summary>Once a form of the type shows (a modal one included), answers it.</summary>
         private static void WhenShown<T>(Action<T> answer) where T : Form
         {
+            WhenShown<T>(f => true, answer);
+        }
+
+        private static void WhenShown<T>(Func<T, bool> which, Action<T> answer) where T : Form
+        {
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && which(f));
                 if (form != null)
                 {
                     timer.Stop();
@@ -84,6 +89,11 @@ namespace ObmeVo.Tests
                 }
             };
             timer.Start();
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
         }
 
         private static void Click(Form form, string button)
@@ -243,6 +253,105 @@ namespace ObmeVo.Tests
                 book.Saved = true;
                 app.Quit();
             }
+        }
+    
+
+        /// <summary>The message box the add-in asks with, answered with the given button.</summary>
+        private static void AnswerMessageBox(DialogResult answer, Action asked = null)
+        {
+            WhenShown<Form>(box => box.GetType().Name == "MessageBoxForm", box =>
+            {
+                asked?.Invoke();
+                box.DialogResult = answer;
+            });
+        }
+
+        [Fact]
+        public void SavingWritesTheReportPartWithVersionSnapshotsAndProjects()
+        {
+            using (new StandInServer())
+            {
+                XlApplication app = StartExcel();
+                string snapId = "PWSNAP_FrontView_" + Guid.NewGuid();
+                string png = Path.Combine(Path.GetTempPath(), snapId + ".png");
+                new System.Drawing.Bitmap(64, 48).Save(png);
+                Workbook book = app.Workbooks.Add();
+                IReportWorkbook report = ObmeVoApp.App.FindWorkbook(book);
+                report.Sheets[0].Worksheet.Shapes.AddPicture(png, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoCTrue, 0, 0, 64, 48);
+                ((Picture)report.Sheets[0].Worksheet.Pictures(1)).Name = snapId;
+                report.Sheets[0].ListSnap.Add(new PWSnap(snapId, new Context { Workspace = Gearbox, Project = Housing, Piece = Housing002 }));
+                report.RegisterReportSource("C:/Inspections/Gearbox.pwk", Gearbox, Housing, "Housing", "2024.1");
+                string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xlsx");
+                book.SaveAs(file);
+                book.Save();
+
+                string xml = book.CustomXMLParts.Cast<Microsoft.Office.Core.CustomXMLPart>().Single().XML;
+                Assert.StartsWith("<ObmeVo><AddInVersion year=\"1\" major=\"0\"", xml);
+                Assert.Contains("<ID>" + snapId + "</ID>", xml);
+                Assert.Contains(Housing, xml.Substring(xml.IndexOf("<ProjectData>")));
+                book.Close();
+                report = ObmeVoApp.App.FindWorkbook(((XlWorkbooks)app.Workbooks).Open(file));
+                Assert.Equal(Housing002, report.ListSnap.Single().Context.Piece);
+                Assert.True(IsVersion(report.ReportVersion, MiroRel.Logic.Core.ObmeVo.GetAddinVersion()));
+                app.Quit();
+            }
+        }
+
+        [Fact]
+        public void ClosingAnUnsavedWorkbookAsksToSaveWithTheSaveAsChoicesUntilCancelled()
+        {
+            XlApplication app = StartExcel();
+            Workbook book = app.Workbooks.Add();
+            ((Worksheet)book.Worksheets[1]).Cells[1, 1].Value = 1;
+            string[] choices = null;
+            AnswerMessageBox(DialogResult.Yes, () => WhenShown<Form>(f => f.GetType().Name == "DialogForm", dialog =>
+            {
+                choices = Descendants(dialog).OfType<ComboBox>().SelectMany(c => c.Items.Cast<object>()).Select(e => e.ToString()).ToArray();
+                AnswerMessageBox(DialogResult.Cancel);
+                dialog.DialogResult = DialogResult.Cancel;
+            }));
+
+            book.Close();
+
+            Assert.Contains(book, app.Workbooks.Cast<Workbook>());
+            Assert.Contains("Excel Macro-Enabled Workbook (*.xlsm)", choices);
+            Assert.Contains("PDF (*.pdf)", choices);
+            book.Saved = true;
+            app.Quit();
+        }
+
+        [Fact]
+        public void DontSaveClosesTheWorkbookWithoutASecondPrompt()
+        {
+            XlApplication app = StartExcel();
+            Workbook book = app.Workbooks.Add();
+            ((Worksheet)book.Worksheets[1]).Cells[1, 1].Value = 1;
+            int asked = 0;
+            app.SavePrompt = wb => ++asked > 0;
+            AnswerMessageBox(DialogResult.No, () => asked++);
+
+            book.Close();
+
+            Assert.Equal(1, asked);
+            Assert.DoesNotContain(book, app.Workbooks.Cast<Workbook>());
+            app.Quit();
+        }
+
+        [Fact]
+        public void SavingInAnotherFormatThanXlsxOrXlsmIsReportedAsUnsafe()
+        {
+            XlApplication app = StartExcel();
+            Workbook book = app.Workbooks.Add();
+            IReportWorkbook saved = null;
+            ObmeVoApp.App.OnWorkbookSaved += (s, report) => saved = report;
+
+            book.SaveAs(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xls"), XlFileFormat.xlExcel8);
+
+            Assert.Same(ObmeVoApp.App.FindWorkbook(book), saved);
+            Assert.False(saved.IsSafeFormat());
+            book.SaveAs(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xlsm"), XlFileFormat.xlOpenXMLWorkbookMacroEnabled);
+            Assert.True(saved.IsSafeFormat());
+            app.Quit();
         }
     }
 }
