@@ -9,6 +9,7 @@ using MiroRel.Controller;
 using MiroRel.Controller.Forms;
 using MiroRel.Controller.Forms.Migration;
 using MiroRel.Logic.Core;
+using MiroRel.UI.Forms;
 using MiroRel.UI.Forms.Migration;
 using MiroRel.UI.Forms.Premigration;
 using MiroRel.UI.Util;
@@ -114,7 +115,7 @@ namespace ObmeVo.Tests
         private static IMigrationLegacyController LegacyController(Action onClose)
         {
             var controller = new MigrationLegacyController(new MigrationLegacyForm(), new MigrationDialog(),
-                new LaunchInstancesController(ObmeVoApp.App.ActiveWorkbook, null));
+                new LaunchInstancesController(ObmeVoApp.App.ActiveWorkbook, new LaunchInstancesDialog()));
             controller.OnClose += (s, e) =>
             {
                 if (controller.MigrationWasCompleted())
@@ -218,7 +219,7 @@ namespace ObmeVo.Tests
                 Assert.Equal(snapId, report.Sheets[0].GetSnaps().Single().Id);
                 bool closed = false;
                 var controller = new MigrationController(report, new MigrationIdsForm(), new MigrationIdsDialog(),
-                    new MigrationErrorHandler(new MigrationDialog()), new LaunchInstancesController(report, null), new SnapPreviewForm(), new ClipboardUtil());
+                    new MigrationErrorHandler(new MigrationDialog()), new LaunchInstancesController(report, new LaunchInstancesDialog()), new SnapPreviewForm(), new ClipboardUtil());
                 controller.OnClose += (s, e) =>
                 {
                     if (controller.MigrationWasCompleted())
@@ -286,7 +287,8 @@ namespace ObmeVo.Tests
                 book.Save();
 
                 string xml = book.CustomXMLParts.Cast<Microsoft.Office.Core.CustomXMLPart>().Single().XML;
-                Assert.StartsWith("<ObmeVo><AddInVersion year=\"1\" major=\"0\"", xml);
+                RLVersion version = MiroRel.Logic.Core.ObmeVo.GetAddinVersion();
+                Assert.StartsWith("<ObmeVo><AddInVersion year=\"" + version.Year + "\" major=\"" + version.Major + "\"", xml);
                 Assert.Contains("<ID>" + snapId + "</ID>", xml);
                 Assert.Contains(Housing, xml.Substring(xml.IndexOf("<ProjectData>")));
                 book.Close();
