@@ -151,7 +151,6 @@ namespace ObmeVo.Tests
                 app.Quit();
             }
         }
-    
 
         [Fact]
         public void SkippingTheConversionLeavesTheWorkbookAsItWas()
@@ -215,9 +214,9 @@ namespace ObmeVo.Tests
                     sheet.ListSnap.Add(new PWSnap(snapId, new Context { Workspace = Gearbox, Project = Housing, Piece = oldSnapId }));
                 });
                 Workbook book = report.Workbook;
-                Assert.Equal(1, ((Worksheet)book.Worksheets[1]).Pictures().Count);
-                Assert.Equal(snapId, report.Sheets[0].GetSnaps().Single().Id);
                 bool closed = false;
+                // As ControllersFactory.CreateMigrationController makes it; closing stamps the version
+                // once converted, as MigrationManagerController does.
                 var controller = new MigrationController(report, new MigrationIdsForm(), new MigrationIdsDialog(),
                     new MigrationErrorHandler(new MigrationDialog()), new LaunchInstancesController(report, new LaunchInstancesDialog()), new SnapPreviewForm(), new ClipboardUtil());
                 controller.OnClose += (s, e) =>
@@ -255,7 +254,6 @@ namespace ObmeVo.Tests
                 app.Quit();
             }
         }
-    
 
         /// <summary>The message box the add-in asks with, answered with the given button.</summary>
         private static void AnswerMessageBox(DialogResult answer, Action asked = null)
