@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -31,27 +30,63 @@ namespace ObmeVo.Tests
         private const string Gearbox = "C:/Inspections/Gearbox.pwk";
 
         /// <summary>
-        /// Runs the test on a thread with a WinForms message loop, as the pane runs in Excel: the
-        /// panels marshal their updates to the thread that owns them.
+        /// Mono's WindowsFormsSynchronizationContext posts through one control made on the first
+        /// thread that uses it, so that thread has to outlive the tests: it is made here, on a
+        /// thread whose message loop runs as long as the test process.
         /// </summary>
-        private static void OnUiThread(Func<Task> test)
+        private static readonly Lazy<SynchronizationContext> UiContext = new Lazy<SynchronizationContext>(() =>
         {
-            Exception failure = null;
+            SynchronizationContext context = null;
+            var ready = new ManualResetEvent(false);
             var thread = new Thread(() =>
             {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                SynchronizationContext.Current.Post(async _ =>
-                {
-                    try { await test(); }
-                    catch (Exception e) { failure = e; }
-                    finally { Application.ExitThread(); }
-                }, null);
+                context = new WindowsFormsSynchronizationContext();
+                SynchronizationContext.SetSynchronizationContext(context);
+                ready.Set();
                 Application.Run();
-            });
+            }) { IsBackground = true };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            thread.Join();
-            if (failure != null) ExceptionDispatchInfo.Capture(failure).Throw();
+            ready.WaitOne();
+            return context;
+        });
+
+        /// <summary>
+        /// Runs the test on that thread, in a window, as the pane runs in Excel (the panels
+        /// marshal their updates to the thread that owns them); the Excel stand-in with the
+        /// add-in loaded is attached to the window.
+        /// </summary>
+        private static void InWindow(Func<Form, Task> test)
+        {
+            var done = new TaskCompletionSource<bool>();
+            UiContext.Value.Post(async _ =>
+            {
+                var window = new Form { Width = 800, Height = 600, ShowInTaskbar = false };
+                window.Show();
+                var app = new XlApplication();
+                try
+                {
+                    app.AttachWindow(SynchronizationContext.Current, window.Handle);
+                    app.Workbooks.Add();
+                    app.LoadAddIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObmeVoForExcel_Inspector.dna"));
+                    await test(window);
+                    done.SetResult(true);
+                }
+                catch (Exception ex)
+                {
+                    done.SetException(ex);
+                }
+                finally
+                {
+                    foreach (Microsoft.Office.Interop.Excel.Workbook wb in app.Workbooks)
+                    {
+                        wb.Saved = true;
+                    }
+                    app.Quit();
+                    window.Close();
+                }
+            }, null);
+            Assert.True(done.Task.Wait(TimeSpan.FromMinutes(2)), "the UI thread did not finish");
         }
 
         private static List<object> Column(Control panel, string grid, int column)
@@ -72,10 +107,7 @@ namespace ObmeVo.Tests
         {
             using (var server = new StandInServer())
             {
-                var app = new XlApplication();
-                app.LoadAddIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObmeVoForExcel_Inspector.dna"));
-                app.Workbooks.Add();
-                OnUiThread(async () =>
+                InWindow(async window =>
                 {
                     DataSourceData data = await new RoutingTable().StartInstanceServer(Gearbox, "Housing");
                     IPolyworksDataSource ds = data.DataSource;
@@ -105,9 +137,7 @@ namespace ObmeVo.Tests
                         page.Controls.Add(panel);
                         tabs.TabPages.Add(page);
                     }
-                    var form = new Form { Width = 800, Height = 600 };
-                    form.Controls.Add(tabs);
-                    form.Show();
+                    window.Controls.Add(tabs);
 
                     Type managerType = typeof(IViewTreeDisplay).Assembly.GetType("MiroRel.UI.TaskPane.TreeViewPanelManager");
                     object manager = Activator.CreateInstance(managerType);
@@ -152,14 +182,8 @@ namespace ObmeVo.Tests
                     Control snapshotPanel = await select(TreeNodeObj.TreeNodeType.ReportItemSnapshot, items[0].Id, "Overview");
                     Assert.Equal(48, snapshotPanel.Controls.Find("pictureBox1", true).Cast<PictureBox>().Single().Image.Height);
 
-                    form.Close();
                     await ObmeVoApp.App.ActiveWorkbook.Disconnect();
                 });
-                foreach (Microsoft.Office.Interop.Excel.Workbook wb in app.Workbooks)
-                {
-                    wb.Saved = true;
-                }
-                Assert.True(app.Quit());
             }
         }
     }
