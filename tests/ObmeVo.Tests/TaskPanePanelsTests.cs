@@ -186,5 +186,30 @@ namespace ObmeVo.Tests
                 });
             }
         }
+
+        [Fact]
+        public void ASortedColumnOfNumbersIsLeftToThePanelLogicAnyOtherIsSortedByItsText()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Control");
+            table.Columns.Add("Meas");
+            table.Rows.Add("X", "119.97");
+            table.Rows.Add("Diameter", "25.021");
+            var grid = new DataGridView();
+            new Form { Controls = { grid } }.CreateControl();
+            grid.DataSource = table;
+            var calls = new List<string>();
+            var sorter = new MiroRel.Controller.Managers.DimensionsSortManager(grid,
+                asc => calls.Add("sort " + asc), () => table, (asc, column) => calls.Add("number " + asc + " " + column));
+
+            sorter.SortColumn(1, SortOrder.Descending);
+            sorter.SortColumn(0, SortOrder.Ascending);
+            Assert.Equal("[Control] ASC", table.DefaultView.Sort);
+            Assert.Equal(SortOrder.Ascending, grid.Columns[0].HeaderCell.SortGlyphDirection);
+            Assert.Equal(SortOrder.None, grid.Columns[1].HeaderCell.SortGlyphDirection);
+            sorter.SortColumn(0, SortOrder.None);
+
+            Assert.Equal(new[] { "number False Meas", "sort " }, calls);
+        }
     }
 }
