@@ -56,7 +56,7 @@ namespace ObmeVo.Tests
         /// marshal their updates to the thread that owns them); the Excel stand-in with the
         /// add-in loaded is attached to the window.
         /// </summary>
-        private static void InWindow(Func<Form, Task> test)
+        private static void InWindow(Func<XlApplication, Form, Task> test)
         {
             var done = new TaskCompletionSource<bool>();
             UiContext.Value.Post(async _ =>
@@ -69,7 +69,7 @@ namespace ObmeVo.Tests
                     app.AttachWindow(SynchronizationContext.Current, window.Handle);
                     app.Workbooks.Add();
                     app.LoadAddIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObmeVoForExcel_Inspector.dna"));
-                    await test(window);
+                    await test(app, window);
                     done.SetResult(true);
                 }
                 catch (Exception ex)
@@ -107,7 +107,7 @@ namespace ObmeVo.Tests
         {
             using (var server = new StandInServer())
             {
-                InWindow(async window =>
+                InWindow(async (app, window) =>
                 {
                     DataSourceData data = await new RoutingTable().StartInstanceServer(Gearbox, "Housing");
                     IPolyworksDataSource ds = data.DataSource;
@@ -182,6 +182,49 @@ namespace ObmeVo.Tests
                     Control snapshotPanel = await select(TreeNodeObj.TreeNodeType.ReportItemSnapshot, items[0].Id, "Overview");
                     Assert.Equal(48, snapshotPanel.Controls.Find("pictureBox1", true).Cast<PictureBox>().Single().Image.Height);
 
+                    await ObmeVoApp.App.ActiveWorkbook.Disconnect();
+                });
+            }
+        }
+
+        [Fact]
+        public void ABlockSelectedInADimensionsGridIsInsertedAtTheActiveCellWithoutItsHiddenColumns()
+        {
+            using (new StandInServer())
+            {
+                InWindow(async (app, window) =>
+                {
+                    DataSourceData data = await new RoutingTable().StartInstanceServer(Gearbox, "Housing");
+                    await ObmeVoApp.App.ActiveWorkbook.Connect(data.DataSource);
+                    var piece = (Piece)await data.DataSource.GetActivePiece(data.WorkspaceId, data.ProjectId);
+                    ControlView view = (await data.DataSource.GetControlViews(data.WorkspaceId, data.ProjectId, piece.Id)).Single();
+                    var panel = new ControlViewDimensions();
+                    panel.SetLangModel(new PolyworksTaskPanelLangModel());
+                    window.Controls.Add(panel);
+                    var ctx = new Context { Workspace = data.WorkspaceId, WorkspaceName = "Gearbox", Project = data.ProjectId, ProjectName = "Housing",
+                        Piece = piece.Id, PieceName = piece.PieceName, ControlView = view.Id, ControlViewName = view.Name };
+                    await panel.LoadDisplayAsync(new TreeNodeObj { Type = TreeNodeObj.TreeNodeType.ControlView, Id = view.Id, Name = view.Name }, ctx);
+
+                    var grid = (DimensionsGrid)panel.Controls.Find("DimensionsGrid", true).Single();
+                    var dg = (DataGridView)grid.Controls.Find("dgDimensions", true).Single();
+                    DataGridViewColumn control = dg.Columns.Cast<DataGridViewColumn>().Single(c => c.DataPropertyName == "Control");
+                    DataGridViewColumn meas = dg.Columns.Cast<DataGridViewColumn>().Single(c => c.DataPropertyName == "Meas");
+                    dg.Columns.Cast<DataGridViewColumn>().Single(c => c.DataPropertyName == "Nom").Visible = false;
+                    dg.ClearSelection();
+                    foreach (int row in new[] { 1, 2 })
+                    {
+                        dg[control.Index, row].Selected = true;
+                        dg[meas.Index, row].Selected = true;
+                    }
+                    await grid.Insert();
+
+                    var sheet = (Microsoft.Office.Interop.Excel.Worksheet)app.ActiveSheet;
+                    string[] formulas = new[] { "A1", "B1", "A2", "B2", "C1", "A3" }.Select(a => (string)sheet.Range[a].Formula).ToArray();
+                    Assert.Contains("\"Front View\",\"Circle 1\",\"Diameter\",\"Control\"", formulas[0]);
+                    Assert.Contains("\"Diameter\",\"Meas\"", formulas[1]);
+                    Assert.Contains("\"Circle 1\",\"X\",\"Control\"", formulas[2]);
+                    Assert.Contains("\"X\",\"Meas\"", formulas[3]);
+                    Assert.Equal(new[] { "", "" }, formulas.Skip(4));
                     await ObmeVoApp.App.ActiveWorkbook.Disconnect();
                 });
             }
