@@ -41,7 +41,8 @@ namespace ObmeVo.Tests
                 App.LoadAddIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObmeVoForExcel_Inspector.dna"));
                 Report = ObmeVoApp.App.ActiveWorkbook;
                 Sheet = Book.Worksheets[1];
-                // As PolyworksTaskPanelController connects the active workbook.
+                // As PolyworksTaskPanelController connects the active workbook; without the ribbon
+                // (not built yet) the undo button's refresh fails and is logged.
                 new RLUndoController(Report, null, Messages);
                 DataSourceData source = await new RoutingTable().StartInstanceServer(Gearbox, "Housing");
                 await Report.Connect(source.DataSource);
@@ -50,8 +51,8 @@ namespace ObmeVo.Tests
                 return this;
             }
 
-            /// <summary>The context the tree gives a panel for a node below the active piece (panels
-            /// build their logic on the active workbook).</summary>
+            /// <summary>The context the tree gives a panel for a node below the active piece; the
+            /// panels build their logic on the active workbook, as here.</summary>
             public Context PieceContext() => Report.Context.Ctx;
 
             public void Dispose()
