@@ -20,45 +20,69 @@ namespace ObmeVo.Tests
     /// real views on a connected workbook, the Excel stand-in's main thread being a WinForms thread.
     /// </summary>
     [Collection(StandInServer.Collection)]
-    public class MultiPieceTests
+    public partial class MultiPieceTests
     {
         private const string Workspace = "C:/Inspections/Gearbox.pwk";
 
-        private static string PieceProperty(string piece) => $"=PW_PieceProperty(\"Gearbox\",\"Housing\",\"{piece}\",\"Piece Name\")";
+        private static string PieceProperty(string piece) => $"=PW_PieceProperty(\"Gearbox\",\"Housing\",\"{piece}\",\"PieceName\")";
 
         /// <summary>The formula as the copy writes it: its value kept as IFERROR fallback.</summary>
         private static string Written(string piece) => $"=IFERROR({PieceProperty(piece).Substring(1)},\"{piece}\")";
 
-        /// <summary>Runs the body on a WinForms thread that Excel's queued macros are posted to.</summary>
-        private static void OnExcelThread(Func<XlApplication, Task> body)
+        /// <summary>
+        /// One WinForms thread for all these tests (WinForms on Mono keeps to the first thread that
+        /// uses it), with a window whose handle stands for Excel's.
+        /// </summary>
+        private static readonly Lazy<Tuple<SynchronizationContext, IntPtr>> ExcelThread = new Lazy<Tuple<SynchronizationContext, IntPtr>>(() =>
         {
-            Exception failure = null;
+            var ready = new TaskCompletionSource<Tuple<SynchronizationContext, IntPtr>>();
             var thread = new Thread(() =>
             {
                 SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                 var window = new Form();
-                var app = new XlApplication();
-                app.AttachWindow(SynchronizationContext.Current, window.Handle);
-                app.LoadAddIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObmeVoForExcel_Inspector.dna"));
-                Task run = body(app);
-                while (!run.IsCompleted)
+                ready.SetResult(Tuple.Create(SynchronizationContext.Current, window.Handle));
+                Application.Run();
+            }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            return ready.Task.Result;
+        });
+
+        /// <summary>Runs the body on Excel's main thread, a WinForms thread its queued macros are posted to.</summary>
+        private static void OnExcelThread(Func<XlApplication, Task> body)
+        {
+            SynchronizationContext context = ExcelThread.Value.Item1;
+            var done = new TaskCompletionSource<Exception>();
+            context.Post(async state =>
+            {
+                XlApplication app = null;
+                Exception failure = null;
+                try
                 {
-                    Application.DoEvents();
-                    Thread.Sleep(5);
+                    app = new XlApplication();
+                    app.AttachWindow(context, ExcelThread.Value.Item2);
+                    app.LoadAddIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObmeVoForExcel_Inspector.dna"));
+                    await body(app);
                 }
-                failure = run.Exception?.InnerException;
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(e => e.Visible).ToList())
+                {
+                    form.Close();
+                }
                 foreach (Workbook wb in app.Workbooks)
                 {
                     wb.Saved = true;
                 }
                 app.Quit();
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            Assert.True(thread.Join(TimeSpan.FromMinutes(2)), "timed out");
-            if (failure != null)
+                done.SetResult(failure);
+            }, null);
+            Assert.True(done.Task.Wait(TimeSpan.FromMinutes(2)), "timed out");
+            if (done.Task.Result != null)
             {
-                throw new Exception("failed on Excel's thread", failure);
+                throw new Exception("failed on Excel's thread", done.Task.Result);
             }
         }
 
