@@ -1,6 +1,7 @@
 using Microsoft.Office.Interop.Excel;
 using MiroRel.Addin;
 using MiroRel.Controller.Util;
+using MiroRel.UI.Forms;
 using MiroRel.UI.UI.Forms;
 using System;
 using System.Linq;
@@ -29,6 +30,7 @@ namespace MiroRel.Logic.Core
             ExcelApp = app;
             ObmeVo = new ObmeVo(app);
             SaveHandler = new SaveHandler(new ExcelSaveUtil(new CustomDialog()));
+            GraphWarning = new GraphSheetWarning(new ViewFactory());
 
             ExcelApp.WorkbookOpen += ExcelApp_WorkbookOpen;
             // A new workbook is loaded like an opened one, before Workbooks.Add returns, which
