@@ -1,5 +1,6 @@
 // Stand-in for Excel-DNA's loading of an add-in and for Office's ribbon: reads the .dna file, loads
-// its ExternalLibrary assembly, registers each public static [ExcelFunction] method under its name,
+// its ExternalLibrary assembly (the assemblies it refers to are found in its folder, whatever their
+// version), registers each public static [ExcelFunction] method under its name,
 // calls AutoOpen of each IExcelAddIn, creates each ExcelRibbon subclass, reads its customUI XML and
 // calls the onLoad callback with the ribbon (IRibbonUI). Callbacks named in the XML are called by
 // name on the ribbon object; what they throw is logged on stderr, as Excel swallows it.
@@ -22,6 +23,11 @@ namespace ExcelStandIn
             var folder = Path.GetDirectoryName(Path.GetFullPath(dnaPath));
             var libraries = dna.Root.Elements().Where(e => e.Name.LocalName == "ExternalLibrary").ToList();
             if (libraries.Count == 0) throw new InvalidDataException(dnaPath + " names no ExternalLibrary.");
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+            {
+                var file = Path.Combine(folder, new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+            };
             foreach (var library in libraries)
             {
                 Load(app, Assembly.LoadFrom(Path.Combine(folder, (string)library.Attribute("Path"))));

@@ -38,6 +38,13 @@ namespace ExcelStandIn
             Read(Items, null);
         }
 
+        /// <summary>What was invalidated before the window showed is read when it shows.</summary>
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            Read(Items, null);
+        }
+
         private ToolStripItem Item(XElement control, bool inMenu)
         {
             ToolStripItem item;
