@@ -40,7 +40,8 @@ namespace ObmeVo.Tests
             Assert.True(app.Quit());
         }
 
-        /// <summary>Answers each dialog of this type that shows (the click that opened it waits), until disposed.</summary>
+        /// <summary>Answers each dialog of this type that shows (the click that opened it waits), until
+        /// disposed; then the dialogs answered are disposed, so that none stays among the open forms.</summary>
         private static IDisposable Answering<T>(Action<T> answer) where T : Form
         {
             var answered = new HashSet<Form>();
@@ -49,6 +50,13 @@ namespace ObmeVo.Tests
             {
                 T form = System.Windows.Forms.Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && !answered.Contains(f));
                 if (form != null && answered.Add(form)) answer(form);
+            };
+            timer.Disposed += (s, e) =>
+            {
+                foreach (Form form in answered)
+                {
+                    form.Dispose();
+                }
             };
             timer.Start();
             return timer;
