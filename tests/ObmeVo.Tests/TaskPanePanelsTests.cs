@@ -34,22 +34,7 @@ namespace ObmeVo.Tests
         /// thread that uses it, so that thread has to outlive the tests: it is made here, on a
         /// thread whose message loop runs as long as the test process.
         /// </summary>
-        private static readonly Lazy<SynchronizationContext> UiContext = new Lazy<SynchronizationContext>(() =>
-        {
-            SynchronizationContext context = null;
-            var ready = new ManualResetEvent(false);
-            var thread = new Thread(() =>
-            {
-                context = new WindowsFormsSynchronizationContext();
-                SynchronizationContext.SetSynchronizationContext(context);
-                ready.Set();
-                Application.Run();
-            }) { IsBackground = true };
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            ready.WaitOne();
-            return context;
-        });
+        private static Lazy<SynchronizationContext> UiContext => TaskPaneTests.UiContext;
 
         /// <summary>
         /// Runs the test on that thread, in a window, as the pane runs in Excel (the panels

@@ -24,44 +24,41 @@ namespace ObmeVo.Tests
     [Collection(StandInServer.Collection)]
     public class TaskPaneTests
     {
-        private static Form window;
-
         /// <summary>
-        /// The one thread of these tests that owns windows, with its message loop (WinForms on Mono
-        /// takes one such thread per process), as Excel's main thread.
+        /// Mono's WindowsFormsSynchronizationContext posts through one control made on the first
+        /// thread that uses it, so every UI test of the process runs on that thread: one whose
+        /// message loop lives as long as the test process (made here unless another class did).
         /// </summary>
-        private static Form Window()
+        internal static readonly Lazy<SynchronizationContext> UiContext = new Lazy<SynchronizationContext>(() =>
         {
-            lock (typeof(TaskPaneTests))
+            SynchronizationContext context = null;
+            var ready = new ManualResetEventSlim();
+            var thread = new Thread(() =>
             {
-                if (window == null)
-                {
-                    var ready = new ManualResetEventSlim();
-                    var thread = new Thread(() =>
-                    {
-                        var form = new Form { ShowInTaskbar = false };
-                        form.Load += (s, e) => { window = form; ready.Set(); };
-                        Application.Run(form);
-                    }) { IsBackground = true };
-                    thread.SetApartmentState(ApartmentState.STA);
-                    thread.Start();
-                    ready.Wait();
-                }
-                return window;
-            }
-        }
+                context = new WindowsFormsSynchronizationContext();
+                SynchronizationContext.SetSynchronizationContext(context);
+                ready.Set();
+                Application.Run();
+            }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            ready.Wait();
+            return context;
+        });
 
         /// <summary>
-        /// Runs body on the window thread with Excel and the add-in started; modal dialogs that
-        /// open meanwhile are handed to answer, checked every 100 ms (none expected without it).
+        /// Runs body on the UI thread with Excel and the add-in started in a window, as in Excel;
+        /// modal dialogs that open meanwhile are handed to answer, checked every 100 ms (none is
+        /// expected without it).
         /// </summary>
         private static void OnUiThread(Func<XlApplication, Task> body, Action<Form> answer = null)
         {
             Exception failure = null, unexpected = null;
             var done = new ManualResetEventSlim();
-            Form main = Window();
-            main.BeginInvoke((Action)(async () =>
+            UiContext.Value.Post(async _ =>
             {
+                var main = new Form { ShowInTaskbar = false };
+                main.Show();
                 var timer = new System.Windows.Forms.Timer { Interval = 100 };
                 timer.Tick += (s, e) =>
                 {
@@ -97,13 +94,13 @@ namespace ObmeVo.Tests
                         wb.Saved = true;
                     }
                     app.Quit();
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != main).ToList())
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                     {
                         f.Close();
                     }
                     done.Set();
                 }
-            }));
+            }, null);
             Assert.True(done.Wait(TimeSpan.FromMinutes(2)), "the UI thread did not finish");
             failure = failure ?? unexpected;
             if (failure != null)
