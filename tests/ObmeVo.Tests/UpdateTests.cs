@@ -69,33 +69,49 @@ namespace ObmeVo.Tests
             }
         }
 
-        /// <summary>Lets the windows work until the condition holds.</summary>
+        /// <summary>Waits until the condition holds.</summary>
         private static void WaitFor(Func<bool> condition)
         {
             DateTime end = DateTime.Now.AddSeconds(60);
             while (!condition() && DateTime.Now < end)
             {
-                System.Windows.Forms.Application.DoEvents();
                 Thread.Sleep(20);
             }
             Assert.True(condition());
         }
 
-        /// <summary>Runs the task as on Excel's window thread, whose message loop its continuations come back to.</summary>
+        /// <summary>One window thread for these tests, with its message loop, as Excel's (Mono hangs on forms of a second thread).</summary>
+        private static readonly Lazy<SynchronizationContext> Window = new Lazy<SynchronizationContext>(() =>
+        {
+            var ready = new TaskCompletionSource<SynchronizationContext>();
+            var thread = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                ready.SetResult(SynchronizationContext.Current);
+                System.Windows.Forms.Application.Run();
+            }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            return ready.Task.Result;
+        });
+
+        /// <summary>Runs the task on the window thread, whose message loop its continuations come back to.</summary>
         private static T OnWindowThread<T>(Func<Task<T>> start)
         {
-            SynchronizationContext previous = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            try
+            var done = new TaskCompletionSource<T>();
+            Window.Value.Post(async _ =>
             {
-                Task<T> task = start();
-                WaitFor(() => task.IsCompleted);
-                return task.Result;
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(previous);
-            }
+                try
+                {
+                    done.SetResult(await start());
+                }
+                catch (Exception e)
+                {
+                    done.SetException(e);
+                }
+            }, null);
+            Assert.True(done.Task.Wait(TimeSpan.FromSeconds(90)));
+            return done.Task.Result;
         }
 
         private static Control Find(Control form, string name) => form.Controls.Find(name, true).Single();
@@ -110,10 +126,17 @@ namespace ObmeVo.Tests
                 Assert.Equal("#MISSING!", cells[2, 1].Value);
 
                 List<UpdateData> data = await new UpdateProcessLogic(report).FindDataToUpdate(UpdateType.Workbook);
-                var form = new UpdateForm();
-                new UpdateFormController(form, report, UpdateType.Workbook).Start(data);
-                ((Button)Find(form, "btnContinue")).PerformClick();
-                WaitFor(() => Find(form, "btnClose").Visible);
+                UpdateForm form = OnWindowThread(async () =>
+                {
+                    var shown = new UpdateForm();
+                    new UpdateFormController(shown, report, UpdateType.Workbook).Start(data);
+                    ((Button)Find(shown, "btnContinue")).PerformClick();
+                    while (!Find(shown, "btnClose").Visible)
+                    {
+                        await Task.Delay(50);
+                    }
+                    return shown;
+                });
 
                 Assert.Equal(new[] { "Housing 002" }, data.Single(d => d.ProjectName == "Housing").PiecesUpdated.Select(p => p.Name));
                 Assert.Equal(0.004, cells[1, 1].Value);
@@ -121,7 +144,7 @@ namespace ObmeVo.Tests
                 Assert.Equal("Housing", report.Context.ActiveProject.Name);
                 Assert.Equal("Housing 001", report.Context.ActivePiece.BaseName);
                 Assert.All(server.Modules(), m => Assert.True((bool)m["saved"]));
-                form.CloseForm();
+                OnWindowThread(() => { form.CloseForm(); return Task.FromResult(true); });
                 Quit(app);
             }
         }
