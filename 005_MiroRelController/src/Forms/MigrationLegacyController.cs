@@ -139,7 +139,7 @@ namespace MiroRel.Controller.Forms
                 StartProgress();
                 if (Migration.ShouldLaunchInstances())
                 {
-                    await this.LaunchInstances.LaunchInstances(UpdateType.UpdateAll, token);
+                    await this.LaunchInstances.LaunchInstances(UpdateType.Workbook, token);
                     // The launch can move focus to another application, so the form is brought
                     // back before the progress is shown again.
                     Form.ActivateForm();
@@ -160,7 +160,7 @@ namespace MiroRel.Controller.Forms
                 Form.HideForm();
                 // Choosing to skip still stamps the workbook as current, so it is not offered for
                 // migration again.
-                if (ErrorHandler.AskUser(error) == MigrationErrorResult.UpdateLabelsAndSkipMigration)
+                if (ErrorHandler.AskUser(error) == MigrationErrorUserResponse.ContinueAnyWay)
                 {
                     Migration.SetSkipMigrationFlag(true);
                     Migration.UpdateToCurrentVersion();
