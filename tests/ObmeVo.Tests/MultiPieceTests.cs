@@ -30,59 +30,38 @@ namespace ObmeVo.Tests
         private static string Written(string piece) => $"=IFERROR({PieceProperty(piece).Substring(1)},\"{piece}\")";
 
         /// <summary>
-        /// One WinForms thread for all these tests (WinForms on Mono keeps to the first thread that
-        /// uses it), with a window whose handle stands for Excel's.
+        /// Runs the body with the test's thread as Excel's main thread, a WinForms thread whose
+        /// messages are pumped until the body ends (as the other UI tests do, WinForms on Mono keeping
+        /// to one thread).
         /// </summary>
-        private static readonly Lazy<Tuple<SynchronizationContext, IntPtr>> ExcelThread = new Lazy<Tuple<SynchronizationContext, IntPtr>>(() =>
-        {
-            var ready = new TaskCompletionSource<Tuple<SynchronizationContext, IntPtr>>();
-            var thread = new Thread(() =>
-            {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                var window = new Form();
-                ready.SetResult(Tuple.Create(SynchronizationContext.Current, window.Handle));
-                Application.Run();
-            }) { IsBackground = true };
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            return ready.Task.Result;
-        });
-
-        /// <summary>Runs the body on Excel's main thread, a WinForms thread its queued macros are posted to.</summary>
         private static void OnExcelThread(Func<XlApplication, Task> body)
         {
-            SynchronizationContext context = ExcelThread.Value.Item1;
-            var done = new TaskCompletionSource<Exception>();
-            context.Post(async state =>
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            var window = new Form();
+            var app = new XlApplication();
+            app.AttachWindow(SynchronizationContext.Current, window.Handle);
+            app.LoadAddIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObmeVoForExcel_Inspector.dna"));
+            Task run = body(app);
+            DateTime end = DateTime.Now.AddMinutes(2);
+            while (!run.IsCompleted && DateTime.Now < end)
             {
-                XlApplication app = null;
-                Exception failure = null;
-                try
-                {
-                    app = new XlApplication();
-                    app.AttachWindow(context, ExcelThread.Value.Item2);
-                    app.LoadAddIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObmeVoForExcel_Inspector.dna"));
-                    await body(app);
-                }
-                catch (Exception e)
-                {
-                    failure = e;
-                }
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(e => e.Visible).ToList())
-                {
-                    form.Close();
-                }
-                foreach (Workbook wb in app.Workbooks)
-                {
-                    wb.Saved = true;
-                }
-                app.Quit();
-                done.SetResult(failure);
-            }, null);
-            Assert.True(done.Task.Wait(TimeSpan.FromMinutes(2)), "timed out");
-            if (done.Task.Result != null)
+                Application.DoEvents();
+                Thread.Sleep(5);
+            }
+            foreach (Form form in Application.OpenForms.Cast<Form>().Where(e => e.Visible).ToList())
             {
-                throw new Exception("failed on Excel's thread", done.Task.Result);
+                form.Close();
+            }
+            foreach (Workbook wb in app.Workbooks)
+            {
+                wb.Saved = true;
+            }
+            app.Quit();
+            window.Dispose();
+            Assert.True(run.IsCompleted, "timed out");
+            if (run.Exception != null)
+            {
+                throw new Exception("failed on Excel's thread", run.Exception.InnerException);
             }
         }
 
