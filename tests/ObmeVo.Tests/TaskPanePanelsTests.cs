@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -30,26 +32,14 @@ namespace ObmeVo.Tests
         private const string Gearbox = "C:/Inspections/Gearbox.pwk";
 
         /// <summary>
-        /// Mono's WindowsFormsSynchronizationContext posts through one control made on the first
-        /// thread that uses it, so that thread has to outlive the tests: it is made here, on a
-        /// thread whose message loop runs as long as the test process.
+        /// WinForms on Mono takes one thread with windows per process (its synchronization context
+        /// posts through a control of the first such thread): these tests run on the one the
+        /// task-pane tests keep.
         /// </summary>
-        private static readonly Lazy<SynchronizationContext> UiContext = new Lazy<SynchronizationContext>(() =>
+        private static Form MainWindow()
         {
-            SynchronizationContext context = null;
-            var ready = new ManualResetEvent(false);
-            var thread = new Thread(() =>
-            {
-                context = new WindowsFormsSynchronizationContext();
-                SynchronizationContext.SetSynchronizationContext(context);
-                ready.Set();
-                Application.Run();
-            }) { IsBackground = true };
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            ready.WaitOne();
-            return context;
-        });
+            return (Form)typeof(TaskPaneTests).GetMethod("Window", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+        }
 
         /// <summary>
         /// Runs the test on that thread, in a window, as the pane runs in Excel (the panels
@@ -58,8 +48,9 @@ namespace ObmeVo.Tests
         /// </summary>
         private static void InWindow(Func<XlApplication, Form, Task> test)
         {
-            var done = new TaskCompletionSource<bool>();
-            UiContext.Value.Post(async _ =>
+            Exception failure = null;
+            var done = new ManualResetEventSlim();
+            MainWindow().BeginInvoke((Action)(async () =>
             {
                 var window = new Form { Width = 800, Height = 600, ShowInTaskbar = false };
                 window.Show();
@@ -70,11 +61,10 @@ namespace ObmeVo.Tests
                     app.Workbooks.Add();
                     app.LoadAddIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObmeVoForExcel_Inspector.dna"));
                     await test(app, window);
-                    done.SetResult(true);
                 }
                 catch (Exception ex)
                 {
-                    done.SetException(ex);
+                    failure = ex;
                 }
                 finally
                 {
@@ -84,9 +74,14 @@ namespace ObmeVo.Tests
                     }
                     app.Quit();
                     window.Close();
+                    done.Set();
                 }
-            }, null);
-            Assert.True(done.Task.Wait(TimeSpan.FromMinutes(2)), "the UI thread did not finish");
+            }));
+            Assert.True(done.Wait(TimeSpan.FromMinutes(2)), "the UI thread did not finish");
+            if (failure != null)
+            {
+                ExceptionDispatchInfo.Capture(failure).Throw();
+            }
         }
 
         private static List<object> Column(Control panel, string grid, int column)
@@ -233,26 +228,30 @@ namespace ObmeVo.Tests
         [Fact]
         public void ASortedColumnOfNumbersIsLeftToThePanelLogicAnyOtherIsSortedByItsText()
         {
-            var table = new DataTable();
-            table.Columns.Add("Control");
-            table.Columns.Add("Meas");
-            table.Rows.Add("X", "119.97");
-            table.Rows.Add("Diameter", "25.021");
-            var grid = new DataGridView();
-            new Form { Controls = { grid } }.CreateControl();
-            grid.DataSource = table;
-            var calls = new List<string>();
-            var sorter = new MiroRel.Controller.Managers.DimensionsSortManager(grid,
-                asc => calls.Add("sort " + asc), () => table, (asc, column) => calls.Add("number " + asc + " " + column));
+            InWindow((app, window) =>
+            {
+                var table = new DataTable();
+                table.Columns.Add("Control");
+                table.Columns.Add("Meas");
+                table.Rows.Add("X", "119.97");
+                table.Rows.Add("Diameter", "25.021");
+                var grid = new DataGridView();
+                window.Controls.Add(grid);
+                grid.DataSource = table;
+                var calls = new List<string>();
+                var sorter = new MiroRel.Controller.Managers.DimensionsSortManager(grid,
+                    asc => calls.Add("sort " + asc), () => table, (asc, column) => calls.Add("number " + asc + " " + column));
 
-            sorter.SortColumn(1, SortOrder.Descending);
-            sorter.SortColumn(0, SortOrder.Ascending);
-            Assert.Equal("[Control] ASC", table.DefaultView.Sort);
-            Assert.Equal(SortOrder.Ascending, grid.Columns[0].HeaderCell.SortGlyphDirection);
-            Assert.Equal(SortOrder.None, grid.Columns[1].HeaderCell.SortGlyphDirection);
-            sorter.SortColumn(0, SortOrder.None);
+                sorter.SortColumn(1, SortOrder.Descending);
+                sorter.SortColumn(0, SortOrder.Ascending);
+                Assert.Equal("[Control] ASC", table.DefaultView.Sort);
+                Assert.Equal(SortOrder.Ascending, grid.Columns[0].HeaderCell.SortGlyphDirection);
+                Assert.Equal(SortOrder.None, grid.Columns[1].HeaderCell.SortGlyphDirection);
+                sorter.SortColumn(0, SortOrder.None);
 
-            Assert.Equal(new[] { "number False Meas", "sort " }, calls);
+                Assert.Equal(new[] { "number False Meas", "sort " }, calls);
+                return Task.FromResult(0);
+            });
         }
     }
 }
