@@ -30,39 +30,40 @@ namespace ObmeVo.Tests
         private static string Written(string piece) => $"=IFERROR({PieceProperty(piece).Substring(1)},\"{piece}\")";
 
         /// <summary>
-        /// Runs the body with the test's thread as Excel's main thread, a WinForms thread whose
-        /// messages are pumped until the body ends (as the other UI tests do, WinForms on Mono keeping
-        /// to one thread).
+        /// Runs the body on the UI thread as Excel's main thread, its messages pumped until the body
+        /// ends.
         /// </summary>
         private static void OnExcelThread(Func<XlApplication, Task> body)
         {
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            var window = new Form();
-            var app = new XlApplication();
-            app.AttachWindow(SynchronizationContext.Current, window.Handle);
-            app.LoadAddIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObmeVoForExcel_Inspector.dna"));
-            Task run = body(app);
-            DateTime end = DateTime.Now.AddMinutes(2);
-            while (!run.IsCompleted && DateTime.Now < end)
+            UiThread.Run(() =>
             {
-                Application.DoEvents();
-                Thread.Sleep(5);
-            }
-            foreach (Form form in Application.OpenForms.Cast<Form>().Where(e => e.Visible).ToList())
-            {
-                form.Close();
-            }
-            foreach (Workbook wb in app.Workbooks)
-            {
-                wb.Saved = true;
-            }
-            app.Quit();
-            window.Dispose();
-            Assert.True(run.IsCompleted, "timed out");
-            if (run.Exception != null)
-            {
-                throw new Exception("failed on Excel's thread", run.Exception.InnerException);
-            }
+                var window = new Form();
+                var app = new XlApplication();
+                app.AttachWindow(SynchronizationContext.Current, window.Handle);
+                app.LoadAddIn(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObmeVoForExcel_Inspector.dna"));
+                Task run = body(app);
+                DateTime end = DateTime.Now.AddMinutes(2);
+                while (!run.IsCompleted && DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(5);
+                }
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(e => e.Visible).ToList())
+                {
+                    form.Close();
+                }
+                foreach (Workbook wb in app.Workbooks)
+                {
+                    wb.Saved = true;
+                }
+                app.Quit();
+                window.Dispose();
+                Assert.True(run.IsCompleted, "timed out");
+                if (run.Exception != null)
+                {
+                    throw new Exception("failed on Excel's thread", run.Exception.InnerException);
+                }
+            });
         }
 
         private static async Task<T> Open<T>() where T : Form

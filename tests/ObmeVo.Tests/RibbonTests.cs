@@ -79,140 +79,83 @@ namespace ObmeVo.Tests
         [Fact]
         public void TheTabsButtonsAreEnabledOnlyWithAWorkbookOpenAndFollowTheActiveWorkbook()
         {
-            var app = StartExcelWithAddIn(out Workbook first, out Ribbon ribbon);
-            var invalidated = new List<string>();
-            ribbon.Invalidated += id => invalidated.Add(id);
-            Func<string, bool> enabled = id => ribbon.Enabled(ribbon.Find(id));
-
-            foreach (string id in new[] { "ShowButton", "UpdateDynamicMenu", "MultiPiecesReportDynamicMenu", "ReplacePieceBtn", "UndoBtn", "BtnOptions", "HelpDynamicMenu" })
+            UiThread.Run(() =>
             {
-                Assert.NotEqual("", ribbon.Label(ribbon.Find(id)));
-            }
-            Assert.True(enabled("UpdateDynamicMenu"));
-            ((IPolyworksRibbon)ribbon.AddIn).EnableMultiPiecesReportButton();
-            Assert.Equal(new[] { "MultiPiecesReportDynamicMenu" }, invalidated);
-            Assert.True(enabled("MultiPiecesReportDynamicMenu"));
+                var app = StartExcelWithAddIn(out Workbook first, out Ribbon ribbon);
+                var invalidated = new List<string>();
+                ribbon.Invalidated += id => invalidated.Add(id);
+                Func<string, bool> enabled = id => ribbon.Enabled(ribbon.Find(id));
 
-            Workbook second = app.Workbooks.Add();
-            Assert.Contains(null, invalidated);
-            Assert.False(enabled("MultiPiecesReportDynamicMenu"));
-            ((XlWorkbook)first).Activate();
-            Assert.True(enabled("MultiPiecesReportDynamicMenu"));
+                foreach (string id in new[] { "ShowButton", "UpdateDynamicMenu", "MultiPiecesReportDynamicMenu", "ReplacePieceBtn", "UndoBtn", "BtnOptions", "HelpDynamicMenu" })
+                {
+                    Assert.NotEqual("", ribbon.Label(ribbon.Find(id)));
+                }
+                Assert.True(enabled("UpdateDynamicMenu"));
+                ((IPolyworksRibbon)ribbon.AddIn).EnableMultiPiecesReportButton();
+                Assert.Equal(new[] { "MultiPiecesReportDynamicMenu" }, invalidated);
+                Assert.True(enabled("MultiPiecesReportDynamicMenu"));
 
-            first.Saved = second.Saved = true;
-            first.Close();
-            second.Close();
-            Assert.False(enabled("UpdateDynamicMenu"));
-            Assert.False(enabled("ShowButton"));
-            QuitUnchanged(app);
+                Workbook second = app.Workbooks.Add();
+                Assert.Contains(null, invalidated);
+                Assert.False(enabled("MultiPiecesReportDynamicMenu"));
+                ((XlWorkbook)first).Activate();
+                Assert.True(enabled("MultiPiecesReportDynamicMenu"));
+
+                first.Saved = second.Saved = true;
+                first.Close();
+                second.Close();
+                Assert.False(enabled("UpdateDynamicMenu"));
+                Assert.False(enabled("ShowButton"));
+                QuitUnchanged(app);
+            });
         }
 
         [Fact]
         public void OptionsSaveTheUpdateOnConnectChoiceAndTheWarningsAndShowThemAgain()
         {
-            KeepingPreferences(() =>
+            UiThread.Run(() =>
             {
-                var app = StartExcelWithAddIn(out Workbook book, out Ribbon ribbon);
-                using (Answering<OptionsForm>(form =>
+                KeepingPreferences(() =>
                 {
-                    form.AutomaticUpdate = UpdateOnConnectOption.True;
-                    form.ResetWarnings = ConfirmType.False;
-                    ((Button)form.AcceptButton).PerformClick();
-                }))
-                {
-                    ribbon.Click("BtnOptions");
-                }
+                    var app = StartExcelWithAddIn(out Workbook book, out Ribbon ribbon);
+                    using (Answering<OptionsForm>(form =>
+                    {
+                        form.AutomaticUpdate = UpdateOnConnectOption.True;
+                        form.ResetWarnings = ConfirmType.False;
+                        ((Button)form.AcceptButton).PerformClick();
+                    }))
+                    {
+                        ribbon.Click("BtnOptions");
+                    }
 
-                RLPreferences saved = new RLPreferencesWrapper().Read();
-                Assert.Equal(UpdateOnConnectOption.True, saved.UpdateOnconnect);
-                Assert.Equal(ConfirmType.False, saved.InsertWarning);
-                UpdateOnConnectOption shownUpdate = UpdateOnConnectOption.False;
-                ConfirmType shownWarnings = ConfirmType.True;
-                using (Answering<OptionsForm>(form =>
-                {
-                    shownUpdate = form.AutomaticUpdate;
-                    shownWarnings = form.ResetWarnings;
-                    ((Button)form.CancelButton).PerformClick();
-                }))
-                {
-                    ribbon.Click("BtnOptions");
-                }
+                    RLPreferences saved = new RLPreferencesWrapper().Read();
+                    Assert.Equal(UpdateOnConnectOption.True, saved.UpdateOnconnect);
+                    Assert.Equal(ConfirmType.False, saved.InsertWarning);
+                    UpdateOnConnectOption shownUpdate = UpdateOnConnectOption.False;
+                    ConfirmType shownWarnings = ConfirmType.True;
+                    using (Answering<OptionsForm>(form =>
+                    {
+                        shownUpdate = form.AutomaticUpdate;
+                        shownWarnings = form.ResetWarnings;
+                        ((Button)form.CancelButton).PerformClick();
+                    }))
+                    {
+                        ribbon.Click("BtnOptions");
+                    }
 
-                Assert.Equal(UpdateOnConnectOption.True, shownUpdate);
-                Assert.Equal(ConfirmType.False, shownWarnings);
-                QuitUnchanged(app);
+                    Assert.Equal(UpdateOnConnectOption.True, shownUpdate);
+                    Assert.Equal(ConfirmType.False, shownWarnings);
+                    QuitUnchanged(app);
+                });
             });
         }
 
         [Fact]
         public void AMissingUserGuideIsReportedAndAboutShowsTheVersion()
         {
-            var app = StartExcelWithAddIn(out Workbook book, out Ribbon ribbon);
-            string caption = null;
-            using (Answering<Form>(box =>
-            {
-                caption = box.Text;
-                box.Close();
-            }))
-            {
-                ribbon.Click("helpUsserGuide");
-            }
-            Assert.Equal(new RibbonHelpController().GetMessageTitle(), caption);
-
-            string version = null;
-            using (Answering<AboutForm>(about =>
-            {
-                version = about.Controls.OfType<System.Windows.Forms.Label>().First(l => l.Text.Contains("(build")).Text;
-                about.Close();
-            }))
-            {
-                ribbon.Click("helpAbout");
-            }
-            Assert.StartsWith("LanroVel|ObmeVo™ 2026 0.0 for Excel (Inspector)", version);
-            QuitUnchanged(app);
-        }
-
-        [Fact]
-        public void FindAndReplaceWarnsOnAReportUntilConfirmedAndExcelsCommandRunsEachTime()
-        {
-            KeepingPreferences(() =>
+            UiThread.Run(() =>
             {
                 var app = StartExcelWithAddIn(out Workbook book, out Ribbon ribbon);
-                new RLPreferencesWrapper().Write(new RLPreferences());
-                Worksheet sheet = book.Worksheets[1];
-                sheet.Cells[1, 1].Formula = "=PW_ReportTableValue(\"Gearbox\",\"Housing\",\"Housing 001\",\"Summary Table\",2,1)";
-                int warnings = 0;
-                Action<Form> answer = dialog => dialog.Close();
-                using (Answering<Form>(dialog =>
-                {
-                    warnings++;
-                    answer(dialog);
-                }))
-                {
-                    Assert.True(ribbon.Command("FindDialogExcel"));
-                    answer = dialog => ((Button)dialog.AcceptButton).PerformClick();
-                    Assert.True(ribbon.Command("ReplaceDialog"));
-                    Assert.True(ribbon.Command("FindDialogExcel"));
-                }
-
-                Assert.Equal(2, warnings);
-                Assert.False(new RLPreferencesWrapper().Read().PromptFindReplaceWarning);
-                QuitUnchanged(app);
-            });
-        }
-
-        [Fact]
-        public void AChartSheetAddedToAConnectedWorkbookWarnsOthersDoNot()
-        {
-            using (new StandInServer())
-            {
-                var app = StartExcelWithAddIn(out Workbook book, out Ribbon ribbon);
-                IReportWorkbook report = ObmeVoApp.App.FindWorkbook(book);
-                ((XlWorkbook)book).Charts.Add();
-                Assert.False(report.ExistsChartSheets);
-
-                // Connected off the test's thread, as the task pane connects; the warning shows on this one.
-                Task.Run(async () => await report.Connect((await new RoutingTable().StartInstanceServer("C:/Inspections/Gearbox.pwk", "Housing")).DataSource)).Wait();
                 string caption = null;
                 using (Answering<Form>(box =>
                 {
@@ -220,13 +163,85 @@ namespace ObmeVo.Tests
                     box.Close();
                 }))
                 {
-                    ((XlWorkbook)book).Charts.Add();
+                    ribbon.Click("helpUsserGuide");
                 }
+                Assert.Equal(new RibbonHelpController().GetMessageTitle(), caption);
 
-                Assert.True(report.ExistsChartSheets);
-                Assert.Equal(MiroRel.Resources.Language.language.RL0037, caption);
+                string version = null;
+                using (Answering<AboutForm>(about =>
+                {
+                    version = about.Controls.OfType<System.Windows.Forms.Label>().First(l => l.Text.Contains("(build")).Text;
+                    about.Close();
+                }))
+                {
+                    ribbon.Click("helpAbout");
+                }
+                Assert.StartsWith("LanroVel|ObmeVo™ 2026 0.0 for Excel (Inspector)", version);
                 QuitUnchanged(app);
-            }
+            });
+        }
+
+        [Fact]
+        public void FindAndReplaceWarnsOnAReportUntilConfirmedAndExcelsCommandRunsEachTime()
+        {
+            UiThread.Run(() =>
+            {
+                KeepingPreferences(() =>
+                {
+                    var app = StartExcelWithAddIn(out Workbook book, out Ribbon ribbon);
+                    new RLPreferencesWrapper().Write(new RLPreferences());
+                    Worksheet sheet = book.Worksheets[1];
+                    sheet.Cells[1, 1].Formula = "=PW_ReportTableValue(\"Gearbox\",\"Housing\",\"Housing 001\",\"Summary Table\",2,1)";
+                    int warnings = 0;
+                    Action<Form> answer = dialog => dialog.Close();
+                    using (Answering<Form>(dialog =>
+                    {
+                        warnings++;
+                        answer(dialog);
+                    }))
+                    {
+                        Assert.True(ribbon.Command("FindDialogExcel"));
+                        answer = dialog => ((Button)dialog.AcceptButton).PerformClick();
+                        Assert.True(ribbon.Command("ReplaceDialog"));
+                        Assert.True(ribbon.Command("FindDialogExcel"));
+                    }
+
+                    Assert.Equal(2, warnings);
+                    Assert.False(new RLPreferencesWrapper().Read().PromptFindReplaceWarning);
+                    QuitUnchanged(app);
+                });
+            });
+        }
+
+        [Fact]
+        public void AChartSheetAddedToAConnectedWorkbookWarnsOthersDoNot()
+        {
+            UiThread.Run(() =>
+            {
+                using (new StandInServer())
+                {
+                    var app = StartExcelWithAddIn(out Workbook book, out Ribbon ribbon);
+                    IReportWorkbook report = ObmeVoApp.App.FindWorkbook(book);
+                    ((XlWorkbook)book).Charts.Add();
+                    Assert.False(report.ExistsChartSheets);
+
+                    // Connected off the test's thread, as the task pane connects; the warning shows on this one.
+                    Task.Run(async () => await report.Connect((await new RoutingTable().StartInstanceServer("C:/Inspections/Gearbox.pwk", "Housing")).DataSource)).Wait();
+                    string caption = null;
+                    using (Answering<Form>(box =>
+                    {
+                        caption = box.Text;
+                        box.Close();
+                    }))
+                    {
+                        ((XlWorkbook)book).Charts.Add();
+                    }
+
+                    Assert.True(report.ExistsChartSheets);
+                    Assert.Equal(MiroRel.Resources.Language.language.RL0037, caption);
+                    QuitUnchanged(app);
+                }
+            });
         }
     }
 }

@@ -24,27 +24,7 @@ namespace ObmeVo.Tests
     [Collection(StandInServer.Collection)]
     public class TaskPaneTests
     {
-        /// <summary>
-        /// Mono's WindowsFormsSynchronizationContext posts through one control made on the first
-        /// thread that uses it, so every UI test of the process runs on that thread: one whose
-        /// message loop lives as long as the test process (made here unless another class did).
-        /// </summary>
-        internal static readonly Lazy<SynchronizationContext> UiContext = new Lazy<SynchronizationContext>(() =>
-        {
-            SynchronizationContext context = null;
-            var ready = new ManualResetEventSlim();
-            var thread = new Thread(() =>
-            {
-                context = new WindowsFormsSynchronizationContext();
-                SynchronizationContext.SetSynchronizationContext(context);
-                ready.Set();
-                Application.Run();
-            }) { IsBackground = true };
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            ready.Wait();
-            return context;
-        });
+        internal static Lazy<SynchronizationContext> UiContext => UiThread.Context;
 
         /// <summary>
         /// Runs body on the UI thread with Excel and the add-in started in a window, as in Excel;

@@ -80,20 +80,7 @@ namespace ObmeVo.Tests
             Assert.True(condition());
         }
 
-        /// <summary>One window thread for these tests, with its message loop, as Excel's (Mono hangs on forms of a second thread).</summary>
-        private static readonly Lazy<SynchronizationContext> Window = new Lazy<SynchronizationContext>(() =>
-        {
-            var ready = new TaskCompletionSource<SynchronizationContext>();
-            var thread = new Thread(() =>
-            {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                ready.SetResult(SynchronizationContext.Current);
-                System.Windows.Forms.Application.Run();
-            }) { IsBackground = true };
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            return ready.Task.Result;
-        });
+        private static Lazy<SynchronizationContext> Window => UiThread.Context;
 
         /// <summary>Runs the task on the window thread, whose message loop its continuations come back to.</summary>
         private static T OnWindowThread<T>(Func<Task<T>> start)
