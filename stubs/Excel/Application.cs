@@ -36,6 +36,7 @@ namespace ExcelStandIn
         {
             Workbooks = new XlWorkbooks(this);
             ExcelDnaUtil.Application = this;
+            ExcelDnaUtil.WindowHandle = IntPtr.Zero;
             ExcelDnaHost.Host = this;
         }
 
