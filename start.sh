@@ -3,7 +3,7 @@
 # add-in (under Xvfb when there is no display). Build first: dotnet build ObmeVo.sln
 cd "$(dirname "$0")"
 port=${PORT:-18080}
-dotnet stubs/Inspector/Server/bin/Debug/net10.0/InspectorStandIn.dll --port "$port" --data stubs/Inspector/Server/data/inspector-data.json &
+dotnet stubs/Inspector/Server/bin/Debug/net10.0/InspectorStandIn.dll --port "$port" --data stubs/Inspector/Server/data/inspector-data.json --instance-ports &
 server=$!
 trap 'kill $server' EXIT
 export INSPECTOR_STANDIN_URL=http://127.0.0.1:$port/ MONO_IOMAP=all
