@@ -1,6 +1,7 @@
 using MiroRel.Controller.Forms;
 using MiroRel.Controller.TaskPane;
 using MiroRel.Logic.UI.TaskPane;
+using MiroRel.UI.Forms;
 using MiroRel.UI.Util;
 using System.Windows.Forms;
 
@@ -9,29 +10,10 @@ namespace MiroRel.UI.TaskPane
     /// <summary>
     /// Asks whether to disconnect the workbook: Yes or No.
     /// </summary>
-    public class DisconnectDialog : Form, IDisconnectDialog
+    public class DisconnectDialog : QuestionDialog, IDisconnectDialog
     {
-        private Label lblMessage;
-        private Button btnYes;
-        private Button btnNo;
-
-        public DisconnectDialog()
+        public DisconnectDialog() : base("btnYes", DialogResult.Yes, "btnNo", DialogResult.No)
         {
-            this.lblMessage = new Label { Dock = DockStyle.Fill, TextAlign = System.Drawing.ContentAlignment.MiddleCenter };
-            this.btnYes = new Button { DialogResult = DialogResult.Yes, Name = "btnYes" };
-            this.btnNo = new Button { DialogResult = DialogResult.No, Name = "btnNo" };
-            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 36 };
-            buttons.Controls.Add(this.btnNo);
-            buttons.Controls.Add(this.btnYes);
-            this.Controls.Add(this.lblMessage);
-            this.Controls.Add(buttons);
-            this.AcceptButton = this.btnYes;
-            this.CancelButton = this.btnNo;
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterScreen;
             this.ClientSize = new System.Drawing.Size(340, 120);
         }
 
@@ -44,8 +26,8 @@ namespace MiroRel.UI.TaskPane
         {
             this.Text = langModel.DisconnectTitle;
             this.lblMessage.Text = langModel.DisconnectMessage;
-            this.btnYes.Text = langModel.YesButton;
-            this.btnNo.Text = langModel.NoButton;
+            this.btnAccept.Text = langModel.YesButton;
+            this.btnRefuse.Text = langModel.NoButton;
         }
     }
 }

@@ -9,31 +9,12 @@ namespace MiroRel.UI.Forms.Update
     /// <summary>
     /// Asks, right after a connection, whether the workbook's values are refreshed: Yes or No.
     /// </summary>
-    public class UpdateOnConnectForm : Form, IUpdateOnConnectForm
+    public class UpdateOnConnectForm : QuestionDialog, IUpdateOnConnectForm
     {
-        private Label lblMessage;
-        private Button btnYes;
-        private Button btnNo;
-
         public event EventHandler OnClose;
 
-        public UpdateOnConnectForm()
+        public UpdateOnConnectForm() : base("btnYes", DialogResult.Yes, "btnNo", DialogResult.No)
         {
-            this.lblMessage = new Label { Dock = DockStyle.Fill, TextAlign = System.Drawing.ContentAlignment.MiddleCenter };
-            this.btnYes = new Button { DialogResult = DialogResult.Yes, Name = "btnYes" };
-            this.btnNo = new Button { DialogResult = DialogResult.No, Name = "btnNo" };
-            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 36 };
-            buttons.Controls.Add(this.btnNo);
-            buttons.Controls.Add(this.btnYes);
-            this.Controls.Add(this.lblMessage);
-            this.Controls.Add(buttons);
-            this.AcceptButton = this.btnYes;
-            this.CancelButton = this.btnNo;
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterScreen;
             this.ClientSize = new System.Drawing.Size(360, 120);
             this.FormClosed += (s, e) => OnClose?.Invoke(this, EventArgs.Empty);
         }
@@ -47,8 +28,8 @@ namespace MiroRel.UI.Forms.Update
         {
             this.Text = langModel.FormTitle;
             this.lblMessage.Text = langModel.Message;
-            this.btnYes.Text = langModel.BtnYes;
-            this.btnNo.Text = langModel.BtnNo;
+            this.btnAccept.Text = langModel.BtnYes;
+            this.btnRefuse.Text = langModel.BtnNo;
         }
     }
 }
