@@ -200,6 +200,27 @@ namespace ObmeVo.Tests
 
                     Assert.Contains("\"Circle 1\",\"Diameter\",\"Meas\")", (string)((Worksheet)report.Workbook.Worksheets[1]).Cells[1, 1].Formula);
                     Assert.True(IsVersion(report.ReportVersion, MiroRel.Logic.Core.ObmeVo.GetAddinVersion()));
+                    // The project is recorded with its running server's version, which the saved data then holds
+                    Assert.Equal("Housing 2024.1.17", string.Join(",", report.ReportSources.SelectMany(w => w.Project).Select(p => p.Name + " " + p.SourceVersion)));
+                    report.Workbook.Saved = true;
+                    app.Quit();
+                }
+            });
+        }
+
+        [Fact]
+        public void AWorkbookSavedWithTheApplicationsVersionIsNotConvertedAgain()
+        {
+            UiThread.Run(() =>
+            {
+                using (new StandInServer())
+                {
+                    XlApplication app = StartExcel();
+                    const string Control = "=PW_ControlPropertyFromObject(\"Gearbox\",\"Housing\",\"Housing 001\",\"Circle 1\",\"Diameter\",\"Meas\")";
+                    IReportWorkbook report = OpenOldWorkbook(app, MiroRel.Logic.Core.ObmeVo.GetAddinVersion(), Control,
+                        sheet => ObmeVoApp.App.FindWorkbook((Workbook)sheet.Worksheet.Parent).ProjectData.Workspaces.Add(new LanroVel.Inspector.PWWorkspace { Id = Gearbox, Project = { new LanroVel.Inspector.PWProject("Housing", Housing, "2024.1.17") } }));
+
+                    Assert.False(LegacyController(() => { }).IsMigrationNeeded());
                     report.Workbook.Saved = true;
                     app.Quit();
                 }

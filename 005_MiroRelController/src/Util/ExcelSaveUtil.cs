@@ -129,7 +129,7 @@ namespace MiroRel.Controller.Util
             //The following workbook has not been saved. Do you want to save it?
             string dialogMsg = Resources.Language.language.RL0084;
 
-            if (Dialog.ShowMessageBox(dialogTitle, dialogMsg) == DialogResponse.YES)
+            if (Dialog.ShowMessageBox(dialogMsg, dialogTitle) == DialogResponse.YES)
             {
                 result = SaveAsExcel(wb);
             }

@@ -71,6 +71,13 @@ namespace MiroRel.Logic.Migrations
             {
                 await SheetMigration.MigrateSheet(sheet,polyServers);
             }
+
+            // The projects are recorded as sources with their server's version, so that
+            // UpdateProjectData takes them into the project data.
+            foreach (var polyServer in polyServers)
+            {
+                ReportWorkbook.RegisterReportSource(polyServer.WorkspaceFullPath, polyServer.WorkspaceId, polyServer.ProjectId, polyServer.ProjectName, polyServer.DataSource.GetVersion());
+            }
         }
 
         private bool IsPolyServerVersionAbove2021IR5(List<DataSourceData> polyServers)
@@ -170,9 +177,10 @@ namespace MiroRel.Logic.Migrations
                     {
                         return false;
                     }
-                    // Only the first five characters are parsed, e.g. "2021.5" gives "2021." and
-                    // "21.05.1" gives "21.05" (21, 5); strings shorter than five characters throw.
-                    var projectVersion = new Version(project.SourceVersion.Substring(0, 5));
+                    // The first two dot-separated numbers are the version, e.g. "2024.1.17" gives
+                    // (2024, 1) and "21.05.1" gives (21, 5); fewer than two parts throw.
+                    var versions = project.SourceVersion.Split('.');
+                    var projectVersion = new Version(int.Parse(versions[0]), int.Parse(versions[1]));
                     var projectVersionRL = new RLVersion();
                     projectVersionRL.Year = projectVersion.Major;
                     projectVersionRL.Major = projectVersion.Minor;
