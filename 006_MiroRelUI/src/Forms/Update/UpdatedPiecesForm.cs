@@ -36,8 +36,13 @@ namespace MiroRel.UI.Forms.Update
 
         public void ShowForm()
         {
-            DrawUpdatedPieces(Model);
-            this.Show();
+            // A save notification calls from a pool thread: the form is drawn and shown on Excel's
+            // window thread.
+            ExcelDna.Integration.ExcelAsyncUtil.QueueAsMacro(() =>
+            {
+                DrawUpdatedPieces(Model);
+                this.Show();
+            });
         }
 
         /// <summary>
@@ -45,6 +50,11 @@ namespace MiroRel.UI.Forms.Update
         /// </summary>
         public void DrawUpdatedPieces(UpdatedProjectModel model)
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new Action(() => DrawUpdatedPieces(model)));
+                return;
+            }
             Model = model;
             this.tvPieces.Nodes.Clear();
             if (model == null)
