@@ -265,14 +265,16 @@ namespace MiroRel.UI.TaskPane
         }
 
         /// <summary>
-        /// Raised by the workbook. It reloads from ActiveSource, and errors other than the handled
-        /// rest error are logged here.
+        /// Raised by the workbook, on the notification's thread. It reloads from ActiveSource on the
+        /// window thread, and errors other than the handled rest error are logged here.
         /// </summary>
         private async void RefreshTreeView(object sender, EventArgs e)
         {
             try
             {
-                await StartAndExpand(ActiveSource);
+                Task refresh = null;
+                UseInvoke(() => refresh = StartAndExpand(ActiveSource));
+                await refresh;
             }
             catch (Exception ex)
             {
@@ -375,17 +377,22 @@ namespace MiroRel.UI.TaskPane
         }
 
         /// <summary>
-        /// Layout is suspended on the panel while the expanded node's children are rebuilt.
+        /// Layout is suspended on the panel, and drawing on the tree, while the expanded node's
+        /// children are rebuilt. The tree is drawn again only after Update: when this runs inside
+        /// Expand, Mono then scrolls the rows below the node, and rows painted before that were
+        /// drawn twice.
         /// </summary>
         private void UpdateFromTreeNodeSuspendLayout(TreeNode nodeUI, TreeNodeObj node)
         {
             UseInvoke(new Action(() =>
             {
+                treeView.BeginUpdate();
                 nodeUI.Nodes.Clear();
                 this.SuspendLayout();
                 FillTree(nodeUI, node);
                 this.ResumeLayout();
                 treeView.Update();
+                treeView.EndUpdate();
             }));
         }
 
