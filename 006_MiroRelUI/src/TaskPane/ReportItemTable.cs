@@ -52,6 +52,9 @@ namespace MiroRel.UI.TaskPane
 
         public async Task LoadDisplayAsync(TreeNodeObj obj, Context ctx)
         {
+            // Unbinds on the window thread, where the tree's selection calls this, so the grid is
+            // not bound to the table while Logic.UpdateModel refills it on a worker thread.
+            this.dgReportTable.DataSource = null;
             await this.TaskManager.Run(
                 async () =>
                 {
