@@ -147,6 +147,7 @@ namespace MiroRel.UI.Controls
             Invoke((Action)(() =>
             {
                 Visible = true;
+                dgDimensions.Visible = true;
                 
                 ResetAllFilters();
                 tbDimensionsFilter.Text = $" {LangModel.SearchBox}";
@@ -582,6 +583,9 @@ namespace MiroRel.UI.Controls
         }
         private void SetNullToDataGridView()
         {
+            // The unbound grid is not drawn: Mono paints a grid without columns from the first
+            // column it was scrolled to and fails for the rest of the session. RefreshUI shows it.
+            dgDimensions.Visible = false;
             dgDimensions.DataSource = null;
         }
     }
