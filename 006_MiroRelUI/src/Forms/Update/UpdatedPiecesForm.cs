@@ -30,7 +30,14 @@ namespace MiroRel.UI.Forms.Update
             this.ShowInTaskbar = false;
             this.StartPosition = FormStartPosition.CenterScreen;
             this.ClientSize = new System.Drawing.Size(360, 300);
-            this.FormClosed += (s, e) => OnClose?.Invoke(this, EventArgs.Empty);
+            // The controller opens the same form again on a later save, so the user's close only
+            // hides it.
+            this.FormClosing += (s, e) =>
+            {
+                e.Cancel = e.CloseReason == CloseReason.UserClosing;
+                this.Hide();
+                OnClose?.Invoke(this, EventArgs.Empty);
+            };
             this.Model = model;
         }
 
