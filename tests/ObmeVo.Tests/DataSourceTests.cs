@@ -54,7 +54,7 @@ namespace ObmeVo.Tests
                 Assert.Equal(6, (await ds.GetReportItemTable(ws, p, piece, items[1].Id)).Content.Count);
 
                 SPCControl diameter = (await ds.GetSPCControls(ws, p, "Housing 001", "Circle 1")).First();
-                Assert.Equal(new object[] { "Diameter", 24.9795 }, new object[] { diameter.Id, diameter.Meas });
+                Assert.Equal(new object[] { "Diameter", 25.021 }, new object[] { diameter.Id, diameter.Meas });
             }
         }
 

@@ -82,6 +82,8 @@ namespace ObmeVo.Tests
                     IReportWorkbook report = await ConnectedWorkbook(app);
                     Worksheet sheet = report.Workbook.Worksheets[1];
                     sheet.Cells[2, 2].Formula = PieceProperty("Housing 001");
+                    sheet.Cells[3, 2].Formula = "=PW_ControlPropertyFromObject(\"Gearbox\",\"Housing\",\"Housing 001\",\"Plane 1\",\"Flatness\",\"Dev.Value\")";
+                    sheet.Cells[4, 2].Formula = "=PW_ControlPropertyFromObject(\"Gearbox\",\"Housing\",\"Housing 001\",\"Circle 1\",\"Diameter\",\"Meas\")";
 
                     await OpenFromRibbon(e => e.OpenMultipiecesSheetsReport());
                     var form = await Open<MultiPieceReportSheetsForm>();
@@ -93,6 +95,11 @@ namespace ObmeVo.Tests
                     Worksheet added = report.Workbook.Worksheets.Cast<Worksheet>().Single(e => e.Name == Rows(grid, 2)[0]);
                     Assert.Equal(Written("Housing 002"), added.Cells[2, 2].Formula);
                     Assert.Equal(PieceProperty("Housing 001"), sheet.Cells[2, 2].Formula);
+                    // The copy shows Housing 002's own values and has a sheet id of its own.
+                    Assert.Equal(new object[] { "Housing 002", 0.031, 24.938 }, new[] { added.Cells[2, 2].Value, added.Cells[3, 2].Value, added.Cells[4, 2].Value });
+                    string[] ids = new[] { sheet, added }.Select(s => (string)s.CustomProperties.Cast<CustomProperty>().Single(p => p.Name == "PolyworksSheetId").Value).ToArray();
+                    Assert.Equal(ids, new[] { sheet, added }.Select(s => report.Sheets.Single(e => e.Worksheet == s).Id));
+                    Assert.NotEqual(ids[0], ids[1]);
                     AssertOriginalPieceActiveAndSaved(server);
                     form.Close();
                 });

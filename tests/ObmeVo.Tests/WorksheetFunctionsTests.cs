@@ -73,7 +73,7 @@ namespace ObmeVo.Tests
                 cells[6, 2].Value = "2";
                 cells[6, 1].Formula = "=PW_ReportTableValue(\"Gearbox\",\"Housing\",\"Housing 001\",\"Summary Table\",B6,\"2\")";
 
-                Assert.Equal(new object[] { "GH-200", "SN-1001", "A", 24.9795, 25.021, 25.021 },
+                Assert.Equal(new object[] { "GH-200", "SN-1001", "A", 25.021, 25.021, 25.021 },
                     new[] { cells[1, 1].Value, cells[2, 1].Value, cells[3, 1].Value, cells[4, 1].Value, cells[5, 1].Value, cells[6, 1].Value });
 
                 string module = (string)server.Modules()[0]["id"];

@@ -515,15 +515,14 @@ namespace MiroRel.Controller.Forms
         /// <param name="args">args(pieceId, status, IsInProcess, progress, TotalTasks, sheetId)</param>
         private void Logic_OnUpdate(object sender, string[] args)
         {
-            // args is positional: piece id, status, in-process flag, progress, total tasks. A
-            // short array or unparsable values end up in the catch and only get logged.
+            // args is positional: piece id, status, in-process flag, and only for in-process
+            // messages progress and total tasks. Unparsable values end up in the catch and only
+            // get logged.
             try
             {
                 var strPiececsId = args[0];
                 var status = args[1];
                 var isInProcess = Convert.ToBoolean(args[2]);
-                var strprogress = args[3];
-                var strTotalTask = args[4];
 
                 var isDone = status == "Done";
                 // A piece id with no destination row causes a null dereference, which the catch
@@ -532,8 +531,8 @@ namespace MiroRel.Controller.Forms
 
                 if (isInProcess)
                 {
-                    int progress = int.Parse(strprogress);
-                    int totalTask = int.Parse(strTotalTask);
+                    int progress = int.Parse(args[3]);
+                    int totalTask = int.Parse(args[4]);
 
                     string percentage = GetProcessPercentage(progress, totalTask);
                     Form.SetReportStatus(pieceName, percentage);

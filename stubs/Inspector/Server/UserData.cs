@@ -26,7 +26,7 @@ public static class UserData
     private const string ControlViewPath = PiecePath + "/controlViews/{cv}";
 
     /// <summary>Keys under which the data file holds a resource's children and a snapshot's image file: not part of the resource.</summary>
-    private static readonly HashSet<string> Children = ["projects", "pieces", "summaryPieces", "measurementObjects", "dimensions", "controlViews", "controlViewSnapshots", "reports", "reportItems", "spcControls", "image"];
+    private static readonly HashSet<string> Children = ["projects", "pieces", "measurementObjects", "dimensions", "controlViews", "controlViewSnapshots", "reports", "reportItems", "image"];
     private static readonly Dictionary<string, string> Descriptions = new()
     {
         [ProjectSaved] = "The project has been saved",
@@ -65,9 +65,11 @@ public static class UserData
         List(PiecePath + "/reportItems", v => Store.List(ActivePiece(v), "reportItems"));
         One(PiecePath + "/reportItems/{ri}", ReportItem);
         Image(PiecePath + "/reportItems/{ri}/image", ReportItem);
-        // Summary pieces and their objects are named, as statistics are asked for by name.
+        // Summary pieces and their objects are named, as statistics are asked for by name: any piece
+        // of the project, active or not, its object's dimensions giving each control's Nom and Meas.
         List(ProjectPath + "/summaryPieces/{sp}/measurementObjects/{mo}/spcControls", v =>
-            Store.List(Store.Find(Store.Find(Project(v), "summaryPieces", v["sp"], "Summary piece"), "measurementObjects", v["mo"], "Object"), "spcControls"));
+            Store.List(Store.Find(Store.Find(Project(v), "pieces", v["sp"], "Summary piece", "Piece"), "measurementObjects", v["mo"], "Object"), "dimensions")
+                .Select(d => new JsonObject { ["Id"] = (string?)d["Control"], ["schemaType"] = "SPCControl", ["SchemaTypeHierarchy"] = new JsonArray("SPCControl", "Resource"), ["Nom"] = d["Nom"]?.DeepClone(), ["Meas"] = d["Meas"]?.DeepClone() }));
         Program.Route("POST", "/edit-mode", (request, _) => new JsonObject { ["on"] = editMode = (bool?)Program.Body(request)["on"] ?? false });
     }
 

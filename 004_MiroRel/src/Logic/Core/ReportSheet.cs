@@ -48,7 +48,7 @@ namespace MiroRel.Logic.Core
 
         /// <summary>
         /// A worksheet keeps its id in a custom property, so the id survives saving; a worksheet
-        /// without one gets a new id.
+        /// without one gets a new id, and so does a copy, whose property holds its origin's id.
         /// </summary>
         public ReportSheet(Excel.Worksheet sheet, IPolyworksDataSource ds, Excel.Application app, ISheetCopy sheetCopy)
         {
@@ -66,6 +66,11 @@ namespace MiroRel.Logic.Core
             {
                 Id = Guid.NewGuid().ToString();
                 WriteSheetId(Id);
+            }
+            else if (IsIdOfAnotherSheet(Id))
+            {
+                Id = Guid.NewGuid().ToString();
+                Worksheet.CustomProperties.Cast<Excel.CustomProperty>().First(e => e.Name == CUSTOM_PROP.REPORT_SHEET_ID).Value = Id;
             }
             Worksheet.Change += Worksheet_Change;
             Worksheet.SelectionChange += NotifySelectionChange;
@@ -697,6 +702,12 @@ namespace MiroRel.Logic.Core
             Worksheet.CustomProperties.Add(CUSTOM_PROP.REPORT_SHEET_ID, id);
         }
 
+        /// <summary>
+        /// Whether another worksheet of the workbook holds the id, as the origin of a copied sheet does.
+        /// </summary>
+        private bool IsIdOfAnotherSheet(string id) => ((Excel.Workbook)Worksheet.Parent).Worksheets.Cast<Excel.Worksheet>()
+            .Any(e => e != Worksheet && e.CustomProperties.Cast<Excel.CustomProperty>().Any(p => p.Name == CUSTOM_PROP.REPORT_SHEET_ID && Equals(p.Value, id)));
+
         private bool IsPWSnap(string name) => name.Split(new char[] { '_' })[0] == "PWSNAP";
 
         public SnapData GetSnapData(string snap)
@@ -752,6 +763,7 @@ namespace MiroRel.Logic.Core
 
             try
             {
+                Worksheet.EnableCalculation = false;
                 // Setting Interactive can fail while Excel is busy. SetAppInactive swallows that
                 // error, and the loop retries until the app is no longer interactive.
                 while (ExcelApp.Interactive)
