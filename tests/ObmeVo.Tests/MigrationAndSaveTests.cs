@@ -29,6 +29,7 @@ namespace ObmeVo.Tests
     public class MigrationAndSaveTests
     {
         private const string PieceName = "=PW_PieceProperty(\"Gearbox\",\"Housing\",\"Housing 001\",\"Piece Name\")";
+        private const string Control = "=PW_ControlPropertyFromObject(\"Gearbox\",\"Housing\",\"Housing 001\",\"Circle 1\",\"Diameter\",\"Meas\")";
         private const string Gearbox = "f786cdd7-9ec9-4341-b8ec-9e964dc3cdac";
         private const string Housing = "04c00ec5-1dc9-47b8-a6f3-5471a4764e93";
         private const string Housing002 = "a5dd09c3-961f-4cae-8d72-18cfa3c9c85c";
@@ -187,7 +188,6 @@ namespace ObmeVo.Tests
                 using (new StandInServer())
                 {
                     XlApplication app = StartExcel();
-                    const string Control = "=PW_ControlPropertyFromObject(\"Gearbox\",\"Housing\",\"Housing 001\",\"Circle 1\",\"Diameter\",\"Meas\")";
                     IReportWorkbook report = OpenOldWorkbook(app, new RLVersion { Year = 21, Major = 4 }, Control);
                     bool closed = false;
                     IMigrationLegacyController controller = LegacyController(() => closed = true);
@@ -216,7 +216,6 @@ namespace ObmeVo.Tests
                 using (new StandInServer())
                 {
                     XlApplication app = StartExcel();
-                    const string Control = "=PW_ControlPropertyFromObject(\"Gearbox\",\"Housing\",\"Housing 001\",\"Circle 1\",\"Diameter\",\"Meas\")";
                     IReportWorkbook report = OpenOldWorkbook(app, MiroRel.Logic.Core.ObmeVo.GetAddinVersion(), Control,
                         sheet => ObmeVoApp.App.FindWorkbook((Workbook)sheet.Worksheet.Parent).ProjectData.Workspaces.Add(new LanroVel.Inspector.PWWorkspace { Id = Gearbox, Project = { new LanroVel.Inspector.PWProject("Housing", Housing, "2024.1.17") } }));
 
