@@ -69,11 +69,13 @@ namespace ExcelStandIn
         /// <summary>Loads an add-in assembly as Excel-DNA does.</summary>
         public void LoadAddIn(Assembly assembly) { AddIn.Load(this, assembly); }
 
-        /// <summary>Closes every workbook (false when one refuses) and disconnects the COM add-ins.</summary>
+        /// <summary>Closes every workbook, each made active first (false when one refuses), and disconnects the COM add-ins.</summary>
         public bool Quit()
         {
             foreach (var wb in books.ToList())
             {
+                // Excel shows each workbook as it closes it: close handlers see it as the active one.
+                ActivateWorkbook(wb);
                 if (!CloseWorkbook(wb, null, null)) return false;
             }
             Array custom = new object[0];

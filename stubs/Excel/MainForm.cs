@@ -1,7 +1,7 @@
 // Stand-in for Excel's window: File menu (New, Open, Save, Save As, Close, Exit), Edit menu (Find,
 // Replace), Window menu, a
 // toolbar for each add-in ribbon, a formula bar, the grid of the active sheet with its pictures,
-// sheet tabs (with a chart sheet's tab, the grid is empty), and the task-pane area. It is a view over XlApplication, read again when that changes.
+// sheet tabs (with a chart sheet's tab, the grid is empty; a tab's menu deletes or renames it), and the task-pane area. It is a view over XlApplication, read again when that changes.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -27,6 +27,7 @@ namespace ExcelStandIn
         private readonly Dictionary<TaskPane, Control> paneHosts = new Dictionary<TaskPane, Control>();
         private int shown = -1;
         private string tabsShown;
+        private XlWorkbook tabsBook;
         private bool syncing, cancelling;
 
         public MainForm(XlApplication app, IEnumerable<string> addIns, IEnumerable<string> files)
@@ -187,6 +188,11 @@ namespace ExcelStandIn
             grid.KeyDown += (s, e) =>
             {
                 if (e.KeyCode != Keys.Delete || grid.IsCurrentCellInEditMode) return;
+                if (Sheet?.Selection is XlPicture picture)
+                {
+                    Try(() => picture.Delete());
+                    return;
+                }
                 foreach (DataGridViewCell c in grid.SelectedCells) Try(() => Cell(c.RowIndex, c.ColumnIndex).Value = null);
             };
             grid.SelectionChanged += (s, e) =>
@@ -201,8 +207,11 @@ namespace ExcelStandIn
                 ShowFormula(sheet, current.RowIndex + 1, current.ColumnIndex + 1);
             };
             grid.Paint += (s, e) => PaintPictures(e.Graphics);
-            grid.MouseDown += (s, e) =>
+            // On release, after the grid has made the clicked cell current, a click on a picture selects
+            // it; the grid takes the keys (Mono leaves them with a task pane that had them).
+            grid.MouseUp += (s, e) =>
             {
+                grid.Focus();
                 var picture = Sheet?.PictureList.LastOrDefault(p => PictureBounds(p).Contains(e.Location));
                 if (picture != null) picture.Select();
             };
@@ -311,18 +320,38 @@ namespace ExcelStandIn
         {
             var book = Book;
             var names = book == null ? "" : string.Join("\n", book.TabList.Select(s => (s == active ? "*" : "") + XlWorkbook.TabName(s)));
-            if (names == tabsShown) return;
+            if (names == tabsShown && book == tabsBook) return;
             tabsShown = names;
+            tabsBook = book;
             tabs.Items.Clear();
             if (book == null) return;
             foreach (var sheet in book.TabList)
             {
                 var tab = new ToolStripButton(XlWorkbook.TabName(sheet)) { Checked = sheet == active };
                 tab.Click += (s, e) => Try(() => ((dynamic)sheet).Activate());
+                tab.MouseUp += (s, e) =>
+                {
+                    if (e.Button == MouseButtons.Right) TabMenu(sheet).Show(tabs, tab.Bounds.Left + e.X, tab.Bounds.Top + e.Y);
+                };
                 tabs.Items.Add(tab);
             }
             tabs.Items.Add(new ToolStripButton("+", null, (s, e) => Try(() => book.Sheets.Add(After: book.TabList.Last()))));
             tabs.Items.Add(new ToolStripButton("+ Chart", null, (s, e) => Try(() => book.Charts.Add())));
+        }
+
+        /// <summary>A sheet tab's menu: Delete, and Rename by typing the new name and Enter (which
+        /// Mono's menu takes as a click that closes it).</summary>
+        private ContextMenuStrip TabMenu(object sheet)
+        {
+            var menu = new ContextMenuStrip();
+            var rename = new ToolStripTextBox { Text = XlWorkbook.TabName(sheet), ToolTipText = "Rename: type the name, then Enter" };
+            menu.Closed += (s, e) =>
+            {
+                if (e.CloseReason == ToolStripDropDownCloseReason.ItemClicked && rename.Text != XlWorkbook.TabName(sheet)) Try(() => ((dynamic)sheet).Name = rename.Text);
+            };
+            menu.Items.Add("&Delete", null, (s, e) => Try(() => ((dynamic)sheet).Delete()));
+            menu.Items.Add(rename);
+            return menu;
         }
 
         /// <summary>Shows the visible task panes of the active workbook's window beside the grid.</summary>
