@@ -1,7 +1,6 @@
 // Stand-in for Excel's chart sheet (Microsoft.Office.Interop.Excel.Chart, as Workbook.Charts.Add
 // makes it): a sheet of its own among the workbook's tabs, with a name and its workbook, that can be
 // activated and deleted. It has no cells, and its chart is not drawn.
-using System.Runtime.InteropServices;
 using Microsoft.Office.Interop.Excel;
 
 namespace ExcelStandIn
@@ -23,10 +22,7 @@ namespace ExcelStandIn
             get { return name; }
             set
             {
-                if (string.IsNullOrEmpty(value) || value.Length > 31 || value.IndexOfAny(@":\/?*[]".ToCharArray()) >= 0)
-                    throw new COMException("The sheet name is not valid: " + value);
-                var other = Book.FindTab(value);
-                if (other != null && other != this) throw new COMException("That name is already taken: " + value);
+                Book.CheckTabName(this, value);
                 name = value;
                 Book.Dirty();
             }

@@ -201,6 +201,16 @@ namespace ExcelStandIn
             return sheets.FirstOrDefault(s => string.Equals(TabName(s), name, StringComparison.OrdinalIgnoreCase));
         }
 
+        /// <summary>Throws unless the name is one Excel lets this sheet take: 1 to 31 characters, none
+        /// of :\/?*[], and no other sheet's name.</summary>
+        internal void CheckTabName(object sheet, string name)
+        {
+            if (string.IsNullOrEmpty(name) || name.Length > 31 || name.IndexOfAny(@":\/?*[]".ToCharArray()) >= 0)
+                throw new COMException("The sheet name is not valid: " + name);
+            var other = FindTab(name);
+            if (other != null && other != sheet) throw new COMException("That name is already taken: " + name);
+        }
+
         internal static string TabName(object sheet)
         {
             return (sheet as XlWorksheet)?.Name ?? ((XlChart)sheet).Name;
