@@ -234,6 +234,24 @@ namespace ObmeVo.Tests
         }
 
         [Fact]
+        public void TheUpdatedPiecesWindowClosedByTheUserListsOnlyTheNextSavedProjectWhenShownAgain()
+        {
+            UiThread.Run(() =>
+            {
+                var controller = new UpdatedPiecesController(new ViewFactory());
+                var before = System.Windows.Forms.Application.OpenForms.OfType<UpdatedPiecesForm>().ToList();
+                controller.ShowUpdatedPieces(new UpdatedProject { WorkspaceName = "Gearbox", ProjectName = "Housing", Pieces = new List<string> { "Housing 002" } });
+                Form form = System.Windows.Forms.Application.OpenForms.OfType<UpdatedPiecesForm>().Except(before).Single();
+                form.Close();
+                controller.ShowUpdatedPieces(new UpdatedProject { WorkspaceName = "Gearbox", ProjectName = "Cover", Pieces = new List<string> { "Cover 001" } });
+
+                Assert.True(form.Visible);
+                Assert.Equal(new[] { "Gearbox - Cover" }, ((TreeView)Find(form, "tvPieces")).Nodes.Cast<TreeNode>().Select(n => n.Text));
+                form.Dispose();
+            });
+        }
+
+        [Fact]
         public void AFilterOnProjectsTakesTheirObjectsAndOneOnTheActivePieceOnlyThatPiecesOrThoseOfNoPiece()
         {
             var housing = new Context { Workspace = "ws", WorkspaceName = "Gearbox", Project = "p1", ProjectName = "Housing", Piece = "pc1", PieceName = "Housing 001" };

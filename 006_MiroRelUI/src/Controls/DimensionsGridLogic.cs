@@ -455,8 +455,11 @@ namespace MiroRel.UI.Controls
             // Allows 100 px per visible column. Example: 4 visible columns on a 350 px grid gives
             // 400 >= 350, so None is used and the grid scrolls. On a 500 px grid whose columns
             // total 420, Fill is used. Otherwise the mode is left as it was.
-            int minPossibleWidth = dgDimensions.Columns.GetColumnCount(DataGridViewElementStates.Visible) * 100;
-            int currentWidth = dgDimensions.Columns.GetColumnsWidth(DataGridViewElementStates.Visible);
+            // The visible columns are counted over Columns: Mono's GetColumnCount and
+            // GetColumnsWidth with DataGridViewElementStates.Visible return 0.
+            var visibleColumns = dgDimensions.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).ToList();
+            int minPossibleWidth = visibleColumns.Count * 100;
+            int currentWidth = visibleColumns.Sum(c => c.Width);
             int windowWidth = dgDimensions.Width;
 
             if (minPossibleWidth >= windowWidth)
@@ -482,6 +485,8 @@ namespace MiroRel.UI.Controls
             SortController.SortColumn(ColumnHeaderIndex, sortMode);
             // The sort is saved by column name, not by position.
             SessionManager.SortChange(dgDimensions.Columns[ColumnHeaderIndex].Name, sortMode);
+            // CmsOptions_Closing keeps the menu open for clicks on its items; a sort closes it.
+            cmsOptions.Close();
         }
         private void RefreshFilterHeight()
         {

@@ -81,7 +81,8 @@ namespace MiroRel.Controller.Forms.Update
             UpdatedProjectModel updateModel = new UpdatedProjectModel();
             updateModel.UpdatedProject = updatedPieces;
             Model = updateModel;
-            if (WindowIsOpen)
+            // A hidden form gets the new model too, so it shows it when it is opened again.
+            if (this.Form != null)
             {
                 this.Form.DrawUpdatedPieces(Model);
             }

@@ -402,6 +402,8 @@ namespace MiroRel.UI.Forms.AddPieces
         {
             var grid = new DataGridView { Name = name, Dock = DockStyle.Fill, AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false, Height = height, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill };
             grid.CurrentCellDirtyStateChanged += (s, e) => grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            // Mono raises no dirty state for a checkbox click: the click commits it.
+            grid.CellContentClick += (s, e) => grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
             return grid;
         }
 

@@ -382,6 +382,10 @@ namespace MiroRel.UI.Forms.AddPieces
 
                 row.Cells[0].DataGridView.CurrentCellDirtyStateChanged -= NewPiecesGrid_CheckContentChanged;
                 row.Cells[0].DataGridView.CurrentCellDirtyStateChanged += NewPiecesGrid_CheckContentChanged;
+                // Mono's grid raises no dirty state for a checkbox click: its content click runs the
+                // handler, whose EndEdit commits the new value.
+                row.Cells[0].DataGridView.CellContentClick -= NewPiecesGrid_CheckContentChanged;
+                row.Cells[0].DataGridView.CellContentClick += NewPiecesGrid_CheckContentChanged;
 
                 const int border = 9;
                 // "Pj" measures a line with both ascender and descender. For example, a text

@@ -424,6 +424,10 @@ namespace MiroRel.UI.Forms.AddPieces
                 table.Rows[index].Cells[exportColumnSelectedIndex].DataGridView.CellMouseClick += NewPiecesGrid_CellContentClick;
                 table.Rows[index].Cells[0].DataGridView.CurrentCellDirtyStateChanged -= NewPiecesGrid_CheckContentChanged;
                 table.Rows[index].Cells[0].DataGridView.CurrentCellDirtyStateChanged += NewPiecesGrid_CheckContentChanged;
+                // Mono's grid raises no dirty state for a checkbox click: its content click runs the
+                // handler, whose EndEdit commits the new value.
+                table.Rows[index].Cells[0].DataGridView.CellContentClick -= NewPiecesGrid_CheckContentChanged;
+                table.Rows[index].Cells[0].DataGridView.CellContentClick += NewPiecesGrid_CheckContentChanged;
                 // Row height is the height of "Pj", which has both an ascender and a descender,
                 // plus 9 scaled pixels. Example: a 15 px text height at PageScale 1 gives 24.
                 table.Rows[index].Height = TextRenderer.MeasureText("Pj", table.Font).Height + (int)Math.Ceiling(9 * g.PageScale);

@@ -339,6 +339,8 @@ namespace MiroRel.UI.Forms.AddPieces
             cbSources.SelectedIndexChanged += CbSources_SelectedIndexChanged;
             dgNewWorkbooks.CellValueChanged += DgNewWorkbooks_CellValueChanged;
             dgNewWorkbooks.CurrentCellDirtyStateChanged += (s, e) => dgNewWorkbooks.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            // Mono raises no dirty state for a checkbox click: the click commits it.
+            dgNewWorkbooks.CellContentClick += (s, e) => dgNewWorkbooks.CommitEdit(DataGridViewDataErrorContexts.Commit);
             btnCreateWorkbooks.Click += BtnCreateWorkbooks_Click;
             btnCancel.Click += (s, e) => OnCancel?.Invoke(this, e);
             btnClose.Click += (s, e) => Close();

@@ -94,7 +94,8 @@ namespace MiroRel.UI.Forms.AddPieces
             lblWarning = new Label { Name = "lblWarning", AutoSize = true, Location = new Point(10, 166), Visible = false };
             btnConfirm = new Button { Name = "btnConfirm", Location = new Point(144, 190), Size = new Size(80, 23) };
             btnCancel = new Button { Name = "btnCancel", Location = new Point(230, 190), Size = new Size(80, 23) };
-            clbSheets.ItemCheck += (s, e) => BeginInvoke(new Action(RenderWarning));
+            // The list is filled before the form has a handle; RenderSheets then renders the warning itself.
+            clbSheets.ItemCheck += (s, e) => { if (IsHandleCreated) BeginInvoke(new Action(RenderWarning)); };
             btnConfirm.Click += BtnConfirm_Click;
             btnCancel.Click += (s, e) => OnClickCancel?.Invoke(this, e);
             FormClosed += (s, e) => OnFormClosedEvent?.Invoke(this, e);
