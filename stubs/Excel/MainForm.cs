@@ -120,7 +120,7 @@ namespace ExcelStandIn
         /// <summary>Runs a built-in command unless an add-in's repurposing callback cancels it.</summary>
         private void Command(string idMso, Action run)
         {
-            if ((idMso == "FileNew" || Book != null) && app.Ribbons.All(r => r.Command(idMso))) Try(run);
+            if ((idMso == "FileNew" || idMso == "FileOpen" || Book != null) && app.Ribbons.All(r => r.Command(idMso))) Try(run);
         }
 
         /// <summary>Saves, asking for a file when the workbook has none or Save As was chosen; false when cancelled.</summary>
@@ -376,7 +376,7 @@ namespace ExcelStandIn
                 split.Panel2.Controls.Add(host);
                 paneHosts[pane] = host;
                 split.Panel2Collapsed = false;
-                split.SplitterDistance = Math.Max(100, split.Width - pane.Width);
+                split.SplitterDistance = Math.Max(100, split.Width - split.SplitterWidth - pane.Width);
             }
             split.Panel2Collapsed = paneHosts.Count == 0;
         }

@@ -66,10 +66,11 @@ public static class UserData
         One(PiecePath + "/reportItems/{ri}", ReportItem);
         Image(PiecePath + "/reportItems/{ri}/image", ReportItem);
         // Summary pieces and their objects are named, as statistics are asked for by name: any piece
-        // of the project, active or not, its object's dimensions giving each control's Nom and Meas.
+        // of the project, active or not, its object's dimensions giving each control's Nom and Meas;
+        // a control is named by its internal name, or its display name where it has none.
         List(ProjectPath + "/summaryPieces/{sp}/measurementObjects/{mo}/spcControls", v =>
             Store.List(Store.Find(Store.Find(Project(v), "pieces", v["sp"], "Summary piece", "Piece"), "measurementObjects", v["mo"], "Object"), "dimensions")
-                .Select(d => new JsonObject { ["Id"] = (string?)d["Control"], ["schemaType"] = "SPCControl", ["SchemaTypeHierarchy"] = new JsonArray("SPCControl", "Resource"), ["Nom"] = d["Nom"]?.DeepClone(), ["Meas"] = d["Meas"]?.DeepClone() }));
+                .Select(d => new JsonObject { ["Id"] = (string?)d["Control Internal"] is { Length: > 0 } name ? name : (string?)d["Control"], ["schemaType"] = "SPCControl", ["SchemaTypeHierarchy"] = new JsonArray("SPCControl", "Resource"), ["Nom"] = d["Nom"]?.DeepClone(), ["Meas"] = d["Meas"]?.DeepClone() }));
         Program.Route("POST", "/edit-mode", (request, _) => new JsonObject { ["on"] = editMode = (bool?)Program.Body(request)["on"] ?? false });
     }
 
