@@ -180,15 +180,23 @@ namespace ObmeVo.Tests
             }
         }
 
-        /// <summary>Types the file's path into the open-file dialog once it shows, and accepts it.</summary>
+        /// <summary>
+        /// Types the file's path into the open-file dialog once it shows, and accepts it; again while
+        /// the dialog stays open, as a click that comes before its modal loop starts is lost.
+        /// </summary>
         private static void PickFile(string file)
         {
+            bool clicked = false;
             for (int i = 0; i < 600; i++)
             {
                 Thread.Sleep(100);
                 try
                 {
-                    Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray().FirstOrDefault(f => f.AcceptButton != null && f.Visible);
+                    Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray().LastOrDefault(f => f.AcceptButton != null && f.Visible);
+                    if (dialog == null && clicked)
+                    {
+                        return;
+                    }
                     if (dialog != null)
                     {
                         dialog.Invoke((Action)(() =>
@@ -196,7 +204,7 @@ namespace ObmeVo.Tests
                             Descendants(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
                             dialog.AcceptButton.PerformClick();
                         }));
-                        return;
+                        clicked = true;
                     }
                 }
                 catch (InvalidOperationException)
