@@ -242,6 +242,27 @@ namespace ObmeVo.Tests
         }
 
         [Fact]
+        public async Task TheWorkbookClosedLastAndOpenedAgainFollowsTheSavesOfTheProjectItConnectsTo()
+        {
+            using (var server = new StandInServer("--instance-ports"))
+            {
+                Range cells = StartExcel(out XlApplication app);
+                Workbook book = (Workbook)cells.Worksheet.Parent;
+                await ConnectedWorkbook(cells, new[] { HousingPlane });
+                string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xlsx");
+                book.SaveAs(file);
+                book.Close();
+                book = ((XlWorkbooks)app.Workbooks).Open(file);
+
+                await ConnectedWorkbook(((Worksheet)book.Worksheets[1]).Cells, new string[0]);
+                Script(server, "1", "PIECE OPEN(\"Housing 002\")\nTREEVIEW OBJECT PROPERTIES STD_DEV(\"0.009\", \"Plane 1\")\nFILE SAVE_PROJECT");
+
+                WaitFor(() => "0.009" == Convert.ToString(((Worksheet)book.Worksheets[1]).Cells[1, 1].Value));
+                Quit(app);
+            }
+        }
+
+        [Fact]
         public void TheUpdatedPiecesWindowClosedByTheUserListsOnlyTheNextSavedProjectWhenShownAgain()
         {
             UiThread.Run(() =>

@@ -101,9 +101,12 @@ namespace MiroRel.Logic.Core
             var wb = this.Workbooks.FirstOrDefault(e => e.Workbook == book);
             if (wb != null)
             {
-                // ActiveWorkbook is not cleared here, so it can still refer to a workbook that has
-                // just been removed.
                 this.Workbooks.Remove(wb);
+                if (this.ActiveWorkbook == wb)
+                {
+                    this.ActiveWorkbook = null;
+                }
+                wb.Disconnect();
                 // Unsubscribing keeps a removed workbook from raising saves through this loop and
                 // lets it be released.
                 wb.OnWorkbookSaved -= Wb_OnWorkbookSaved;
