@@ -112,13 +112,15 @@ namespace ObmeVo.Tests
                     first.Cells[1, 1].Formula = PieceProperty("Housing 001");
                     first.Cells[2, 1].Formula = PieceProperty("Housing 001");
                     second.Cells[3, 2].Formula = PieceProperty("Housing 001");
+                    Worksheet other = report.Workbook.Worksheets.Add(After: second);
+                    other.Cells[1, 1].Formula = PieceProperty("Housing 002"); // nothing of the piece replaced
 
                     new ReplacePieceRibbon().DoAction(null);
                     var form = await Open<ReplacePieceForm>();
                     var toReplace = Control<ComboBox>(form, "cbPieceToReplace");
                     var toReport = Control<ComboBox>(form, "cbPieceToReport");
-                    Assert.Equal(new[] { "Housing 001" }, toReplace.Items.Cast<string>());
-                    toReplace.SelectedIndex = 0;
+                    Assert.Equal(new[] { "Housing 002", "Housing 001" }, toReplace.Items.Cast<string>());
+                    toReplace.SelectedIndex = 1;
                     Assert.DoesNotContain("Housing 001", toReport.Items.Cast<string>());
                     toReport.SelectedIndex = toReport.Items.IndexOf("Housing 002");
                     Control<Button>(form, "btnReplace").PerformClick();
@@ -130,6 +132,7 @@ namespace ObmeVo.Tests
                     Assert.Equal(Written("Housing 002"), first.Cells[1, 1].Formula);
                     Assert.Equal(Written("Housing 002"), first.Cells[2, 1].Formula);
                     Assert.Equal(Written("Housing 002"), second.Cells[3, 2].Formula);
+                    Assert.Equal(PieceProperty("Housing 002"), other.Cells[1, 1].Formula);
                     Assert.Equal("Housing 001", server.Modules().First(e => (string)e["project"] == "Housing")["piece"]);
                     Assert.Equal(new[] { "Housing 002" }, toReplace.Items.Cast<string>());
                     form.Close();

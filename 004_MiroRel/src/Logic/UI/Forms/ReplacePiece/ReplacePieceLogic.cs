@@ -267,6 +267,10 @@ namespace MiroRel.Logic.UI.Forms.ReplacePiece {
         }
       };
       var filter = new ReportObjectFilterByPieceContext(pieceCtx);
+      // A sheet that holds no formula or snapshot of the piece has nothing to replace.
+      if (!filter.Filter(sheet.GetReportObjects()).Any()) {
+        return;
+      }
       await MultiPieceLogic.ReplaceInput(sheet, usedRange, destinies, filter, MissingSnapshotBehaviorOpts.PlaceNotFoundImage, token);
     }
 
