@@ -257,6 +257,11 @@ namespace MiroRel.Logic.UI.Forms.ReplacePiece {
     /// objects matching pieceCtx are replaced. Missing snapshots get a not-found image.
     /// </summary>
     public async Task ReplaceSheet(IReportSheet sheet, Context pieceCtx, PieceBase replacementPiece, CancellationToken token = default) {
+      var filter = new ReportObjectFilterByPieceContext(pieceCtx);
+      // A sheet that holds no formula or snapshot of the piece has nothing to replace.
+      if (!filter.Filter(sheet.GetReportObjects()).Any()) {
+        return;
+      }
       RangeSelection usedRange = sheet.GetUsedRange();
       RangeSelection onlyFirstRow = new RangeSelection(usedRange.IndexFirstRow, usedRange.IndexFirstColumn);
       string firstRowValue = sheet.GetStringFromRange(onlyFirstRow);            
@@ -266,11 +271,6 @@ namespace MiroRel.Logic.UI.Forms.ReplacePiece {
           Destiny = firstRowValue
         }
       };
-      var filter = new ReportObjectFilterByPieceContext(pieceCtx);
-      // A sheet that holds no formula or snapshot of the piece has nothing to replace.
-      if (!filter.Filter(sheet.GetReportObjects()).Any()) {
-        return;
-      }
       await MultiPieceLogic.ReplaceInput(sheet, usedRange, destinies, filter, MissingSnapshotBehaviorOpts.PlaceNotFoundImage, token);
     }
 
