@@ -177,12 +177,7 @@ namespace ExcelDna.Integration
                     calculation.Used.Add(observation);
                 }
             }
-            if (isNew)
-            {
-                observation.Subscribing = Thread.CurrentThread;
-                try { observation.Subscription = observableSource().Subscribe(observation); }
-                finally { observation.Subscribing = null; }
-            }
+            if (isNew) observation.Subscription = observableSource().Subscribe(observation);
             return observation.Value;
         }
 
@@ -210,14 +205,14 @@ namespace ExcelDna.Integration
         internal readonly string Key;
         internal readonly HashSet<ExcelReference> Callers = new HashSet<ExcelReference>();
         internal IDisposable Subscription;
-        internal Thread Subscribing;
         internal volatile object Value = ExcelError.ExcelErrorNA;
 
         public void OnNext(object value)
         {
             Value = value;
-            // A value given while subscribing is what the first call returns.
-            if (Subscribing == Thread.CurrentThread || ExcelDnaHost.Host == null) return;
+            // A value given while subscribing is what the first call returns; as for a later value,
+            // the host then calculates the calling cells once more, after the current calculation.
+            if (ExcelDnaHost.Host == null) return;
             ExcelReference[] callers;
             lock (ExcelDnaHost.Observations) callers = Callers.ToArray();
             foreach (var cell in callers) ExcelDnaHost.Host.Recalculate(cell);

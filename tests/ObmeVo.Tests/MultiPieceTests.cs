@@ -108,11 +108,10 @@ namespace ObmeVo.Tests
                 {
                     IReportWorkbook report = await ConnectedWorkbook(app);
                     Worksheet first = report.Workbook.Worksheets[1];
-                    Worksheet second = report.Workbook.Worksheets.Add(After: first);
                     first.Cells[1, 1].Formula = PieceProperty("Housing 001");
                     first.Cells[2, 1].Formula = PieceProperty("Housing 001");
-                    second.Cells[3, 2].Formula = PieceProperty("Housing 001");
-                    Worksheet other = report.Workbook.Worksheets.Add(After: second);
+                    first.Cells[3, 2].Formula = PieceProperty("Housing 001");
+                    Worksheet other = report.Workbook.Worksheets.Add(After: first);
                     other.Cells[1, 1].Formula = PieceProperty("Housing 002"); // nothing of the piece replaced
 
                     new ReplacePieceRibbon().DoAction(null);
@@ -131,10 +130,20 @@ namespace ObmeVo.Tests
                     Assert.Equal(100, Control<ProgressBar>(form, "pbReplacing").Value);
                     Assert.Equal(Written("Housing 002"), first.Cells[1, 1].Formula);
                     Assert.Equal(Written("Housing 002"), first.Cells[2, 1].Formula);
-                    Assert.Equal(Written("Housing 002"), second.Cells[3, 2].Formula);
+                    Assert.Equal(Written("Housing 002"), first.Cells[3, 2].Formula);
                     Assert.Equal(PieceProperty("Housing 002"), other.Cells[1, 1].Formula);
                     Assert.Equal("Housing 001", server.Modules().First(e => (string)e["project"] == "Housing")["piece"]);
                     Assert.Equal(new[] { "Housing 002" }, toReplace.Items.Cast<string>());
+
+                    // Replaced back: the same cells show the new piece's values, not those cached before.
+                    toReplace.SelectedIndex = 0;
+                    toReport.SelectedIndex = toReport.Items.IndexOf("Housing 001");
+                    Control<Button>(form, "btnReplace").PerformClick();
+                    await Until(() => Application.OpenForms.Cast<Form>().Any(e => e.Modal));
+                    Application.OpenForms.Cast<Form>().Single(e => e.Modal).Close();
+                    Assert.Equal(Written("Housing 001"), first.Cells[3, 2].Formula);
+                    Assert.Equal(new object[] { "Housing 001", "Housing 001", "Housing 001", "Housing 001" },
+                        new[] { first.Cells[1, 1].Value, first.Cells[2, 1].Value, first.Cells[3, 2].Value, other.Cells[1, 1].Value });
                     form.Close();
                 });
             }
