@@ -112,7 +112,7 @@ namespace ObmeVo.Tests
                     first.Cells[2, 1].Formula = PieceProperty("Housing 001");
                     first.Cells[3, 2].Formula = PieceProperty("Housing 001");
                     Worksheet other = report.Workbook.Worksheets.Add(After: first);
-                    other.Cells[1, 1].Formula = PieceProperty("Housing 002"); // nothing of the piece replaced
+                    other.Cells[1, 1].Formula = PieceProperty("Housing 002"); // nothing of the piece the first replace replaces
 
                     new ReplacePieceRibbon().DoAction(null);
                     var form = await Open<ReplacePieceForm>();
