@@ -819,9 +819,8 @@ namespace PWInspectorCOM
 
         /// <summary>
         /// Snapshots the inspector and reviewer instances before the launch, so that the new
-        /// instance can be identified afterwards by diffing. The post-launch snapshot lists
-        /// inspector instances only, so the count check in GetNewInstanceValues_ passes only when
-        /// no reviewers were running.
+        /// instance can be identified afterwards by diffing. The post-launch snapshot lists the
+        /// same inspector and reviewer instances, so the two snapshots can be compared.
         /// </summary>
         private bool LaunchInstanceInspector_(string workspace, string project, string piece)
         {
@@ -835,7 +834,7 @@ namespace PWInspectorCOM
                 ret1 = this.CustomIMInspect.LaunchInstance(workspace, project, piece, prevInstances, out ret2);
                 if (ret1 == true && ret2 == true)
                 {
-                    List<ReturnInstance> curInstances = this.GetInspectorInstances(new List<ReturnInstance>());
+                    List<ReturnInstance> curInstances = this.GetInspectorReviewerInstances();
                     string wsFinal, projFinal;
                     this.GetNewInstanceValues(prevInstances, curInstances, out wsFinal, out projFinal);
                     // Empty values mean the new instance could not be singled out. In that case
