@@ -164,6 +164,9 @@ namespace PWInspectorCOM
         public bool ChangeProjectCustomProperty(string workspace, string project, string customProperty, string newValue) =>
             this.Run(this.Inspector(workspace, project), this.Commands.ChangeProjectCustomProperty(customProperty, newValue));
 
+        public bool ChangeProjectCustomProperty_Reviewer(string workspace, string project, string customProperty, string newValue) =>
+            this.Run(this.Reviewer(workspace, project), this.Commands.ChangeProjectCustomProperty(customProperty, newValue));
+
         public bool ChangeFeatureProperty(string workspace, string project, string objectName, string property, string newValue) =>
             this.Run(this.Inspector(workspace, project), this.Commands.ChangeFeatureProperty(objectName, property, newValue));
 

@@ -56,6 +56,7 @@ namespace PWInspectorCOM
         bool ChangePieceCustomProperty(string workspace, string project, string pieceName, string customProperty, string newValue);
         bool ChangePieceCustomProperty_Reviewer(string workspace, string project, string pieceName, string customProperty, string newValue);
         bool ChangeProjectCustomProperty(string workspace, string project, string customProperty, string newValue);
+        bool ChangeProjectCustomProperty_Reviewer(string workspace, string project, string customProperty, string newValue);
         bool ChangeFeatureProperty(string workspace, string project, string objectName, string property, string newValue);
         bool ChangeFeatureProperty_Reviewer(string workspace, string project, string objectName, string property, string newValue);
     }

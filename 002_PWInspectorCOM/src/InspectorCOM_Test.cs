@@ -175,7 +175,7 @@ namespace PWInspectorCOM
 
         public bool ChangeProjectCustomProperty_Reviewer(string workspace, string project, string customProperty, string newValue)
         {
-            return CustomIMInspect.ChangeProjectCustomProperty(workspace, project, customProperty, newValue);
+            return CustomIMInspect.ChangeProjectCustomProperty_Reviewer(workspace, project, customProperty, newValue);
         }
 
 
