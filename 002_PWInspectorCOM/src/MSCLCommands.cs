@@ -259,7 +259,7 @@ namespace PWInspectorCOM
             // Walks report items from the last index down to 1, since WHILE stops at 0. On a name
             // match the height is read: a height above -1 marks it as a snapshot, stores the index
             // and forces the loop to end by setting the index to 0. A match that is not a snapshot
-            // leaves the index unchanged. If a snapshot is found, it is deleted, the pose is
+            // moves on to the previous index. If a snapshot is found, it is deleted, the pose is
             // changed and a new snapshot is captured under the same name. If nothing matches,
             // vFoundIndex stays undeclared-valued and nothing is captured.
             return BaseVersion + @"
@@ -292,6 +292,8 @@ TREEVIEW REPORT_ITEM COUNT GET(vNumReports )
                     IF $vSnapHeight > -1
                         SET vFoundIndex $vIndexReport
                         SET vIndexReport 0
+                    ELSE
+                        --vIndexReport
                     ENDIF
                 ELSE
                     --vIndexReport

@@ -84,6 +84,7 @@ namespace ObmeVo.Tests
 
                 Assert.False(com.UpdateCVSnapShot(Gearbox, "Housing", "Back View", "90"));
                 Assert.True(com.UpdateReportItemSnapShot(Gearbox, "Housing", "No Such Item", "45"));
+                Assert.True(com.UpdateReportItemSnapShot(Gearbox, "Housing", "Summary Table", "45"));
                 Assert.True((bool)server.Modules()[0]["saved"]);
                 Assert.True(com.UpdateReportItemSnapShot(Gearbox, "Housing", "Overview", "45"));
                 Assert.False((bool)server.Modules()[0]["saved"]);
