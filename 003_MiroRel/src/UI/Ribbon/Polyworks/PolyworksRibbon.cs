@@ -815,20 +815,36 @@ namespace MiroRel.UI.Ribbon.Polyworks
 
         /// <summary>
         /// The close handler is attached before the form opens, so a close during the await is
-        /// still seen. DisableOpenForms is set only after the await completes.
+        /// still seen. DisableOpenForms is set before the await and cleared again if opening fails.
         /// </summary>
         private async Task OnMultiWorkbookButton()
         {
             MultiPieceController.OnClosedMultipiecesWorkbookReport += Logic_OnClosedMultipiecesWorkbookReport;
-            await MultiPieceController.OpenMultipiecesWorkbookReport();
             DisableOpenForms = true;
+            try
+            {
+                await MultiPieceController.OpenMultipiecesWorkbookReport();
+            }
+            catch
+            {
+                DisableOpenForms = false;
+                throw;
+            }
         }
 
         private async Task OnMultiSheetButton()
         {
             MultiPieceController.OnClosedMultipiecesSheetsReport += Logic_OnClosedMultipiecesSheetsReport;
-            await MultiPieceController.OpenMultipiecesSheetsReport();
             DisableOpenForms = true;
+            try
+            {
+                await MultiPieceController.OpenMultipiecesSheetsReport();
+            }
+            catch
+            {
+                DisableOpenForms = false;
+                throw;
+            }
         }
 
         /// <summary>
