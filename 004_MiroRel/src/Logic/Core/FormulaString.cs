@@ -51,8 +51,8 @@ namespace MiroRel.Logic.Core
                 }
             }
 
-            // The trailing comma is only trimmed when there is more than one parameter.
-            if (parameters.Count > 1)
+            // The trailing comma is only trimmed when there is at least one parameter.
+            if (parameters.Count > 0)
             {
                 args = args.TrimEnd(new char[] { ',' });
             }
