@@ -114,17 +114,24 @@ namespace MiroRel.Logic.Core
         }
 
         /// <summary>
-        /// Groups purely by the raw piece id or name string with no context check; only PieceGroups
-        /// is filled, so the same piece spelled by id and by name gives two groups.
+        /// Groups purely by the raw piece id or name string with no context check; objects with no piece
+        /// id or name go to NoPieceGroup, and the same piece spelled by id and by name gives two groups.
         /// </summary>
         public static ObjectsGroupedByPiece GroupByPiece(List<IReportObject> reportObjs)
         {
             var objPerPieceId = new Dictionary<string, List<IReportObject>>();
 
+            var noPieceObjs = new List<IReportObject>();
+
             foreach (var obj in reportObjs)
             {
 
                 string pieceIdOrName = obj.Context.PieceIdOrName;
+                if (pieceIdOrName == null)
+                {
+                    noPieceObjs.Add(obj);
+                    continue;
+                }
 
                 if (!objPerPieceId.ContainsKey(pieceIdOrName))
                 {
@@ -136,6 +143,7 @@ namespace MiroRel.Logic.Core
             var objGroupedByPiece = new ObjectsGroupedByPiece()
             {
                 PieceGroups = objPerPieceId,
+                NoPieceGroup = noPieceObjs,
             };
 
             return objGroupedByPiece;
@@ -198,6 +206,7 @@ namespace MiroRel.Logic.Core
 
         public ObjectsGroupedByPiece()
         {
+            this.NoPieceGroup = new List<IReportObject>();
             this.ActivePieceGroup = new List<IReportObject>();
             this.PieceGroups = new Dictionary<string, List<IReportObject>>();
         }
