@@ -41,6 +41,7 @@ namespace MiroRel.Logic.IO
         {
             IEnumerator customerXMLPart = Workbook.CustomXMLParts.GetEnumerator();
             customerXMLPart.Reset();
+            List<CustomXMLPart> oldParts = new List<CustomXMLPart>();
 
             while (customerXMLPart.MoveNext())
             {
@@ -48,8 +49,13 @@ namespace MiroRel.Logic.IO
 
                 if (!customXMLPart.BuiltIn && customXMLPart.XML.StartsWith("<ObmeVo>"))
                 {
-                    customXMLPart.Delete();
+                    oldParts.Add(customXMLPart);
                 }
+            }
+
+            foreach (CustomXMLPart oldPart in oldParts)
+            {
+                oldPart.Delete();
             }
 
             // The root element wraps the fragments because each fragment alone is not a single XML
@@ -58,7 +64,7 @@ namespace MiroRel.Logic.IO
         }
 
         /// <summary>
-        /// Adds a separate part holding only one fragment, without the ObmeVo root, and removes
+        /// Adds a separate part holding only one fragment, wrapped in the ObmeVo root, and removes
         /// nothing.
         /// </summary>
         public void SaveXMLNodeData(XMLDataNode type)
@@ -66,13 +72,13 @@ namespace MiroRel.Logic.IO
             switch (type)
             {
                 case XMLDataNode.Version:
-                    Workbook.CustomXMLParts.Add(XmlVersion);
+                    Workbook.CustomXMLParts.Add("<ObmeVo>" + XmlVersion + "</ObmeVo>");
                     break;
                 case XMLDataNode.Snapshot:
-                    Workbook.CustomXMLParts.Add(XmlSnapshot);
+                    Workbook.CustomXMLParts.Add("<ObmeVo>" + XmlSnapshot + "</ObmeVo>");
                     break;
                 case XMLDataNode.ProjectData:
-                    Workbook.CustomXMLParts.Add(XmlProjectData);
+                    Workbook.CustomXMLParts.Add("<ObmeVo>" + XmlProjectData + "</ObmeVo>");
                     break;
             }
         }
