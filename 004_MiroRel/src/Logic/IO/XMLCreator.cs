@@ -1,17 +1,23 @@
 using LanroVel.Inspector;
 using MiroRel.Logic.Core;
 using System.Collections.Generic;
+using System.Security;
 
 namespace MiroRel.Logic.IO
 {
     /// <summary>
-    /// Builds the XML fragments stored in the workbook by string concatenation. Values are inserted
-    /// without escaping, so text containing '&lt;' or '&amp;' yields malformed XML.
+    /// Builds the XML fragments stored in the workbook by string concatenation. Name and path values
+    /// are XML-escaped before insertion.
     /// </summary>
     public class XMLCreator
     {
         public XMLCreator()
         {
+        }
+
+        private static string Esc(object value)
+        {
+            return value == null ? null : SecurityElement.Escape(value.ToString());
         }
 
 
@@ -47,10 +53,10 @@ namespace MiroRel.Logic.IO
             foreach (PWSnap snap in snaps)
             {
                 xmlsnaps += "<Image>" +
-                        "<Workspace>" + snap.Context.Workspace + "</Workspace>" +
-                        "<Project>" + snap.Context.Project + "</Project>" +
+                        "<Workspace>" + Esc(snap.Context.Workspace) + "</Workspace>" +
+                        "<Project>" + Esc(snap.Context.Project) + "</Project>" +
                         "<Piece>" + snap.Context.Piece + "</Piece>" +
-                        "<Report>" + snap.Context.Report + "</Report>" +
+                        "<Report>" + Esc(snap.Context.Report) + "</Report>" +
                         "<ControlView>" + snap.Context.ControlView + "</ControlView>" +
                         "<ControlViewName>" + snap.Context.ControlViewName + "</ControlViewName>" +
                         "<ControlViewSnapshot>" + snap.Context.ControlViewSnapshot + "</ControlViewSnapshot>" +
@@ -81,14 +87,14 @@ namespace MiroRel.Logic.IO
             foreach (PWWorkspace ws in projectData.Workspaces)
             {
                 xmlprojects += "<Workspace>" +
-                            "<FullPath>" + ws.Fullpath + "</FullPath>" +
+                            "<FullPath>" + Esc(ws.Fullpath) + "</FullPath>" +
                             "<Id>" + ws.Id + "</Id>" +
                             "<Projects>";
 
                 foreach (PWProject p in ws.Project)
                 {
                     xmlprojects += "<Project> " +
-                            "<Name>" + p.Name + "</Name>" +
+                            "<Name>" + Esc(p.Name) + "</Name>" +
                             "<Id>" + p.Id + "</Id>" +
                             "<SourceVersion>" + p.SourceVersion + "</SourceVersion>" +
                             "</Project>";
