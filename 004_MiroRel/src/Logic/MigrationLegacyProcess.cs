@@ -107,8 +107,8 @@ namespace MiroRel.Logic
 					Progress = 50,
 					Total = 100
 				});
-				// A cancel returns with IsInProgress still true and MigrationDone false, and
-				// OnFinish is not raised.
+				// A cancel returns with MigrationDone false; the finally block clears IsInProgress
+				// and raises OnFinish.
 				if (token.IsCancellationRequested)
 				{
 					return;
@@ -163,6 +163,14 @@ namespace MiroRel.Logic
 				MigrationDone = false;
 				IsInProgress = false;
 				throw;
+			}
+			finally
+			{
+				if (token.IsCancellationRequested && IsInProgress)
+				{
+					IsInProgress = false;
+					OnFinish?.Invoke(this, null);
+				}
 			}
 		}
 
