@@ -323,17 +323,20 @@ namespace MiroRel.Logic.UI.Forms
                                 }
 
                                 // The counter is also the index into the per-sheet lists, so it
-                                // has to move forward even for sheets with no formulas. An
-                                // exception on a sheet skips it, which shifts the index for the
-                                // sheets that follow.
-                                sheetProgress++;
+                                // has to move forward even for sheets with no formulas. It is
+                                // advanced in the finally block, so an exception on a sheet does
+                                // not shift the index for the sheets that follow.
                                 // The total shown is every sheet in the workbook, not only the
                                 // copied ones, so the progress may never reach the total.
-                                NotifyStatus(new[] { piece.Id, "Processing", "true", sheetProgress.ToString(), wb.Sheets.Count.ToString() });
+                                NotifyStatus(new[] { piece.Id, "Processing", "true", (sheetProgress + 1).ToString(), wb.Sheets.Count.ToString() });
                             }
                             catch (Exception e)
                             {
                                 Log.LogEntry(e);
+                            }
+                            finally
+                            {
+                                sheetProgress++;
                             }
                         }
 
