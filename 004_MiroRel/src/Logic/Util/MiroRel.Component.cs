@@ -677,15 +677,17 @@ namespace MiroRel.Logic.UI
 			int index = 0;
 
 			DataColumnCollection columns = this.DataTable.Columns;
-			// The column count is taken from the first row only. Indexing row 0 throws when the
-			// table is empty, and a later row with more cells than the first throws on a column
-			// name that does not exist.
-			foreach (var col in reportTable[0])
+			// The column count is the largest cell count over all rows, so an empty table gets no
+			// columns and every cell of a longer row has a column.
+			foreach (var row in reportTable)
 			{
-				// Columns are named col_0, col_1 and so on by position, because header cells may
-				// repeat or hold characters that are not allowed in a filter expression.
-				columns.Add(new DataColumn("col_" + index, typeof(string)));
-				index++;
+				while (index < row.Count)
+				{
+					// Columns are named col_0, col_1 and so on by position, because header cells may
+					// repeat or hold characters that are not allowed in a filter expression.
+					columns.Add(new DataColumn("col_" + index, typeof(string)));
+					index++;
+				}
 			}
 
 			// The first row goes into the table as data like every other row, so any header text
