@@ -551,10 +551,13 @@ namespace MiroRel.Polyworks
             };
 
             queryImage = FilterTime(queryImage, "GetControlViewSnapshotImage");
-            // The stream from the pool is disposed as soon as the image has been created from it.
+            // The stream from the pool is copied into memory and disposed. The image keeps the copy.
             using (Stream stream = await Pool.Execute(queryImage))
             {
-                return Image.FromStream(stream);
+                MemoryStream memory = new MemoryStream();
+                stream.CopyTo(memory);
+                memory.Position = 0;
+                return Image.FromStream(memory);
             }
         }
 
@@ -585,7 +588,10 @@ namespace MiroRel.Polyworks
             queryReportImage = FilterTime(queryReportImage, "GetReportItemSnapshotImage");
             using (Stream stream = await Pool.Execute(queryReportImage))
             {
-                return Image.FromStream(stream);
+                MemoryStream memory = new MemoryStream();
+                stream.CopyTo(memory);
+                memory.Position = 0;
+                return Image.FromStream(memory);
             }
         }
 
@@ -717,9 +723,16 @@ namespace MiroRel.Polyworks
         public bool IsUnstableStateException(RestException ex, out string msg)
         {
             msg = string.Empty;
-            // The exception content must be JSON. Content that is not valid JSON makes the
-            // deserializer throw out of this method.
-            ExceptionContent ec = JsonConvert.DeserializeObject<ExceptionContent>(ex.Content);
+            // The exception content is expected to be JSON. Content that is not valid JSON is
+            // treated as not being the unstable state.
+            ExceptionContent ec = null;
+            try
+            {
+                ec = JsonConvert.DeserializeObject<ExceptionContent>(ex.Content);
+            }
+            catch (JsonException)
+            {
+            }
             if (ec != null)
             {
                 // Only errors carrying this exact id count as the unstable state. Any other error
