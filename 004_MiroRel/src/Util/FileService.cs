@@ -77,7 +77,7 @@ namespace MiroRel.Util
                 {
                 }
             }
-            catch (IOException)
+            catch (IOException e) when (!(e is FileNotFoundException || e is DirectoryNotFoundException))
             {
                 return true;
             }
