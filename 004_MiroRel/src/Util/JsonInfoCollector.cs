@@ -182,7 +182,7 @@ namespace MiroRel.Util
             }
 
             var type = value.GetType();
-            if (type.IsPrimitive || value is string || value is String || type == typeof(DateTime) || type == typeof(DateTime?))
+            if (type.IsPrimitive || value is string || value is String || type == typeof(DateTime) || type == typeof(DateTime?) || type == typeof(decimal) || type == typeof(Guid) || type.IsEnum)
             {
                 return true;
             }
