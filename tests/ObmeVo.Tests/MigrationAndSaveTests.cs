@@ -209,6 +209,35 @@ namespace ObmeVo.Tests
         }
 
         [Fact]
+        public void CancellingWhileTheInstancesAreLaunchedStopsTheConversion()
+        {
+            UiThread.Run(() =>
+            {
+                using (new StandInServer())
+                {
+                    XlApplication app = StartExcel();
+                    IReportWorkbook report = OpenOldWorkbook(app, new RLVersion { Year = 21, Major = 4 }, Control);
+                    int closed = 0;
+                    IMigrationLegacyController controller = LegacyController(() => closed++);
+
+                    Assert.True(controller.IsMigrationNeeded());
+                    controller.LaunchForm();
+                    var form = Application.OpenForms.OfType<MigrationLegacyForm>().Single();
+                    Click(form, "btnConvert");
+                    // The launch is still reading the running instances: Cancel only asks it to stop
+                    Click(form, "btnCancel");
+                    Assert.Equal(0, closed);
+                    Pump(() => closed > 0);
+
+                    Assert.Equal(21, report.ReportVersion.Year);
+                    Assert.Equal(1, closed);
+                    report.Workbook.Saved = true;
+                    app.Quit();
+                }
+            });
+        }
+
+        [Fact]
         public void AWorkbookSavedWithTheApplicationsVersionIsNotConvertedAgain()
         {
             UiThread.Run(() =>

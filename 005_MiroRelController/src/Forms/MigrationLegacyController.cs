@@ -245,12 +245,12 @@ namespace MiroRel.Controller.Forms
         }
 
         /// <summary>
-        /// While a migration runs, closing only requests cancellation; the form is closed later by
+        /// While a conversion runs, closing only requests cancellation; the form is closed later by
         /// Convert once it sees the token cancelled.
         /// </summary>
         private void Form_OnClose(object sender, EventArgs e)
         {
-            if (Migration.IsInProgress && Cancellation != null)
+            if (Cancellation != null)
             {
                 Cancellation.Cancel();
                 return;
@@ -262,7 +262,7 @@ namespace MiroRel.Controller.Forms
         {
             try
             {
-                if (Cancellation != null && Migration.IsInProgress)
+                if (Cancellation != null)
                 {
                     Cancellation.Cancel();
                 }
