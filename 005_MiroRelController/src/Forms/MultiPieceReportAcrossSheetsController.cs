@@ -197,18 +197,25 @@ namespace MiroRel.Controller.Forms
 
         private async void Form_OnRestartModel(object sender, EventArgs e)
         {
-            // Earlier destination choices are kept when there are any, so a model restart does not
-            // throw away the user's target selection.
-            if (Form.Model != null && Form.Model.DestinationData != null)
+            try
             {
-                Form.Model = await CreateModel(Form.Model.DestinationData, true);
+                // Earlier destination choices are kept when there are any, so a model restart does not
+                // throw away the user's target selection.
+                if (Form.Model != null && Form.Model.DestinationData != null)
+                {
+                    Form.Model = await CreateModel(Form.Model.DestinationData, true);
+                }
+                else
+                {
+                    Form.Model = await CreateModel(null, true);
+                }
+                 
+                Form.Render();
             }
-            else
+            catch (Exception exception)
             {
-                Form.Model = await CreateModel(null, true);
+                Log.LogEntry(exception);
             }
-             
-            Form.Render();
         }
 
         private void FormSource_OnOpenSourceSelectionAsync(object sender, EventArgs e)
