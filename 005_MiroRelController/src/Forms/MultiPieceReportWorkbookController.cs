@@ -197,17 +197,24 @@ namespace MiroRel.Controller.Forms
         /// </summary>
         private async void Form_OnRestartModel(object sender, EventArgs e)
         {
-            if (Form.Model != null && Form.Model.DestinationData != null)
+            try
             {
-                Form.Model = await CreateModel(Form.Model.DestinationData);
-            }
-            else
-            {
-                Form.Model = await CreateModel();
-            }
+                if (Form.Model != null && Form.Model.DestinationData != null)
+                {
+                    Form.Model = await CreateModel(Form.Model.DestinationData);
+                }
+                else
+                {
+                    Form.Model = await CreateModel();
+                }
 
-            VerifyDifferentProject();
-            Form.Render();
+                VerifyDifferentProject();
+                Form.Render();
+            }
+            catch (Exception ex)
+            {
+                Log.LogEntry(ex);
+            }
         }
 
         private void FormSource_OnOpenSourceSelectionAsync(object sender, EventArgs e)
