@@ -191,6 +191,7 @@ namespace MiroRel.Controller.TaskPane
                 // Errors are logged rather than rethrown, so a failed disconnect leaves the pane
                 // as it was.
                 Log.LogEntry(exc);
+                Panel.RenderHideLoading();
             }
         }
 
