@@ -184,7 +184,7 @@ namespace Microsoft.Office.Interop.Excel
         xlCSVMac = 22, xlCSVWindows = 23, xlCSVMSDOS = 24, xlTextPrinter = 36, xlExcel5 = 39, xlUnicodeText = 42,
         xlHtml = 44, xlWebArchive = 45, xlXMLSpreadsheet = 46, xlExcel12 = 50, xlOpenXMLWorkbook = 51,
         xlOpenXMLWorkbookMacroEnabled = 52, xlOpenXMLTemplateMacroEnabled = 53, xlOpenXMLTemplate = 54,
-        xlOpenXMLAddIn = 55, xlExcel8 = 56, xlOpenDocumentSpreadsheet = 60, xlOpenXMLStrictWorkbook = 61,
+        xlOpenXMLAddIn = 55, xlExcel8 = 56, xlOpenDocumentSpreadsheet = 60, xlOpenXMLStrictWorkbook = 61, xlCSVUTF8 = 62,
         xlCurrentPlatformText = -4158
     }
 

@@ -20,7 +20,7 @@ namespace MiroRel.Controller.Util
             {XlFileFormat.xlOpenXMLWorkbookMacroEnabled, "Excel Macro-Enabled Workbook (*.xlsm)|*.xlsm"},
             {XlFileFormat.xlExcel12, "Excel Binary Workbook (*.xlsb)|*.xlsb"},
             {XlFileFormat.xlExcel8, "Excel 97-2003 Workbook (*.xls)|*.xls"},
-            {XlFileFormat.xlCSVWindows, "CSV UTF-8 (*.csv)|*.csv"},
+            {XlFileFormat.xlCSVUTF8, "CSV UTF-8 (*.csv)|*.csv"},
             {XlFileFormat.xlWebArchive, "Single File Web Page (*.mht;*.mhtml)|*.mht;*.mhtml"},
             {XlFileFormat.xlHtml, "Web Page (*.htm;*.html)|*.htm;*.html"},
             {XlFileFormat.xlOpenXMLTemplate, "Excel Template (*.xltx)|*.xltx"},
