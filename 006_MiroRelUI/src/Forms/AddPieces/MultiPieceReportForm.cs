@@ -566,7 +566,7 @@ namespace MiroRel.UI.Forms.AddPieces
         {
             if ((e.Button & MouseButtons.Left) == MouseButtons.Left && DragBoxFromMouseDown != Rectangle.Empty)
             {
-                if (DragBoxFromMouseDown.Contains(e.X, e.Y))
+                if (!DragBoxFromMouseDown.Contains(e.X, e.Y))
                 {
                     // Proceed with the drag-and-drop, passing in the list item.                    
                     dgNewPieces.DoDragDrop(dgNewPieces.Rows[RowIndexFromMouseDown], DragDropEffects.Move);
