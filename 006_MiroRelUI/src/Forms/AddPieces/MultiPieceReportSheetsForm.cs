@@ -449,6 +449,7 @@ namespace MiroRel.UI.Forms.AddPieces
             }
             else
             {
+                CheckHeader.OnCheckBoxHeaderClick -= CheckHeader_OnCheckBoxHeaderClick;
                 CheckHeader.OnCheckBoxHeaderClick += CheckHeader_OnCheckBoxHeaderClick;
             }
         }
