@@ -77,7 +77,7 @@ namespace MiroRel.UI.TaskPane
         /// Constructor of the PieceProperties class that takes a logic object.
         /// </summary>
         /// <param name="logic">The logic object to initialize the PieceProperties instance.</param>
-        public PieceProperties(IPiecePropertiesLogic logic)
+        public PieceProperties(IPiecePropertiesLogic logic) : this()
         {
             Logic = logic;
         }
