@@ -23,6 +23,7 @@ namespace MiroRel.UI.TaskPane
         private Color? BackColorUnselection;
         private Color? ForeColorUnselection;
         private TreeNode PreviousSelectedNode;
+        private bool RestoringExpand;
 
         public event EventHandler<TreeNodeObj> OnTreeNodeSelected;
         public event EventHandler<bool> OnChangePieceMenuDisplayed;
@@ -245,6 +246,12 @@ namespace MiroRel.UI.TaskPane
         {
             try
             {
+                if (RestoringExpand)
+                {
+                    // ExpandNodes has already loaded this node's children.
+                    this.Logic.ReportWorkbook.NotifyAfterRefresh();
+                    return;
+                }
                 TreeNodeObj node = (TreeNodeObj)e.Node.Tag;
                 TreeNode nodeUI = e.Node;
                 var Context = GetContext(nodeUI);
@@ -418,7 +425,12 @@ namespace MiroRel.UI.TaskPane
                 }
 
                 await Expand((TreeNodeObj)node.Tag, node);
-                UseInvoke(new Action(() => { node.Expand(); }));
+                UseInvoke(new Action(() =>
+                {
+                    RestoringExpand = true;
+                    try { node.Expand(); }
+                    finally { RestoringExpand = false; }
+                }));
 
                 if (nodeObj.Type == TreeNodeObj.TreeNodeType.Piece ||
                     nodeObj.Type == TreeNodeObj.TreeNodeType.PieceTemplate)
