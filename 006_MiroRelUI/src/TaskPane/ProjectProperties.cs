@@ -45,7 +45,7 @@ namespace MiroRel.UI.TaskPane
             ObjProperties.Columns.Add("IdProperty", typeof(string));
         }
 
-        public ProjectProperties(IProjectPropertiesLogic logic)
+        public ProjectProperties(IProjectPropertiesLogic logic) : this()
         {
             Logic = logic;
         }
