@@ -9,7 +9,7 @@ using Xunit;
 namespace ObmeVo.Tests
 {
     /// <summary>
-    /// The add-in started by the Excel stand-in from its .dna file, as Excel-DNA starts it (J1, J22).
+    /// The add-in started by the Excel stand-in from its .dna file, as Excel-DNA starts it.
     /// </summary>
     [Collection(StandInServer.Collection)]
     public class AddInStartTests

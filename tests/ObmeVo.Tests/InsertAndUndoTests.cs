@@ -17,8 +17,8 @@ using Xunit;
 namespace ObmeVo.Tests
 {
     /// <summary>
-    /// Inserting formulas and snapshots from the panels' logic into the active sheet (J8, J9) and
-    /// undoing the last insert (J16), in a workbook of the Excel stand-in connected to project
+    /// Inserting formulas and snapshots from the panels' logic into the active sheet and
+    /// undoing the last insert, in a workbook of the Excel stand-in connected to project
     /// Housing as the task pane connects it.
     /// </summary>
     [Collection(StandInServer.Collection)]

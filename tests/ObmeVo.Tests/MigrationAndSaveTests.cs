@@ -22,7 +22,7 @@ namespace ObmeVo.Tests
 {
     /// <summary>
     /// Workbooks of older versions converted through the migration controllers with their views
-    /// (J20), and the save handling of the application's save and close events (J21), in the
+    /// and the save handling of the application's save and close events, in the
     /// Excel stand-in with the add-in loaded.
     /// </summary>
     [Collection(StandInServer.Collection)]

@@ -15,7 +15,7 @@ using Xunit;
 namespace ObmeVo.Tests
 {
     /// <summary>
-    /// The four kinds of "Add pieces" (J14), opened through the ribbon's multi-piece controller and
+    /// The four kinds of "Add pieces", opened through the ribbon's multi-piece controller and
     /// the controllers factory.
     /// </summary>
     public partial class MultiPieceTests

@@ -16,7 +16,7 @@ using Application = System.Windows.Forms.Application;
 namespace ObmeVo.Tests
 {
     /// <summary>
-    /// Multi-piece reports (J14) and replace piece (J15), run from their ribbon entry points with the
+    /// Multi-piece reports and replace piece, run from their ribbon entry points with the
     /// real views on a connected workbook, the Excel stand-in's main thread being a WinForms thread.
     /// </summary>
     [Collection(StandInServer.Collection)]

@@ -16,8 +16,8 @@ using Xunit;
 namespace ObmeVo.Tests
 {
     /// <summary>
-    /// The ribbon tab as the Excel stand-in loads it from the add-in and clicks it (J2, J17, J18,
-    /// J19), and the chart-sheet warning of the application root (J22).
+    /// The ribbon tab as the Excel stand-in loads it from the add-in and clicks it, and the
+    /// chart-sheet warning of the application root.
     /// </summary>
     [Collection(StandInServer.Collection)]
     public class RibbonTests

@@ -24,7 +24,7 @@ namespace ObmeVo.Tests
 {
     /// <summary>
     /// The task pane's detail panels, each on its tab page, picked by TreeViewPanelManager for the
-    /// node selected in the tree and loaded from the workbook's connection to the stand-in (J7).
+    /// node selected in the tree and loaded from the workbook's connection to the stand-in.
     /// </summary>
     [Collection(StandInServer.Collection)]
     public class TaskPanePanelsTests

@@ -16,7 +16,7 @@ using Xunit;
 namespace ObmeVo.Tests
 {
     /// <summary>
-    /// The task pane (J3–J6, J10, J23) in the Excel stand-in with the add-in loaded, against the
+    /// The task pane in the Excel stand-in with the add-in loaded, against the
     /// stand-in server: project Housing open in an inspector on piece Housing 001, Cover in a
     /// reviewer, both of workspace Gearbox. Each test runs on a UI thread with a message loop, as
     /// the pane runs in Excel.

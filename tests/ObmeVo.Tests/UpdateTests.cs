@@ -21,8 +21,8 @@ using Xunit;
 namespace ObmeVo.Tests
 {
     /// <summary>
-    /// Updating values from the program (J13), launching the instances a workbook needs (J24) and
-    /// the refresh the measurement application's notifications drive (J12), against the stand-in
+    /// Updating values from the program, launching the instances a workbook needs and
+    /// the refresh the measurement application's notifications drive, against the stand-in
     /// with a REST server per instance.
     /// </summary>
     [Collection(StandInServer.Collection)]

@@ -14,7 +14,7 @@ namespace ObmeVo.Tests
 {
     /// <summary>
     /// The worksheet functions PW_* typed into cells of the Excel stand-in, the add-in loaded from its
-    /// .dna file and the workbook connected as the task pane connects it (J11).
+    /// .dna file and the workbook connected as the task pane connects it.
     /// </summary>
     [Collection(StandInServer.Collection)]
     public class WorksheetFunctionsTests

@@ -251,7 +251,7 @@ namespace MiroRel.Polyworks
                 else if (pieceBase is Piece)
                 {
                     Piece pc = (Piece)pieceBase;
-                    // Issue 623: DateTime value is in UTC. The value should be displayed in Local Time.
+                    // DateTime value is in UTC. The value should be displayed in Local Time.
                     if (pc.DateTime != null)
                     {
                         pc.DateTime = pc.DateTime.Value.ToLocalTime();
