@@ -93,7 +93,7 @@ namespace MiroRel.Util
         /// <summary>
         /// Returns true for unregistered columns and for columns whose IsDisplayed is true.
         /// </summary>
-        public static bool IsColumnHidden(string columnName)
+        public static bool IsColumnDisplayed(string columnName)
         {
             var column = FindColumnByName(columnName);
             

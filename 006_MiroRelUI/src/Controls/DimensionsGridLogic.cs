@@ -328,7 +328,7 @@ namespace MiroRel.UI.Controls
                     {
                         ColumnName = column.Name,
                         DisplayIndex = column.DisplayIndex,
-                        IsDisplayed = SessionManager.IsColumnHidden(column.Name),
+                        IsDisplayed = SessionManager.IsColumnDisplayed(column.Name),
                         Width = column.Width
                     });
 
@@ -336,7 +336,7 @@ namespace MiroRel.UI.Controls
                     {
                         if (cmsCustom.Items.ContainsKey(column.Name))
                         {
-                            ((ToolStripMenuItem)cmsCustom.Items.Find(column.Name, false).First()).Checked = SessionManager.IsColumnHidden(column.Name);
+                            ((ToolStripMenuItem)cmsCustom.Items.Find(column.Name, false).First()).Checked = SessionManager.IsColumnDisplayed(column.Name);
                         }
                         else
                         {
@@ -349,13 +349,13 @@ namespace MiroRel.UI.Controls
                             {
                                 Name = column.Name,
                                 Text = column.HeaderText,
-                                Checked = SessionManager.IsColumnHidden(column.Name)
+                                Checked = SessionManager.IsColumnDisplayed(column.Name)
                             });
                         }
                     }
                     else if (cmsOptions.Items.ContainsKey(column.Name))
                     {
-                        ((ToolStripMenuItem)cmsOptions.Items.Find(column.Name, false).First()).Checked = SessionManager.IsColumnHidden(column.Name);
+                        ((ToolStripMenuItem)cmsOptions.Items.Find(column.Name, false).First()).Checked = SessionManager.IsColumnDisplayed(column.Name);
                     }
                     else
                     {
@@ -363,7 +363,7 @@ namespace MiroRel.UI.Controls
                         {
                             Name = column.Name,
                             Text = column.HeaderText,
-                            Checked = SessionManager.IsColumnHidden(column.Name)
+                            Checked = SessionManager.IsColumnDisplayed(column.Name)
                         });
                     }
                     i++;
