@@ -13,7 +13,7 @@ namespace MiroRel.Logic.Core
         /// Splits report objects into three buckets: no piece, active piece, and other known pieces
         /// keyed by piece Id. Each object lands in exactly one bucket.
         /// </summary>
-        private static ObjectsGroupedByPiece GroupByPiece2(WorkbookContext wbCtx, List<IReportObject> topics)
+        private static ObjectsGroupedByPiece GroupByPieceInWorkbook(WorkbookContext wbCtx, List<IReportObject> topics)
         {
             if (topics.Count < 1)
             {
@@ -105,12 +105,12 @@ namespace MiroRel.Logic.Core
         ///returns all grouped by piece
         public static ObjectsGroupedByPiece GroupByPiece(WorkbookContext context, List<IReportObject> reportObjs)
         {
-            return GroupByPiece2(context, reportObjs);
+            return GroupByPieceInWorkbook(context, reportObjs);
         }
         
         public static ObjectsGroupedByPiece GroupByPiece(IReportWorkbook currentWorkbook, List<IReportObject> reportObjs)
         {
-            return GroupByPiece2(currentWorkbook.Context, reportObjs);
+            return GroupByPieceInWorkbook(currentWorkbook.Context, reportObjs);
         }
 
         /// <summary>
