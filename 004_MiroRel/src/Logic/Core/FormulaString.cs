@@ -43,7 +43,7 @@ namespace MiroRel.Logic.Core
                 else if (value is string)
                 {
                     // Inner quotes are doubled, as in spreadsheet formulas, so a"b becomes "a""b".
-                    args += "\"" + ScapeDoubleQuotes(value.ToString()) + "\",";
+                    args += "\"" + EscapeDoubleQuotes(value.ToString()) + "\",";
                 }
                 else
                 {
@@ -68,7 +68,7 @@ namespace MiroRel.Logic.Core
 
         #region helpers
 
-        private static string ScapeDoubleQuotes(string param)
+        private static string EscapeDoubleQuotes(string param)
         {
             return param.Replace("\"", "\"\"");
         }
