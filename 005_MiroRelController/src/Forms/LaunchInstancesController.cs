@@ -34,7 +34,7 @@ namespace MiroRel.Controller.Forms
         {
             // A token already cancelled yields an empty list here, so a cancelled call skips every
             // search and returns true.
-            List<IReportObject> objects = await GetUnkownObjects(t, token);
+            List<IReportObject> objects = await GetUnknownObjects(t, token);
             if (objects.Count() > 0)
             {
                 List<string> files = new List<string>();
@@ -72,7 +72,7 @@ namespace MiroRel.Controller.Forms
         /// Picks the scope of the search from the update type; any type other than sheet, cell or
         /// snapshot falls back to searching everything.
         /// </summary>
-        private async Task<List<IReportObject>> GetUnkownObjects(UpdateType t, CancellationToken token = default)
+        private async Task<List<IReportObject>> GetUnknownObjects(UpdateType t, CancellationToken token = default)
         {
             List<IReportObject> objects = new List<IReportObject>();
 
@@ -82,19 +82,19 @@ namespace MiroRel.Controller.Forms
             }
             if (t == UpdateType.Sheet)
             {
-                objects = await this.Launcher.GetUnkownObjectsFromSelectedSheet(token);
+                objects = await this.Launcher.GetUnknownObjectsFromSelectedSheet(token);
             }
             else if (t == UpdateType.SelectedCells)
             {
-                objects = await this.Launcher.GetUnkownObjectsFromSelectedCells(token);
+                objects = await this.Launcher.GetUnknownObjectsFromSelectedCells(token);
             }
             else if (t == UpdateType.SelectedSnapshots)
             {
-                objects = await this.Launcher.GetUnkownObjectsFromSelectedSnaps(token);
+                objects = await this.Launcher.GetUnknownObjectsFromSelectedSnaps(token);
             }
             else
             {
-                objects = await this.Launcher.GetUnkownObjects(token);
+                objects = await this.Launcher.GetUnknownObjects(token);
             }
             return objects;
         }

@@ -18,10 +18,10 @@ namespace MiroRel.Logic.Core
         /// The four variants differ only in scope: the whole workbook, the selected cells, the
         /// selected sheet or the selected snapshots.
         /// </summary>
-        Task<List<IReportObject>> GetUnkownObjects(CancellationToken token = default);
-        Task<List<IReportObject>> GetUnkownObjectsFromSelectedCells(CancellationToken token = default);
-        Task<List<IReportObject>> GetUnkownObjectsFromSelectedSheet(CancellationToken token = default);
-        Task<List<IReportObject>> GetUnkownObjectsFromSelectedSnaps(CancellationToken token = default);
+        Task<List<IReportObject>> GetUnknownObjects(CancellationToken token = default);
+        Task<List<IReportObject>> GetUnknownObjectsFromSelectedCells(CancellationToken token = default);
+        Task<List<IReportObject>> GetUnknownObjectsFromSelectedSheet(CancellationToken token = default);
+        Task<List<IReportObject>> GetUnknownObjectsFromSelectedSnaps(CancellationToken token = default);
 
         bool IsMetrologySuiteAvailable();
         bool IsSDKActivationAvailable();

@@ -70,7 +70,7 @@ namespace MiroRel.Logic.Core
         /// Gets the list of pwk projects that were not launched.
         /// </summary>
         /// <returns>List of reportObject that were not launched</returns>
-        public async Task<List<IReportObject>> GetUnkownObjects(CancellationToken token = default(CancellationToken))
+        public async Task<List<IReportObject>> GetUnknownObjects(CancellationToken token = default(CancellationToken))
         {
             // Returns an empty list when cancellation is requested before or after the pending
             // UDFs are registered, never a partial result.
@@ -85,7 +85,7 @@ namespace MiroRel.Logic.Core
 
             if (!token.IsCancellationRequested)
             {
-                reportObjs = await GetUnkownObjects(ReportWorkbook.GetReportObjects(), token);
+                reportObjs = await GetUnknownObjects(ReportWorkbook.GetReportObjects(), token);
             }
 
             return reportObjs;
@@ -95,7 +95,7 @@ namespace MiroRel.Logic.Core
         /// Gets the list of pwk projects that were not launched from the selected sheet
         /// </summary>
         /// <returns>List of reportObject that were not launched</returns>
-        public async Task<List<IReportObject>> GetUnkownObjectsFromSelectedSheet(CancellationToken token = default(CancellationToken))
+        public async Task<List<IReportObject>> GetUnknownObjectsFromSelectedSheet(CancellationToken token = default(CancellationToken))
         {
             var reportObjs = new List<IReportObject>();
 
@@ -106,7 +106,7 @@ namespace MiroRel.Logic.Core
 
             if (!token.IsCancellationRequested)
             {
-                return await GetUnkownObjects(ReportWorkbook.ActiveSheet.GetReportObjects(), token);
+                return await GetUnknownObjects(ReportWorkbook.ActiveSheet.GetReportObjects(), token);
             }
 
             return reportObjs;
@@ -116,7 +116,7 @@ namespace MiroRel.Logic.Core
         /// Gets the list of pwk projects that were not launched from the selected cells
         /// </summary>
         /// <returns>List of reportObject that were not launched</returns>
-        public async Task<List<IReportObject>> GetUnkownObjectsFromSelectedCells(CancellationToken token = default(CancellationToken))
+        public async Task<List<IReportObject>> GetUnknownObjectsFromSelectedCells(CancellationToken token = default(CancellationToken))
         {
             var reportObjs = new List<IReportObject>();
 
@@ -131,7 +131,7 @@ namespace MiroRel.Logic.Core
 
             if (!token.IsCancellationRequested)
             {
-                reportObjs = await GetUnkownObjects(new List<IReportObject>(list), token);
+                reportObjs = await GetUnknownObjects(new List<IReportObject>(list), token);
             }
 
             return reportObjs;
@@ -141,7 +141,7 @@ namespace MiroRel.Logic.Core
         /// Gets the list of pwk projects that were not launched from the selected snaps
         /// </summary>
         /// <returns>List of reportObject that were not launched</returns>
-        public async Task<List<IReportObject>> GetUnkownObjectsFromSelectedSnaps(CancellationToken token = default(CancellationToken))
+        public async Task<List<IReportObject>> GetUnknownObjectsFromSelectedSnaps(CancellationToken token = default(CancellationToken))
         {
             var reportObjs = new List<IReportObject>();
 
@@ -154,7 +154,7 @@ namespace MiroRel.Logic.Core
 
             if (!token.IsCancellationRequested)
             {
-                reportObjs = await GetUnkownObjects(new List<IReportObject>(list), token);
+                reportObjs = await GetUnknownObjects(new List<IReportObject>(list), token);
             }
 
             return reportObjs;
@@ -363,7 +363,7 @@ namespace MiroRel.Logic.Core
         /// Gets the list of pwk projects that were not launched
         /// </summary>
         /// <returns>List of reportObject that were not launched</returns>
-        private async Task<List<IReportObject>> GetUnkownObjects(List<IReportObject> objects, CancellationToken token = default(CancellationToken))
+        private async Task<List<IReportObject>> GetUnknownObjects(List<IReportObject> objects, CancellationToken token = default(CancellationToken))
         {
             List<IReportObject> unknownObjects = new List<IReportObject>();
 
