@@ -32,13 +32,13 @@ namespace MiroRel.UI.Forms
         /// <summary>
         /// Starts as Checked, so the header shows everything selected until it is clicked.
         /// </summary>
-        public CheckType ChecHeaderState { set; get; }
+        public CheckType CheckHeaderState { set; get; }
 
         public CheckBoxHeaderCell()
         {
             checkBoxLocation = new Point();
             cellLocation2 = new Point();
-            ChecHeaderState = CheckType.Checked;
+            CheckHeaderState = CheckType.Checked;
         }
 
         protected override void OnMouseClick(DataGridViewCellMouseEventArgs e)
@@ -56,20 +56,20 @@ namespace MiroRel.UI.Forms
             {
                 // A click on any state other than Unchecked, Indeterminate included, sets it to
                 // Unchecked.
-                if (ChecHeaderState == CheckType.Unchecked)
+                if (CheckHeaderState == CheckType.Unchecked)
                 {
-                    ChecHeaderState = CheckType.Checked;
+                    CheckHeaderState = CheckType.Checked;
                 }
                 else
                 {
-                    ChecHeaderState = CheckType.Unchecked;
+                    CheckHeaderState = CheckType.Unchecked;
                 }
 
                 if (OnCheckBoxHeaderClick != null)
                 {
                     // The cell is only repainted when a handler is attached, so without one the
                     // state changes but the glyph stays the same.
-                    OnCheckBoxHeaderClick(new CheckBoxHeaderCellEventArgs((int)ChecHeaderState));
+                    OnCheckBoxHeaderClick(new CheckBoxHeaderCellEventArgs((int)CheckHeaderState));
                     this.DataGridView.InvalidateCell(this);
                 }
             }
@@ -96,22 +96,22 @@ namespace MiroRel.UI.Forms
             rect.X = cellBounds.X + 1;
 
             string symbol = "";
-            if (ChecHeaderState == CheckType.Checked)
+            if (CheckHeaderState == CheckType.Checked)
             {
                 state = System.Windows.Forms.VisualStyles.CheckBoxState.CheckedNormal;
             }
-            else if (ChecHeaderState == CheckType.Unchecked)
+            else if (CheckHeaderState == CheckType.Unchecked)
             {
                 state = System.Windows.Forms.VisualStyles.CheckBoxState.UncheckedNormal;
             }
-            else if (ChecHeaderState == CheckType.Indeterminate)
+            else if (CheckHeaderState == CheckType.Indeterminate)
             {
                 // Indeterminate is drawn as an unchecked box with a square symbol as its text, not
                 // with a native mixed-state glyph.
                 state = System.Windows.Forms.VisualStyles.CheckBoxState.UncheckedNormal;
                 symbol = "◼";
             }
-            else if (ChecHeaderState == CheckType.CheckedDisabled)
+            else if (CheckHeaderState == CheckType.CheckedDisabled)
             {
                 state = System.Windows.Forms.VisualStyles.CheckBoxState.CheckedDisabled;
             }

@@ -404,7 +404,7 @@ namespace MiroRel.UI.Forms.AddPieces
             // rows return.
             if (dgNewPieces.RowCount < 1)
             {
-                CheckHeader.ChecHeaderState = CheckType.CheckedDisabled;
+                CheckHeader.CheckHeaderState = CheckType.CheckedDisabled;
                 CheckHeader.OnCheckBoxHeaderClick -= CheckHeader_OnCheckBoxHeaderClick;
                 CheckSubscribed = false;
             }
@@ -496,12 +496,12 @@ namespace MiroRel.UI.Forms.AddPieces
                 if (enabled)
                 {
                     if (isIndeterminate)
-                        CheckHeader.ChecHeaderState = CheckType.Indeterminate;
+                        CheckHeader.CheckHeaderState = CheckType.Indeterminate;
                     else
-                        CheckHeader.ChecHeaderState = CheckType.Checked;
+                        CheckHeader.CheckHeaderState = CheckType.Checked;
                 }
                 else
-                    CheckHeader.ChecHeaderState = CheckType.Unchecked;
+                    CheckHeader.CheckHeaderState = CheckType.Unchecked;
 
                 dgNewPieces.Invalidate();
             }
@@ -589,15 +589,15 @@ namespace MiroRel.UI.Forms.AddPieces
             {
                 DataGridViewCell cell = grid.Rows[RowIndexFromMouseDown].Cells[column];
                 var type = cell.GetType();
-                bool valorPopup;
+                bool wasChecked;
 
                 // MouseDown comes before the grid toggles the checkbox, so EditedFormattedValue
                 // still holds the old state and the model gets its opposite. The return keeps
                 // checkbox clicks from starting a drag.
                 if (type == typeof(DataGridViewCheckBoxCell))
                 {
-                    valorPopup = (bool)((DataGridViewCheckBoxCell)cell).EditedFormattedValue;
-                    Model.NewPiecesData.Pieces[RowIndexFromMouseDown].Selected = !valorPopup;
+                    wasChecked = (bool)((DataGridViewCheckBoxCell)cell).EditedFormattedValue;
+                    Model.NewPiecesData.Pieces[RowIndexFromMouseDown].Selected = !wasChecked;
                     grid.Invalidate();
                     return;
                 }
@@ -690,7 +690,7 @@ namespace MiroRel.UI.Forms.AddPieces
 
             if (dgNewPieces.RowCount == 0)
             {
-                CheckHeader.ChecHeaderState = CheckType.CheckedDisabled;
+                CheckHeader.CheckHeaderState = CheckType.CheckedDisabled;
                 dgNewPieces.Invalidate();
                 CheckHeader.OnCheckBoxHeaderClick -= CheckHeader_OnCheckBoxHeaderClick;
             }

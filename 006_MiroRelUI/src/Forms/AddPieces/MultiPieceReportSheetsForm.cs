@@ -444,7 +444,7 @@ namespace MiroRel.UI.Forms.AddPieces
             // With no rows the header checkbox is disabled and ignores clicks.
             if (dgNewSheets.RowCount < 1)
             {
-                CheckHeader.ChecHeaderState = CheckType.CheckedDisabled;
+                CheckHeader.CheckHeaderState = CheckType.CheckedDisabled;
                 CheckHeader.OnCheckBoxHeaderClick -= CheckHeader_OnCheckBoxHeaderClick;
             }
             else
@@ -567,7 +567,7 @@ namespace MiroRel.UI.Forms.AddPieces
             Render();
             if (dgNewSheets.RowCount == 0)
             {
-                CheckHeader.ChecHeaderState = CheckType.CheckedDisabled;
+                CheckHeader.CheckHeaderState = CheckType.CheckedDisabled;
                 // Repaints so the header shows its disabled state at once.
                 dgNewSheets.Invalidate();
                 CheckHeader.OnCheckBoxHeaderClick -= CheckHeader_OnCheckBoxHeaderClick;
@@ -740,16 +740,16 @@ namespace MiroRel.UI.Forms.AddPieces
                 {
                     if (isIndeterminate)
                     {
-                        CheckHeader.ChecHeaderState = CheckType.Indeterminate;
+                        CheckHeader.CheckHeaderState = CheckType.Indeterminate;
                     }
                     else
                     {
-                        CheckHeader.ChecHeaderState = CheckType.Checked;
+                        CheckHeader.CheckHeaderState = CheckType.Checked;
                     }
                 }
                 else
                 {
-                    CheckHeader.ChecHeaderState = CheckType.Unchecked;
+                    CheckHeader.CheckHeaderState = CheckType.Unchecked;
                 }
                 dgNewSheets.Invalidate();
             }
