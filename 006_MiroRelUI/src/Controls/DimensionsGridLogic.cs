@@ -343,8 +343,8 @@ namespace MiroRel.UI.Controls
                             // Custom column names carry a dotted prefix, and the text after the
                             // first dot is the header. Example: "Custom.Foo" shows "Foo". A name
                             // with no dot throws here.
-                            string[] custoName = column.Name.Split('.');
-                            column.HeaderText = custoName[1];
+                            string[] customName = column.Name.Split('.');
+                            column.HeaderText = customName[1];
                             cmsCustom.Items.Add(new ToolStripMenuItem
                             {
                                 Name = column.Name,

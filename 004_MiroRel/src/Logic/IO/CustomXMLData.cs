@@ -39,13 +39,13 @@ namespace MiroRel.Logic.IO
         /// </summary>
         public void SaveAllXMLNodes()
         {
-            IEnumerator customerXMLPart = Workbook.CustomXMLParts.GetEnumerator();
-            customerXMLPart.Reset();
+            IEnumerator partEnumerator = Workbook.CustomXMLParts.GetEnumerator();
+            partEnumerator.Reset();
             List<CustomXMLPart> oldParts = new List<CustomXMLPart>();
 
-            while (customerXMLPart.MoveNext())
+            while (partEnumerator.MoveNext())
             {
-                CustomXMLPart customXMLPart = (CustomXMLPart)customerXMLPart.Current;
+                CustomXMLPart customXMLPart = (CustomXMLPart)partEnumerator.Current;
 
                 if (!customXMLPart.BuiltIn && customXMLPart.XML.StartsWith("<ObmeVo>"))
                 {
@@ -91,12 +91,12 @@ namespace MiroRel.Logic.IO
         {
             try
             {
-                IEnumerator customerXMLPart = Workbook.CustomXMLParts.GetEnumerator();
+                IEnumerator partEnumerator = Workbook.CustomXMLParts.GetEnumerator();
 
-                customerXMLPart.Reset();
-                while (customerXMLPart.MoveNext())
+                partEnumerator.Reset();
+                while (partEnumerator.MoveNext())
                 {
-                    CustomXMLPart customXMLPart = (CustomXMLPart)customerXMLPart.Current;
+                    CustomXMLPart customXMLPart = (CustomXMLPart)partEnumerator.Current;
 
                     if (!customXMLPart.BuiltIn)
                     {
@@ -157,12 +157,12 @@ namespace MiroRel.Logic.IO
 
             try
             {
-                IEnumerator customerXMLPart = Workbook.CustomXMLParts.GetEnumerator();
-                customerXMLPart.Reset();
+                IEnumerator partEnumerator = Workbook.CustomXMLParts.GetEnumerator();
+                partEnumerator.Reset();
 
-                while (customerXMLPart.MoveNext())
+                while (partEnumerator.MoveNext())
                 {
-                    CustomXMLPart customXMLPart = (CustomXMLPart)customerXMLPart.Current;
+                    CustomXMLPart customXMLPart = (CustomXMLPart)partEnumerator.Current;
 
                     if (!customXMLPart.BuiltIn)
                     {
@@ -272,12 +272,12 @@ namespace MiroRel.Logic.IO
             PWProjectData data = new PWProjectData();
             try
             {
-                IEnumerator customerXMLPart = Workbook.CustomXMLParts.GetEnumerator();
-                customerXMLPart.Reset();
+                IEnumerator partEnumerator = Workbook.CustomXMLParts.GetEnumerator();
+                partEnumerator.Reset();
 
-                while (customerXMLPart.MoveNext())
+                while (partEnumerator.MoveNext())
                 {
-                    CustomXMLPart customXMLPart = (CustomXMLPart)customerXMLPart.Current;
+                    CustomXMLPart customXMLPart = (CustomXMLPart)partEnumerator.Current;
 
                     if (!customXMLPart.BuiltIn)
                     {
@@ -321,18 +321,18 @@ namespace MiroRel.Logic.IO
                                                         foreach (CustomXMLNode element in grandChild.ChildNodes)
                                                         {
                                                             PWProject project = new PWProject();
-                                                            foreach (CustomXMLNode onemore in element.ChildNodes)
+                                                            foreach (CustomXMLNode projectField in element.ChildNodes)
                                                             {
-                                                                switch (onemore.BaseName)
+                                                                switch (projectField.BaseName)
                                                                 {
                                                                     case "Name":
-                                                                        project.Name = onemore.Text;
+                                                                        project.Name = projectField.Text;
                                                                         break;
                                                                     case "Id":
-                                                                        project.Id = onemore.Text;
+                                                                        project.Id = projectField.Text;
                                                                         break;
                                                                     case "SourceVersion":
-                                                                        project.SourceVersion = onemore.Text;
+                                                                        project.SourceVersion = projectField.Text;
                                                                         break;
                                                                 }
                                                             }
@@ -388,12 +388,12 @@ namespace MiroRel.Logic.IO
         /// </summary>
         private XmlDocument Find(string nodeRoute)
         {
-            IEnumerator customerXMLPart = Workbook.CustomXMLParts.GetEnumerator();
-            customerXMLPart.Reset();
+            IEnumerator partEnumerator = Workbook.CustomXMLParts.GetEnumerator();
+            partEnumerator.Reset();
 
-            while (customerXMLPart.MoveNext())
+            while (partEnumerator.MoveNext())
             {
-                CustomXMLPart customXMLPart = (CustomXMLPart)customerXMLPart.Current;
+                CustomXMLPart customXMLPart = (CustomXMLPart)partEnumerator.Current;
                 if (!customXMLPart.BuiltIn)
                 {
                     CustomXMLNode node = customXMLPart.SelectSingleNode(nodeRoute);
