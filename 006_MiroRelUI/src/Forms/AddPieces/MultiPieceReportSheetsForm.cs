@@ -803,7 +803,7 @@ namespace MiroRel.UI.Forms.AddPieces
 
             CheckHeader.OnCheckBoxHeaderClick += new CheckBoxHeaderClickHandler(CheckHeader_OnCheckBoxHeaderClick);
             // Swaps in the custom header cell that draws and reports the select-all checkbox.
-            Selected.HeaderCell = (System.Windows.Forms.DataGridViewColumnHeaderCell)CheckHeader;
+            Selected.HeaderCell = CheckHeader;
 
             // Set remaning attributes for the column header.
             Selected.HeaderText = "";
