@@ -3,7 +3,6 @@ using LanroVel.Inspector;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PWInspector.Common.Models;
 
 namespace MiroRel.Logic.Core
 {
