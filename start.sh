@@ -7,5 +7,5 @@ dotnet stubs/Inspector/Server/bin/Debug/net10.0/InspectorStandIn.dll --port "$po
 server=$!
 trap 'kill $server' EXIT
 export INSPECTOR_STANDIN_URL=http://127.0.0.1:$port/ MONO_IOMAP=all
-run=(mono stubs/Excel/bin/Debug/net48/ExcelStandIn.exe 003_MiroRel/bin/Debug/net48/ObmeVoForExcel_Inspector.dna "$@")
+run=(mono stubs/Excel/bin/Debug/net48/ExcelStandIn.exe MiroRel/bin/Debug/net48/ObmeVoForExcel_Inspector.dna "$@")
 if [ -n "$DISPLAY" ]; then "${run[@]}"; else xvfb-run -a -s "-screen 0 1280x800x24" "${run[@]}"; fi

@@ -1,6 +1,6 @@
 // Stand-in for the Office core interop declarations (Microsoft.Office.Core) that the add-in calls:
 // the custom XML parts of a workbook. CustomXMLNode, CustomXMLNodes, _CustomXMLParts and MsoTriState
-// are the project's own embedded declarations (004_MiroRel/src/Microsoft/Office/Core), compiled here.
+// are the project's own embedded declarations (MiroRel/Microsoft/Office/Core), compiled here.
 namespace Microsoft.Office.Core
 {
     public interface _IMsoDispObj

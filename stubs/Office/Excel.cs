@@ -1,7 +1,7 @@
 // Stand-in for the Excel primary interop assembly (Microsoft.Office.Interop.Excel): it declares the
 // interfaces, events and enums of Excel's object model that the add-in calls, nothing more. Excel
 // itself is played by the Excel stand-in program (stubs/Excel), which implements these interfaces.
-// The project's own embedded declarations (004_MiroRel/src/Microsoft, 005_MiroRelController/src/Microsoft)
+// The project's own embedded declarations (MiroRel/Microsoft)
 // are compiled into this same assembly and are not repeated here.
 using System.Collections;
 

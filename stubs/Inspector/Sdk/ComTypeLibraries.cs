@@ -1,5 +1,5 @@
 // Stand-in for the measurement application's COM type libraries (IMWorkspaceManagerLib, IMInspectLib,
-// IMViewLib): the interfaces and enums that the add-in's COM layer (002_PWInspectorCOM) calls.
+// IMViewLib): the interfaces and enums that the add-in's COM layer (PWInspectorCOM) calls.
 namespace IMWorkspaceManagerLib
 {
     public enum EPWModuleTypes

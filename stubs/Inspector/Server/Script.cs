@@ -1,5 +1,5 @@
 // Stand-in for the measurement application's script language, as far as the add-in's COM layer
-// (002_PWInspectorCOM) writes it: variables (DECLARE, SET, $name, --name, ++name), IF/ELSE/ENDIF,
+// (PWInspectorCOM) writes it: variables (DECLARE, SET, $name, --name, ++name), IF/ELSE/ENDIF,
 // WHILE/ENDWHILE, # comments, and the commands that layer sends. A script answers a return code
 // (0 for success), its message, and the values of its variables. Changing, saving a project and
 // opening a piece are notified to the watch sockets of the REST server (UserData.cs).
