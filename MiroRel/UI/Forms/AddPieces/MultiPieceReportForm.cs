@@ -114,8 +114,8 @@ namespace MiroRel.UI.Forms.AddPieces
             InitHeaderCheck();
 
             // These indices must follow the order given to Columns.AddRange: Selected 0,
-            // AvailablePieces 1, DestinationCell 2, CreationDate 3, ColumnStatus 4. Cells[0] and
-            // Cells[2] are also used directly elsewhere.
+            // AvailablePieces 1, DestinationCell 2, CreationDate 3, ColumnStatus 4. Cells[0] is
+            // also used directly elsewhere.
             IndexColumnDestinationCells = 2;
             IndexColumnCreationDate = 3;
 
@@ -378,7 +378,7 @@ namespace MiroRel.UI.Forms.AddPieces
                 column.DataGridView.CellMouseClick -= NewPiecesGrid_CellContentClick;
                 column.DataGridView.CellMouseClick += NewPiecesGrid_CellContentClick;
 
-                row.Cells[2].Tag = destination.DestinationCell;
+                row.Cells[IndexColumnDestinationCells].Tag = destination.DestinationCell;
 
                 row.Cells[0].DataGridView.CurrentCellDirtyStateChanged -= NewPiecesGrid_CheckContentChanged;
                 row.Cells[0].DataGridView.CurrentCellDirtyStateChanged += NewPiecesGrid_CheckContentChanged;
@@ -1003,7 +1003,7 @@ namespace MiroRel.UI.Forms.AddPieces
                 CheckedInTable = false;
                 foreach (DataGridViewRow row in dgNewPieces.Rows)
                 {
-                    row.Cells[0].Value = (object)e.CheckState;
+                    row.Cells[0].Value = e.CheckState;
                     Model.NewPiecesData.Pieces[row.Index].Selected = Convert.ToBoolean(e.CheckState);
 
                     // Patch to call the method "NewPiecesGrid_CheckContentChanged" after activating the checkbox
