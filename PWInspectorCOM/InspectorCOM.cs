@@ -477,13 +477,12 @@ namespace PWInspectorCOM
             {
                 // The IMVIEW (reviewer) list is built first and the IMINSPECT list second, so
                 // reviewer entries always come before inspector entries in the combined result.
-                // The variable names do not match the module types they hold.
-                List<ReturnInstance> listInspect = this.StartInstances(EPWModuleTypes.E_PW_MODULE_TYPE_IMVIEW);
+                List<ReturnInstance> listReview = this.StartInstances(EPWModuleTypes.E_PW_MODULE_TYPE_IMVIEW);
 
-                List<ReturnInstance> listReview = this.StartInstances(EPWModuleTypes.E_PW_MODULE_TYPE_IMINSPECT);
+                List<ReturnInstance> listInspect = this.StartInstances(EPWModuleTypes.E_PW_MODULE_TYPE_IMINSPECT);
                 List<ReturnInstance> list = new List<ReturnInstance>();
-                list.AddRange(listInspect);
                 list.AddRange(listReview);
+                list.AddRange(listInspect);
                 return list;
             }
             catch (Exception e)
@@ -503,20 +502,20 @@ namespace PWInspectorCOM
         {
             try
             {
-                Array availableIMVWS;
-                Array availableIMVProjs;
+                Array runningWorkspaces;
+                Array runningProjects;
 
-                this.LocalWorkspaceManager.RunningModulesGet((int)type, out availableIMVWS, out availableIMVProjs);
+                this.LocalWorkspaceManager.RunningModulesGet((int)type, out runningWorkspaces, out runningProjects);
 
-                if (availableIMVWS == null || availableIMVProjs == null)
+                if (runningWorkspaces == null || runningProjects == null)
                 {
                     return listInstances;
                 }
 
                 // The "as" casts give null if the COM arrays are not string arrays. The null check
                 // above covers only the raw arrays, not these casts.
-                string[] workspaces = availableIMVWS as string[];
-                string[] projects = availableIMVProjs as string[];
+                string[] workspaces = runningWorkspaces as string[];
+                string[] projects = runningProjects as string[];
 
                 // ws and pr are the same size;
                 List<string> dedupWorkspaces = this.RemoveDuplicates(workspaces);
@@ -607,15 +606,15 @@ namespace PWInspectorCOM
         /// </summary>
         private List<string> RemoveDuplicates(string[] items)
         {
-            List<string> items2 = new List<string>();
+            List<string> uniqueItems = new List<string>();
             foreach (string item in items)
             {
-                if (!this.Exists(items2, item))
+                if (!this.Exists(uniqueItems, item))
                 {
-                    items2.Add(item);
+                    uniqueItems.Add(item);
                 }
             }
-            return items2;
+            return uniqueItems;
         }
 
         /// <summary>
@@ -828,17 +827,17 @@ namespace PWInspectorCOM
             {
 
                 List<ReturnInstance> prevInstances = this.GetInspectorReviewerInstances();
-                bool ret1, ret2;
+                bool started, newInstanceRunning;
                 // Both flags must be true before the new instance is looked up. Otherwise the
                 // first flag is returned as it is.
-                ret1 = this.CustomIMInspect.LaunchInstance(workspace, project, piece, prevInstances, out ret2);
-                if (ret1 == true && ret2 == true)
+                started = this.CustomIMInspect.LaunchInstance(workspace, project, piece, prevInstances, out newInstanceRunning);
+                if (started == true && newInstanceRunning == true)
                 {
                     List<ReturnInstance> curInstances = this.GetInspectorReviewerInstances();
                     string wsFinal, projFinal;
                     this.GetNewInstanceValues(prevInstances, curInstances, out wsFinal, out projFinal);
                     // Empty values mean the new instance could not be singled out. In that case
-                    // the method falls through and returns ret1 without opening the project.
+                    // the method falls through and returns started without opening the project.
                     if (wsFinal != string.Empty && projFinal != string.Empty)
                     {
                         CustomInspectProject custProj = new CustomInspectProject(this.LocalWorkspaceManager, wsFinal, projFinal);
@@ -852,7 +851,7 @@ namespace PWInspectorCOM
                         return false;
                     }
                 }
-                return ret1;
+                return started;
             }
             catch (Exception e)
             {
