@@ -88,8 +88,8 @@ namespace PWInspectorCOM
         /// </summary>
         public bool Save()
         {
-            var errorInspector = GetInspectorInstance(out string workspace, out string project);
-            if (!errorInspector)
+            var inspectorFound = GetInspectorInstance(out string workspace, out string project);
+            if (!inspectorFound)
             {
                 // If there are no reviewer instances either, indexing an empty list throws
                 // ArgumentOutOfRangeException rather than returning false.
