@@ -143,10 +143,10 @@ namespace PWInspectorCOM
         public bool CVChangeCtrlProperty_Reviewer(string workspace, string project, string controlName, string newValue, string objectName, CVProperty property) =>
             this.ControlScript(controlName, newValue, objectName, property) is string script && this.Run(this.Reviewer(workspace, project), script);
 
-        public bool ChangeObjFeatPropertieDatum(string workspace, string project, string objectName, string newValue) =>
+        public bool ChangeObjFeatPropertyDatum(string workspace, string project, string objectName, string newValue) =>
             this.Run(this.Inspector(workspace, project), this.Commands.ChangeObjFeatProperty(objectName, newValue, 0));
 
-        public bool ChangeObjFeatPropertieDatum_Reviewer(string workspace, string project, string objectName, string newValue) =>
+        public bool ChangeObjFeatPropertyDatum_Reviewer(string workspace, string project, string objectName, string newValue) =>
             this.Run(this.Reviewer(workspace, project), this.Commands.ChangeObjFeatProperty(objectName, newValue, 0));
 
         public bool ChangeObjectCustomProperty(string workspace, string project, string objectName, string customProperty, string newValue) =>

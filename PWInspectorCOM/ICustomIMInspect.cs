@@ -49,8 +49,8 @@ namespace PWInspectorCOM
         bool ChangePieceProp_Reviewer(string workspace, string project, string pieceName, string property, string value);
         bool CVChangeCtrlProperty(string workspace, string project, string controlName, string newValue, string objectName, CVProperty property);
         bool CVChangeCtrlProperty_Reviewer(string workspace, string project, string controlName, string newValue, string objectName, CVProperty property);
-        bool ChangeObjFeatPropertieDatum(string workspace, string project, string objectName, string newValue);
-        bool ChangeObjFeatPropertieDatum_Reviewer(string workspace, string project, string objectName, string newValue);
+        bool ChangeObjFeatPropertyDatum(string workspace, string project, string objectName, string newValue);
+        bool ChangeObjFeatPropertyDatum_Reviewer(string workspace, string project, string objectName, string newValue);
         bool ChangeObjectCustomProperty(string workspace, string project, string objectName, string customProperty, string newValue);
         bool ChangeObjectCustomProperty_Reviewer(string workspace, string project, string objectName, string customProperty, string newValue);
         bool ChangePieceCustomProperty(string workspace, string project, string pieceName, string customProperty, string newValue);

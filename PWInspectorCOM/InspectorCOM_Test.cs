@@ -137,14 +137,14 @@ namespace PWInspectorCOM
             return CustomIMInspect.CVChangeCtrlProperty_Reviewer(workspace, project, controlName, newValue, objectName, propertyVal);
         }
 
-        public bool ChangeObjectFeaturePorpertieDatumLabel(string workspace, string project, string objectName, string newValue)
+        public bool ChangeObjectFeaturePropertyDatumLabel(string workspace, string project, string objectName, string newValue)
         {
-            return CustomIMInspect.ChangeObjFeatPropertieDatum(workspace, project, objectName, newValue);
+            return CustomIMInspect.ChangeObjFeatPropertyDatum(workspace, project, objectName, newValue);
         }
 
-        public bool ChangeObjectFeaturePorpertieDatumLabel_Reviewer(string workspace, string project, string objectName, string newValue)
+        public bool ChangeObjectFeaturePropertyDatumLabel_Reviewer(string workspace, string project, string objectName, string newValue)
         {
-            return CustomIMInspect.ChangeObjFeatPropertieDatum_Reviewer(workspace, project, objectName, newValue);
+            return CustomIMInspect.ChangeObjFeatPropertyDatum_Reviewer(workspace, project, objectName, newValue);
         }
 
         public bool ChangeObjectCustomProperty(string workspace, string project, string objectName, string customProperty, string newValue)

@@ -445,7 +445,7 @@ namespace PWInspectorCOM
                                     Console.WriteLine("new Value:");
                                     newValue = Console.ReadLine();
 
-                                    if (test.ChangeObjectFeaturePorpertieDatumLabel(workspace,project,objName, newValue))
+                                    if (test.ChangeObjectFeaturePropertyDatumLabel(workspace,project,objName, newValue))
                                     {
                                         Console.WriteLine("Value updated succesfully!");
                                     }

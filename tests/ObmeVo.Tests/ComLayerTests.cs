@@ -105,7 +105,7 @@ namespace ObmeVo.Tests
                 Assert.True(test.CVChangeCtrlProperty(Gearbox, "Housing", "Diameter", "C-77", "Circle 1", CVProperty.CharNo));
                 Assert.False(test.CVChangeCtrlProperty(Gearbox, "Housing", "Diameter", "C-77", "Circle 1", (CVProperty)7));
                 Assert.False(test.CVChangeCtrlProperty(Gearbox, "Housing", "Diameter", "C-77", "Circle 9", CVProperty.Note));
-                Assert.True(test.ChangeObjectFeaturePorpertieDatumLabel(Gearbox, "Housing", "Plane 1", "D"));
+                Assert.True(test.ChangeObjectFeaturePropertyDatumLabel(Gearbox, "Housing", "Plane 1", "D"));
                 Assert.True(test.DeletePiece(Gearbox, "Housing", "Housing 002", false));
                 Assert.False(test.DeletePiece(Gearbox, "Housing", "Housing 002", false));
                 Assert.True(test.Save());
