@@ -103,32 +103,32 @@ namespace PWInspectorCOM
                 IMWorkspaceManagerLib.IIMWorkspaceManager2 m_hWksMgr = IMFactory.CreateWorkspaceManager();
 
 
-                System.Array arExecutables;
-                System.Array arPieces;
+                System.Array arWorkspaces;
+                System.Array arProjects;
                 // Asks the workspace manager only for running modules of the inspect type.
-                m_hWksMgr.RunningModulesGet(IMWorkspaceManagerLib.EPWModuleTypes.E_PW_MODULE_TYPE_IMINSPECT, out arExecutables, out arPieces);
+                m_hWksMgr.RunningModulesGet(IMWorkspaceManagerLib.EPWModuleTypes.E_PW_MODULE_TYPE_IMINSPECT, out arWorkspaces, out arProjects);
 
-                if ((arExecutables) != null && (arPieces) != null)
+                if ((arWorkspaces) != null && (arProjects) != null)
                 {
-                    string[] strExecutables = (arExecutables) as string[];
-                    string[] strPieces = (arPieces) as string[];
-                    // Only the first executable path is used, even when several are running.
-                    if (strExecutables.GetLength(0) >= 1)
+                    string[] strWorkspaces = (arWorkspaces) as string[];
+                    string[] strProjects = (arProjects) as string[];
+                    // Only the first workspace path is used, even when several are running.
+                    if (strWorkspaces.GetLength(0) >= 1)
                     {
-                        string strWksPath = strExecutables[0];
-                        if (strPieces.GetLength(0) >= 1)
+                        string strWksPath = strWorkspaces[0];
+                        if (strProjects.GetLength(0) >= 1)
                         {
-                            // Every piece is visited and each one overwrites m_imInspect, so the
-                            // last piece in the array wins.
-                            foreach (string piece in strPieces)
+                            // Every project is visited and each one overwrites m_imInspect, so the
+                            // last project in the array wins.
+                            foreach (string projectName in strProjects)
                             {
-                                if(strWksPath != null && piece != null)
+                                if(strWksPath != null && projectName != null)
                                 {
-                                    m_imInspect = m_hWksMgr.ModuleGet(strWksPath, piece) as IMInspectLib.IMInspect;
+                                    m_imInspect = m_hWksMgr.ModuleGet(strWksPath, projectName) as IMInspectLib.IMInspect;
                                 }
                                 else
                                 {
-                                    // For a null path or piece, a new inspect object is created
+                                    // For a null path or project, a new inspect object is created
                                     // instead of attaching to a running one.
                                     m_imInspect = IMFactory.CreateIMInspect();
                                 }
