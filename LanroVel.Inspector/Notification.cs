@@ -49,10 +49,9 @@ namespace LanroVel.Inspector
         }
 
         /// <summary>
-        /// Despite the method name, it matches only the single piece-changed Id, not the
-        /// project-modified one.
+        /// Matches only the piece-changed Id, not the project-modified one.
         /// </summary>
-        public bool IsProjectOrPieceChanged()
+        public bool IsProjectPieceChanged()
         {
             return Id == Types.ProjectPieceChanged;
         }

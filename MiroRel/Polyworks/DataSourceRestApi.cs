@@ -878,7 +878,7 @@ namespace MiroRel.Polyworks
                 {
                     OnProjectModified?.Invoke(sender, e);
                 }
-                else if (notification.IsProjectOrPieceChanged())
+                else if (notification.IsProjectPieceChanged())
                 {
                     OnProjectOrPieceChanged?.Invoke(sender, e);
                 }
