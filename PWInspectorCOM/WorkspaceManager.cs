@@ -24,12 +24,12 @@ namespace PWInspectorCOM
 
         public object Inspect_ModuleGet(string workspace, string project)
         {
-            return (object)this.Manager.ModuleGet(workspace, project) as IMInspectLib.IMInspect;
+            return this.Manager.ModuleGet(workspace, project) as IMInspectLib.IMInspect;
         }
 
         public object Review_ModuleGet(string workspace, string project)
         {
-            return (object)this.Manager.ModuleGet(workspace, project) as IMViewLib.IIMView;
+            return this.Manager.ModuleGet(workspace, project) as IMViewLib.IIMView;
         }
 
         public IIMCommandCenter CreateCommandCenter()
