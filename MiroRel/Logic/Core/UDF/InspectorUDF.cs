@@ -69,7 +69,7 @@ namespace MiroRel.Logic.Core.UDF
         private IPendingRegistration Registration { get; set; }
         private void RTD_OnUnregistration(object sender, IFormula e)
         {
-            OnUnRegistration?.Invoke(this, (IFormula)e);
+            OnUnRegistration?.Invoke(this, e);
 
 
 
@@ -89,7 +89,7 @@ namespace MiroRel.Logic.Core.UDF
             }
             finally
             {
-                OnRegistration?.Invoke(this, (IFormula)e);
+                OnRegistration?.Invoke(this, e);
             }
 
         }

@@ -244,7 +244,7 @@ namespace MiroRel.Logic.UI.Forms
             var ds = wb.DataSource;
             var ctx = wb.Context;
             var activePiece = ctx.ActivePiece;
-            var activePieceId = ((LanroVel.Inspector.Resource)activePiece).Id;
+            var activePieceId = activePiece.Id;
             var filteredFormulas = FilterFormulasByProperty(availableFormulas, propertiesToReport);
             var formulasToReplace = Util.FilterByProject(ReportWorkbook, filteredFormulas, sourcePieceName);
             var formulasWithNoName = Util.FilterIfNeedsNameUpdate(formulasToReplace);
@@ -483,7 +483,7 @@ namespace MiroRel.Logic.UI.Forms
             var datasource = workbook.DataSource;
             var ctx = workbook.Context;
             var activePiece = ctx.ActivePiece;
-            var activePieceId = ((LanroVel.Inspector.Resource)activePiece).Id;
+            var activePieceId = activePiece.Id;
 
             var workbooksDisabledNofit = ExcelApp.Workbooks.Where(e => e.IsConnected && !e.DisableNotifications).ToList();
             // If an exception is thrown before InteractiveMode is read, the finally block restores
@@ -947,7 +947,7 @@ namespace MiroRel.Logic.UI.Forms
             var inspector = wb.DataSource;
             var version = inspector.GetVersion();
             var activePiece = wb.Context.ActivePiece;
-            var piece = ((LanroVel.Inspector.Resource)activePiece).Id;
+            var piece = activePiece.Id;
             var sheetsWorkbook = wb.GetFormulas();
             var differentProjectData = Util.FilterByDifferentProject(ReportWorkbook, sheetsWorkbook);
 
@@ -968,7 +968,7 @@ namespace MiroRel.Logic.UI.Forms
             var sourceVersion = wb.DataSource.GetVersion();
             var ctx = wb.Context;
             var activePiece = ctx.ActivePiece;
-            var activePieceId = ((LanroVel.Inspector.Resource)activePiece).Id;
+            var activePieceId = activePiece.Id;
 
             var sheetFormulas = wb.GetFormulas();
             var formulasToReplace = Util.FilterByProject(ReportWorkbook, sheetFormulas);
@@ -1032,7 +1032,7 @@ namespace MiroRel.Logic.UI.Forms
                         newWb.ProjectData = wb.ProjectData;
                         // The new workbook is tied to the same workspace, project and source
                         // version, so its formulas resolve against the same data source.
-                        newWb.RegisterReportSource(ctx.ActiveWorkspace.FullPath, ((LanroVel.Inspector.Resource)ctx.ActiveWorkspace).Id, ((LanroVel.Inspector.Resource)ctx.ActiveProject).Id, ctx.ActiveProject.Name, sourceVersion);
+                        newWb.RegisterReportSource(ctx.ActiveWorkspace.FullPath, ctx.ActiveWorkspace.Id, ctx.ActiveProject.Id, ctx.ActiveProject.Name, sourceVersion);
 
                         var sheetProgress = 0;
                         foreach (var sheet in sheetsToCopy)
@@ -1232,7 +1232,7 @@ namespace MiroRel.Logic.UI.Forms
         {
             var ctx = ReportWorkbook.Context;
             var activePiece = ctx.ActivePiece;
-            var activePieceId = ((LanroVel.Inspector.Resource)activePiece).Id;
+            var activePieceId = activePiece.Id;
             var ds = ReportWorkbook.DataSource;
 
             var formulas = Util.FilterByProject(ReportWorkbook, sourceSheet.GetFormulas());
