@@ -105,16 +105,16 @@ namespace MiroRel.Logic
 					{
 						var pictures = (Pictures)ws.Pictures(Missing.Value);
 						string targetName = info.Snap.Id; //nombre de la snapshot
-						var searchPictures = false;
+						var pictureFound = false;
 						// Only the first picture whose name equals the snapshot id is deleted.
 						foreach (Picture pic in pictures)
 							if (pic.Name == targetName)
 							{
-								searchPictures = true;
+								pictureFound = true;
 								pic.Delete();
 								break;
 							}
-						if (!searchPictures)
+						if (!pictureFound)
 							NotifyObjectNotFound(UndoErrorType.SnapshotNotFound);
 					}
 					else
@@ -167,7 +167,7 @@ namespace MiroRel.Logic
 			public PWSnap Snap { get; set; }
 			public bool IsSnapshot { get; set; }
 
-			public BeforeInsertEventData(Worksheet ws, string[,] udfs, int colIndex, int rowIndex, InsertType insertType, PWSnap snap = null, bool isSnaoshot = false)
+			public BeforeInsertEventData(Worksheet ws, string[,] udfs, int colIndex, int rowIndex, InsertType insertType, PWSnap snap = null, bool isSnapshot = false)
 			{
 				Worksheet = ws;
 				Udfs = udfs;
@@ -175,7 +175,7 @@ namespace MiroRel.Logic
 				RowIndex = rowIndex;
 				InsertType = insertType;
 				Snap = snap;
-				IsSnapshot = isSnaoshot;
+				IsSnapshot = isSnapshot;
 			}
 		}
 

@@ -862,11 +862,11 @@ namespace MiroRel.Polyworks
             // notification after listening starts only sets SaveStatus, which is what
             // StartListening waits for, and raises no events. Later notifications raise the
             // matching event and then OnMessage.
-            bool firstStatusNotification = (SaveStatus != SaveStatus.Undefined);
+            bool statusWasKnown = (SaveStatus != SaveStatus.Undefined);
             // The status must be updated after the flag above is read. Otherwise the first
             // notification would look like a later one and raise events.
             UpdateStatus(notification);
-            if (firstStatusNotification)
+            if (statusWasKnown)
             {
                 // Saved, modified, and project-or-piece changes are exclusive here, in that order.
                 // OnMessage fires for every notification after the first, whatever its kind.

@@ -64,7 +64,7 @@ namespace MiroRel.Polyworks
         /// <summary>
         /// Gives what Context.ControlViewSnapshot holds: the id by which the snapshot's image is read.
         /// </summary>
-        public async Task<string> GetCVSnapshotName(PWSnap pwsnap)
+        public async Task<string> GetCVSnapshotId(PWSnap pwsnap)
         {
             return (await GetCVSnapshot(pwsnap)).Id;
         }

@@ -25,7 +25,7 @@ namespace MiroRel.Polyworks
         /// <summary>
         /// Piece is optional; when it is null only the workspace and project are named.
         /// </summary>
-        bool LaunchProject(string workspace, string projecName, string piece = null);
+        bool LaunchProject(string workspace, string projectName, string piece = null);
 
         /// <summary>
         /// Takes the file path of the workspace to open.

@@ -138,7 +138,7 @@ namespace MiroRel.Polyworks
             });
 
             return await GetEntityAsync(piece.listReportTables, e => (e.Id == tableid || e.Name == tableid),
-                async () => await GetReporTableByNameAsync(ws.Id, proj.Id, piece.Id, tableid));
+                async () => await GetReportTableByNameAsync(ws.Id, proj.Id, piece.Id, tableid));
         }
 
         /// <summary>
@@ -336,7 +336,7 @@ namespace MiroRel.Polyworks
                 return d;
         }
 
-        private async Task<ReportItemTable> GetReporTableByNameAsync(string workspaceId, string projectId, string pieceId, string idOrName)
+        private async Task<ReportItemTable> GetReportTableByNameAsync(string workspaceId, string projectId, string pieceId, string idOrName)
         {
             ValidateEntityId(workspaceId);
             ValidateEntityId(projectId);

@@ -102,7 +102,7 @@ namespace MiroRel.Polyworks
             return projects;
         }
 
-        public bool LaunchProject(string workspace, string projecName, string piece = null)
+        public bool LaunchProject(string workspace, string projectName, string piece = null)
         {
             // Null is mapped to empty for the COM call, where empty workspace or piece means none
             // was given.
@@ -110,7 +110,7 @@ namespace MiroRel.Polyworks
             piece = piece ?? string.Empty;
 
             var com = ComFactory.Create();
-            return com.LaunchInstance(workspace, projecName,piece);
+            return com.LaunchInstance(workspace, projectName,piece);
         }
 
         public string GetCurrentWorkspaceName(string filePathWorkspace)

@@ -35,7 +35,7 @@ namespace MiroRel.Logic.Core
             Func<object> getData = null;
             object value = null;
             RangeSelection range;
-            UDFData size;
+            UDFData cacheData;
 
             try
             {
@@ -60,7 +60,7 @@ namespace MiroRel.Logic.Core
                 IndexLastRow = indexRow
             };
 
-            size = new UDFData
+            cacheData = new UDFData
             {
                 Cell = range,
                 Func = getData,
@@ -72,10 +72,10 @@ namespace MiroRel.Logic.Core
             // Project property entries get a ConsumeCount of 1, unlike other formulas.
             if (f is PW_ProjectProperty)
             {
-                size.ConsumeCount = 1;
+                cacheData.ConsumeCount = 1;
             }
 
-            return size;
+            return cacheData;
         }
 
         /// <summary>

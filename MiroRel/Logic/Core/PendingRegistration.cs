@@ -212,14 +212,14 @@ namespace MiroRel.Logic.Core
             {
                 // The cell expects one notification for each formula CountPWFormulas finds in its
                 // text.
-                var numReports = FormulaUtil.CountPWFormulas(formula);
+                var pwCallCount = FormulaUtil.CountPWFormulas(formula);
 
                 Pending.Add(id,
                     new PendingUDF()
                     {
                         Value = value,
                         NotificationsReceived = 0,
-                        NotificationsExpected = numReports
+                        NotificationsExpected = pwCallCount
                     }
                 );
             }

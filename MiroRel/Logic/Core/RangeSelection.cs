@@ -117,14 +117,14 @@ namespace MiroRel.Logic.Core
         /// <summary>
         /// Calculate the cell range using the list of formulas.
         /// </summary>
-        public static RangeSelection CalculateCellRange(RangeSelection rannge, List<IFormula> formulas)
+        public static RangeSelection CalculateCellRange(RangeSelection range, List<IFormula> formulas)
         {
             // Assumes a non-empty list, because Max throws on an empty sequence.
-            int lastColumnIndex = formulas.Max(y => y.RowIndex);
-            int lastRowIndex = formulas.Max(y => y.ColumnIndex);
+            int lastRowIndex = formulas.Max(y => y.RowIndex);
+            int lastColumnIndex = formulas.Max(y => y.ColumnIndex);
 
-            int updatedRowSize = lastColumnIndex - rannge.IndexFirstRow + 1;
-            int updatedColumnSize = lastRowIndex - rannge.IndexFirstColumn + 1;
+            int updatedRowSize = lastRowIndex - range.IndexFirstRow + 1;
+            int updatedColumnSize = lastColumnIndex - range.IndexFirstColumn + 1;
 
             return new RangeSelection() { IndexLastRow = updatedRowSize, IndexLastColumn = updatedColumnSize };
         }

@@ -552,7 +552,7 @@ namespace MiroRel.Logic.Core
             if (!ContainsFormula(usedRange))
                 yield break;
             var lastRowUsed = usedRange.Row + usedRange.Rows.Count - 1;
-            var firtsCol = usedRange.Column;
+            var firstCol = usedRange.Column;
             var lastColUsed = usedRange.Column + usedRange.Columns.Count - 1;
 
             for (int startRow = usedRange.Row; startRow <= lastRowUsed; startRow += LIMIT_ROW_SEARCH)
@@ -562,7 +562,7 @@ namespace MiroRel.Logic.Core
                 if (endRow > lastRowUsed)
                     endRow = lastRowUsed;
 
-                var startCell = Worksheet.Cells[startRow, firtsCol];
+                var startCell = Worksheet.Cells[startRow, firstCol];
                 var endCell = Worksheet.Cells[endRow, lastColUsed];
 
                 var limitedRng = Worksheet.Range[startCell, endCell];
@@ -726,8 +726,8 @@ namespace MiroRel.Logic.Core
             var sheet = Worksheet;
             var initRng = sheet.Cells[range.IndexFirstRow + 1, range.IndexFirstColumn + 1];
             var lastRng = sheet.Cells[range.IndexLastRow + 1, range.IndexLastColumn + 1];
-            var rangeNPOI = sheet.Range[initRng, lastRng];
-            return rangeNPOI.Address[false, false, Excel.XlReferenceStyle.xlA1];
+            var excelRange = sheet.Range[initRng, lastRng];
+            return excelRange.Address[false, false, Excel.XlReferenceStyle.xlA1];
         }
 
         public RangeSelection GetUsedRange()
@@ -819,7 +819,7 @@ namespace MiroRel.Logic.Core
             var actualRow = rowAux;
             for (int r = 0; r <= rows; r++)
             {
-                var maxColumnMerge = 1;
+                var maxRowMerge = 1;
                 actualCol = colAux;
                 for (int c = 0; c <= cols; c++)
                 {
@@ -853,11 +853,11 @@ namespace MiroRel.Logic.Core
                     if (calculateMergedCells && cell.MergeCells is bool && (bool)cell.MergeCells == true)
                     {
                         merge = cell.MergeArea.Columns.Count;
-                        maxColumnMerge = cell.MergeArea.Rows.Count > maxColumnMerge ? cell.MergeArea.Rows.Count : maxColumnMerge;
+                        maxRowMerge = cell.MergeArea.Rows.Count > maxRowMerge ? cell.MergeArea.Rows.Count : maxRowMerge;
                     }
                     actualCol = actualCol + merge;
                 }
-                actualRow = actualRow + maxColumnMerge;
+                actualRow = actualRow + maxRowMerge;
             }
         }
         #region Support Methods

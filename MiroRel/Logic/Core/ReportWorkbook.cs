@@ -914,21 +914,21 @@ namespace MiroRel.Logic.Core
             Excel.Range selection = ExistsActiveCell();
             // The snapshot defaults to 0x0 at position 0,0; a missing image or a missing active
             // cell leaves the matching fields at zero.
-            SnapData threedSize = new SnapData(0, 0, 0, 0);
+            SnapData snapData = new SnapData(0, 0, 0, 0);
 
             if (image != null)
             {
-                threedSize.Width = image.Width;
-                threedSize.Height = image.Height;
+                snapData.Width = image.Width;
+                snapData.Height = image.Height;
             }
 
             if (selection != null)
             {
-                threedSize.Top = selection.Top;
-                threedSize.Left = selection.Left;
+                snapData.Top = selection.Top;
+                snapData.Left = selection.Left;
             }
 
-            tempPW.SnapData = threedSize;
+            tempPW.SnapData = snapData;
 
             ActiveSheet.InsertSnapshot(tempPW, image);
         }
@@ -1919,8 +1919,8 @@ namespace MiroRel.Logic.Core
         /// <returns>The zero-based index of the sheet.</returns>
         public int FindSheetPositionIndex(string sheetid)
         {
-            IReportSheet activeReportSheet = Sheets.FirstOrDefault(e => e.Id == sheetid);
-            if (activeReportSheet == null)
+            IReportSheet reportSheet = Sheets.FirstOrDefault(e => e.Id == sheetid);
+            if (reportSheet == null)
             {
                 return -1;
             }
@@ -1930,7 +1930,7 @@ namespace MiroRel.Logic.Core
                 // Excel's Worksheets collection is 1-based, so pos + 1 is used; the returned index
                 // is 0-based.
                 Excel.Worksheet currentSheet = Workbook.Worksheets[pos + 1];
-                if (activeReportSheet.Worksheet == currentSheet)
+                if (reportSheet.Worksheet == currentSheet)
                 {
                     return pos;
                 }

@@ -122,14 +122,14 @@ namespace MiroRel.Logic.Core
             List<IReportObject> noPieceObjects = groupPieces.NoPieceGroup;
             // The order matters: unplaced and active-piece topics update before any switch,
             // because switching changes which piece is active.
-            List<IReportObject> activePiece = groupPieces.ActivePieceGroup;
+            List<IReportObject> activePieceObjects = groupPieces.ActivePieceGroup;
             Dictionary<string, List<IReportObject>> groups = groupPieces.PieceGroups;
 
             // update los elementos agrupados a la pieza que no esta involucrada al cambio. 
             await this.UpdateTopics(noPieceObjects, token);
 
             // update los elementos agrupados a la pieza que representa el estado del inspector
-            await this.UpdateTopics(activePiece, token);
+            await this.UpdateTopics(activePieceObjects, token);
 
             // update los reportes en el grupo de cada pieza activa.
             foreach (KeyValuePair<string, List<IReportObject>> topicsGroup in groups)

@@ -18,9 +18,9 @@ namespace MiroRel.Logic.Core
             this.Sources = projects == null ? new List<Context>() : projects;
         }
 
-        public UpdateFilter(Context activeContex)
+        public UpdateFilter(Context activeContext)
         {
-            this.ActiveContext = activeContex;
+            this.ActiveContext = activeContext;
         }
 
         public bool Contains(Context context)

@@ -138,8 +138,8 @@ namespace MiroRel.Logic.IO
                 string minor = doc.FirstChild.Attributes["minor"].Value;
                 string major = doc.FirstChild.Attributes["major"].Value;
                 string year = doc.FirstChild.Attributes["year"].Value;
-                string value = doc.FirstChild.Attributes["build"].Value;
-                retVal = new RLVersion() { Minor = int.Parse(minor), Major = int.Parse(major), Build = int.Parse(value), Year = int.Parse(year) };
+                string build = doc.FirstChild.Attributes["build"].Value;
+                retVal = new RLVersion() { Minor = int.Parse(minor), Major = int.Parse(major), Build = int.Parse(build), Year = int.Parse(year) };
             }
             return retVal;
         }

@@ -240,12 +240,12 @@ namespace MiroRel.Logic.UI
 				return "";
 			// The formula uses names, not ids, so it refers to workspace, project and piece by
 			// name.
-			string idPiece = Ctx.PieceName;
-			string idProject = Ctx.ProjectName;
-			string idWorkSpace = Ctx.WorkspaceName;
+			string pieceName = Ctx.PieceName;
+			string projectName = Ctx.ProjectName;
+			string workspaceName = Ctx.WorkspaceName;
 
 			return this.UDFBuilder.PieceProperty(
-			new List<string>() { idWorkSpace, idProject, idPiece, node.Id }, node.Value);
+			new List<string>() { workspaceName, projectName, pieceName, node.Id }, node.Value);
 		}
 
 		/// <summary>
@@ -449,12 +449,12 @@ namespace MiroRel.Logic.UI
 			if (node == null)
 				return "";
 
-			string idProject = Ctx.ProjectName;
-			string idWorkSpace = Ctx.WorkspaceName;
+			string projectName = Ctx.ProjectName;
+			string workspaceName = Ctx.WorkspaceName;
 
 			// The metadata order is workspace, project, property id, with no piece.
 			return this.UDFBuilder.ProjectProperty(
-			new List<string>() { idWorkSpace, idProject, node.Id }, node.Value);
+			new List<string>() { workspaceName, projectName, node.Id }, node.Value);
 		}
 
 		/// <summary>
@@ -727,10 +727,10 @@ namespace MiroRel.Logic.UI
 		public string CreateUDFFromCell(int indexRow, int indexColumn)
 		{
 			
-			string idProject = this.Context.ProjectName;
-			string idWorkSpace = this.Context.WorkspaceName;
-			string idPiece = this.Context.PieceName;
-			string idReportItemTable = this.Context.ReportItemTableName;
+			string projectName = this.Context.ProjectName;
+			string workspaceName = this.Context.WorkspaceName;
+			string pieceName = this.Context.PieceName;
+			string reportItemTableName = this.Context.ReportItemTableName;
 			var name = this.DataTable.Columns[indexColumn];
 			// indexRow is a position in the filtered DefaultView, not in the table. The row is
 			// looked up through the view and then mapped back below.
@@ -748,10 +748,10 @@ namespace MiroRel.Logic.UI
 				typeValue = rs;
 			}
 			System.Collections.Generic.List<string> metadata = new(){ 
-				idWorkSpace, 
-				idProject, 
-				idPiece,
-				idReportItemTable
+				workspaceName, 
+				projectName, 
+				pieceName,
+				reportItemTableName
 			};
 			// The metadata order is workspace, project, piece, table, column, row, and it must
 			// match what UDFBuilder.ReportItemElement expects.
@@ -794,7 +794,7 @@ namespace MiroRel.Logic.UI
 		/// <param name="cols"></param>
 		/// <param name="displayCols"></param>
 		/// <returns></returns>
-		public async Task InsertUDFRangeTransponseAsync(
+		public async Task InsertUDFRangeTransposedAsync(
 			int indexRow, int indexCol, int rows, int cols, int[,] displayCols)
 		{
 			var table = this.CreateUDFTable(
@@ -1029,7 +1029,7 @@ namespace MiroRel.Logic.UI.Ribbon
 		/// <summary>
 		/// Habilitar o desahbilitar el button de undoto
 		/// </summary>
-		public bool UndotButtonEnabled { get; set; }
+		public bool UndoButtonEnabled { get; set; }
 
 		/// <summary>
 		/// Habilitar o desahbilitar el button de replace py
@@ -1042,7 +1042,7 @@ namespace MiroRel.Logic.UI.Ribbon
 		public RibbonWorkbook()
 		{
 			this.MultiPieceReportButtonEnabled = false;
-			this.UndotButtonEnabled = false;
+			this.UndoButtonEnabled = false;
 			this.ReplacePieceButtonEnabled = false;
 		}
 	}

@@ -107,11 +107,11 @@ namespace MiroRel.Logic.Core.UDF
             Argument parmW = ParseStringArgument(workspace);
             Argument parmP = ParseStringArgument(project);
             Argument parmPi = ParseStringArgument(piece);
-            Argument parmC = ParseStringArgument(controlview);
+            Argument parmCV = ParseStringArgument(controlview);
             Argument parmObj = ParseStringArgument(object_);
-            Argument parmO = ParseStringArgument(control);
+            Argument parmC = ParseStringArgument(control);
             Argument parmProp = ParseStringArgument(property);
-            return executingWb.UDF.UDF_PW_ControlPropertyFromControlView(parmW, parmP, parmPi, parmC, parmObj, parmO, parmProp, caller);
+            return executingWb.UDF.UDF_PW_ControlPropertyFromControlView(parmW, parmP, parmPi, parmCV, parmObj, parmC, parmProp, caller);
         }
 
         public static object PW_ReportTableValue(object workspace, object project, object piece, object tableid, object colIndex, object rowIndex)

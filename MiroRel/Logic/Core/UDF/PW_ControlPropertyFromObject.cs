@@ -21,7 +21,7 @@ namespace MiroRel.Logic.Core.UDF
         public string ObjectParam { get; set; }
         public string ControlParam { get; set; }
         public string PropertyParam { get; set; }
-        private bool SummaryPiecesAvaible { get; set; }
+        private bool SummaryPiecesAvailable { get; set; }
         /// <summary>
         /// Stays null until a piece has been resolved or SetAsPieceTemplate is called; while null,
         /// the summary path is never chosen.
@@ -34,7 +34,7 @@ namespace MiroRel.Logic.Core.UDF
             this.IsPieceTemplate = null;
             // Starts true but is overwritten on every SupportsSummaryPieces call that gets past
             // the null check.
-            this.SummaryPiecesAvaible = true;
+            this.SummaryPiecesAvailable = true;
             Init();
         }
 
@@ -158,8 +158,8 @@ namespace MiroRel.Logic.Core.UDF
             int minor = int.Parse(version.Split('.')[1]);
             // && binds tighter than ||, so this reads (major 22 and minor at least 7) or major
             // above 22.
-            this.SummaryPiecesAvaible = major == 22 && minor >= 7 || major > 22;
-            if (SummaryPiecesAvaible)
+            this.SummaryPiecesAvailable = major == 22 && minor >= 7 || major > 22;
+            if (SummaryPiecesAvailable)
             {
                 if (IsPieceTemplate.Value == false && ControlParam != "Custom" && PropertyParam == "Meas"
                     && Util.ParamIsId(ObjectParam) == false)

@@ -29,12 +29,12 @@ namespace MiroRel.Logic.UI.Controls
         {
             var allControls = new List<DimensionRow>();
             var allMeas = await DataSource.GetMeasurementObjects(Context.Workspace, Context.Project, Context.Piece);
-            var singlularNames = AllObjects.GetList();
+            var singularNames = AllObjects.GetList();
             var allMeasSelected = new List<MeasurementObject>();
 
             // Names form the outer loop, so rows follow the order of the name list. An object is
             // added once for every name it matches, so a repeated name repeats its rows.
-            foreach (var singleName in singlularNames)
+            foreach (var singleName in singularNames)
                 foreach (var meas in allMeas)
                 {
                     string measType;

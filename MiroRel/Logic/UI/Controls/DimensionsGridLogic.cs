@@ -121,9 +121,9 @@ namespace MiroRel.Logic.UI.Controls
            return this.GetUDFFromTable(indexRow, indexColumn);
         }
 
-        public async Task InsertUDFRangeAsync(int indexRow, int indexCol, int numberRows, int numberCols, int[,] displayColumns, bool[] hiddelCols)
+        public async Task InsertUDFRangeAsync(int indexRow, int indexCol, int numberRows, int numberCols, int[,] displayColumns, bool[] hiddenCols)
         {
-            await this.DimensionsPanel.InsertUDFRangeAsync(indexRow, indexCol, numberRows, numberCols, displayColumns, hiddelCols);
+            await this.DimensionsPanel.InsertUDFRangeAsync(indexRow, indexCol, numberRows, numberCols, displayColumns, hiddenCols);
         }
 
         public async Task InsertUDFRangeTransposedAsync(int indexRow, int indexCol, int numberRows, int numberCols, int[,] displayColumns, bool[] hiddenCols)

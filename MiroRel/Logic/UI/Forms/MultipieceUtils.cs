@@ -296,7 +296,7 @@ namespace MiroRel.Logic.UI.Forms
         public string FindValidName(IFileService service, string name)
         {
             string extension = Path.GetExtension(name);
-            string nameWitoutExtension = Path.GetFileNameWithoutExtension(name);
+            string nameWithoutExtension = Path.GetFileNameWithoutExtension(name);
             string dir = Path.GetDirectoryName(name);
             int i = 1;
             // Path.GetDirectoryName drops the trailing separator, so one is added back before the
@@ -305,7 +305,7 @@ namespace MiroRel.Logic.UI.Forms
                 dir += @"\";
 
             while (service.Exists(name)) {
-                name = dir + nameWitoutExtension + "(" + i.ToString() + ")" + extension;
+                name = dir + nameWithoutExtension + "(" + i.ToString() + ")" + extension;
                 i++;
             }
 
@@ -497,7 +497,7 @@ namespace MiroRel.Logic.UI.Forms
                     pwsnap.Context.ControlViewName = await snapUtil.GetCVName(pwsnap);
 
                 if (string.IsNullOrEmpty(pwsnap.Context.ControlViewSnapshot))
-                    pwsnap.Context.ControlViewSnapshot = await snapUtil.GetCVSnapshotName(pwsnap);
+                    pwsnap.Context.ControlViewSnapshot = await snapUtil.GetCVSnapshotId(pwsnap);
             }
         }
     

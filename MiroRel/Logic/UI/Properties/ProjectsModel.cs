@@ -19,11 +19,11 @@ namespace MiroRel.Logic.UI.Properties
 
         public static List<ColumnModel> CreateList()
         {
-            ProjectsModel pieceInvUserProperties = new ProjectsModel();
+            ProjectsModel model = new ProjectsModel();
             return new List<ColumnModel>
 
             {
-            pieceInvUserProperties.Name
+            model.Name
             };
         }
     }

@@ -80,9 +80,9 @@ namespace MiroRel.Logic.UI.TaskPane
             {
                 if (node.Generator != null)
                 {
-                    var pieceNode = node.Generator;
+                    var nodeGenerator = node.Generator;
 
-                    foreach (var generator in pieceNode.NextGenerators)
+                    foreach (var generator in nodeGenerator.NextGenerators)
                     {
                         var list = await generator.GetChildren(node.Id, ctx);
                         foreach (var n in list)
@@ -489,8 +489,8 @@ namespace MiroRel.Logic.UI.TaskPane
         {
             // Loads all templates only to test whether any exist. A REST error node counts as an
             // item, so the folder is still shown after such a failure.
-            var hasItems = await GetPieceTemplateItems("", ctx);
-            if (hasItems.Count == 0)
+            var templateNodes = await GetPieceTemplateItems("", ctx);
+            if (templateNodes.Count == 0)
                 return new List<TreeNodeObj>();
 
             var loadingChildren = CreateLoadingNodes();
@@ -701,8 +701,8 @@ namespace MiroRel.Logic.UI.TaskPane
         /// </summary>
         private TreeNodeObj CreateRestExceptionNode(RestException ex)
         {
-            var isStableApiMsg = GetRestAPIMsg(ex, out var tooltipMsg);
-            return isStableApiMsg
+            var isUnstableState = GetRestAPIMsg(ex, out var tooltipMsg);
+            return isUnstableState
                 ? new TreeNodeObj
                 {
                     Name = LangModel.ErrorTreeViewMessage,

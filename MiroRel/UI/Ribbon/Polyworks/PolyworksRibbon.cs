@@ -1004,7 +1004,7 @@ namespace MiroRel.UI.Ribbon.Polyworks
             if (!IsInEditmode())
             {
                 GetActiveWorkbook().RLUndoManager.UndoLastInsert();
-                State.UndotButtonEnabled = GetActiveWorkbook().RLUndoManager.GetStackSize() > 0;
+                State.UndoButtonEnabled = GetActiveWorkbook().RLUndoManager.GetStackSize() > 0;
                 RefreshRibbonButton("UndoBtn");
             }
             else
@@ -1019,7 +1019,7 @@ namespace MiroRel.UI.Ribbon.Polyworks
         /// </summary>
         public void SetUndoEventType(string type)
         {
-            State.UndotButtonEnabled = GetActiveWorkbook().RLUndoManager.GetStackSize() > 0;
+            State.UndoButtonEnabled = GetActiveWorkbook().RLUndoManager.GetStackSize() > 0;
             RefreshRibbonButton("UndoBtn");
         }
 
@@ -1028,7 +1028,7 @@ namespace MiroRel.UI.Ribbon.Polyworks
             if (!IsEnabledAllowed(control))
                 return false;
 
-            return State.UndotButtonEnabled;
+            return State.UndoButtonEnabled;
         }
 
         #endregion

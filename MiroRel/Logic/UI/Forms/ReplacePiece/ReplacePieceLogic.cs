@@ -263,12 +263,12 @@ namespace MiroRel.Logic.UI.Forms.ReplacePiece {
         return;
       }
       RangeSelection usedRange = sheet.GetUsedRange();
-      RangeSelection onlyFirstRow = new RangeSelection(usedRange.IndexFirstRow, usedRange.IndexFirstColumn);
-      string firstRowValue = sheet.GetStringFromRange(onlyFirstRow);            
+      RangeSelection firstCell = new RangeSelection(usedRange.IndexFirstRow, usedRange.IndexFirstColumn);
+      string firstCellAddress = sheet.GetStringFromRange(firstCell);            
       List<ReplaceInfo> destinies = new List<ReplaceInfo> {
         new ReplaceInfo {
           Piece = replacementPiece,
-          Destiny = firstRowValue
+          Destiny = firstCellAddress
         }
       };
       await MultiPieceLogic.ReplaceInput(sheet, usedRange, destinies, filter, MissingSnapshotBehaviorOpts.PlaceNotFoundImage, token);

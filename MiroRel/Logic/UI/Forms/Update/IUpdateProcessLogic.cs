@@ -31,8 +31,8 @@ namespace MiroRel.Logic.UI.Forms.Update
         Task<ProjectsToUpdate> ValidateProjectsWereFound(UpdateType t);
 
         /// <summary>
-        /// With skipWorkbookNtification true, the workbook is not told of the save.
+        /// With skipWorkbookNotification true, the workbook is not told of the save.
         /// </summary>
-        Task SaveProjects(List<UpdateData> unsavedProjects, bool skipWorkbookNtification = false, CancellationToken token = default);
+        Task SaveProjects(List<UpdateData> unsavedProjects, bool skipWorkbookNotification = false, CancellationToken token = default);
     }
 }

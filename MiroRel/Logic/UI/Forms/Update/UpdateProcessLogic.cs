@@ -118,18 +118,18 @@ namespace MiroRel.Logic.UI.Forms.Update
             return true;
         }
 
-        public async Task SaveProjects(List<UpdateData> unsavedProjects, bool skipNtification = false, CancellationToken toke = default(CancellationToken))
+        public async Task SaveProjects(List<UpdateData> unsavedProjects, bool skipNotification = false, CancellationToken token = default(CancellationToken))
         {
             foreach (var instance in unsavedProjects)
             {
                 // Cancellation is checked again after the server starts, so a project whose server
                 // was just started may go unsaved.
-                if (toke.IsCancellationRequested)
+                if (token.IsCancellationRequested)
                     return;
                 var server = await RoutingTable.StartInstanceServer(instance.WorkspaceFullPath, instance.ProjectName);
-                if (toke.IsCancellationRequested)
+                if (token.IsCancellationRequested)
                     return;
-                SaveProject(server, instance, skipNtification);
+                SaveProject(server, instance, skipNotification);
             }
         }
 
