@@ -74,10 +74,10 @@ namespace MiroRel.Controller.Forms
             
             if (WorkbookFormulas.AvailableFormulas.Count == 0)
             {
-                var viewFactory = ViewFactory.CreatePolyMessageBox();
-                if (viewFactory != null)
+                var messageBox = ViewFactory.CreatePolyMessageBox();
+                if (messageBox != null)
                 {
-                    viewFactory.Show(language.RL0263, language.RL0153);
+                    messageBox.Show(language.RL0263, language.RL0153);
                 }
                 return false;
             }
@@ -117,8 +117,8 @@ namespace MiroRel.Controller.Forms
             Form.OnClickConfirm -= Form_OnClickConfirm;
             Form.OnClickConfirm += Form_OnClickConfirm;
 
-            Form.OnOpenSourceSelection -= FormSource_OnOpenSourceSelectionAsync;
-            Form.OnOpenSourceSelection += FormSource_OnOpenSourceSelectionAsync;
+            Form.OnOpenSourceSelection -= Form_OnOpenSourceSelection;
+            Form.OnOpenSourceSelection += Form_OnOpenSourceSelection;
 
             Form.OnSelectSourcePiece -= Form_OnSelectSourcePiece;
             Form.OnSelectSourcePiece += Form_OnSelectSourcePiece;
@@ -186,10 +186,10 @@ namespace MiroRel.Controller.Forms
                 BtnBelow = language.RL0252,
                 ProgressSinglePiece = language.RL0253,
                 ProgressPieces = language.RL0254,
-                ProgressSingularSuccesful = language.RL0261,
-                ProgressSuccesful = language.RL0262,
+                ProgressSingularSuccessful = language.RL0261,
+                ProgressSuccessful = language.RL0262,
                 ProgressFail = language.RL0256,
-                WarningOverewriteData = language.RL0257,
+                WarningOverwriteData = language.RL0257,
                 LblNoItems = language.RL0260,
                 LblRetrievingPieceInfo = language.RL0194
             };
@@ -218,7 +218,7 @@ namespace MiroRel.Controller.Forms
             }
         }
 
-        private void FormSource_OnOpenSourceSelectionAsync(object sender, EventArgs e)
+        private void Form_OnOpenSourceSelection(object sender, EventArgs e)
         {
             // Only one source-selection window can be open at a time. The reference is cleared in
             // its OnClosed handler.
@@ -302,11 +302,11 @@ namespace MiroRel.Controller.Forms
             {
                 // The sheet selection is read before Confirm runs. A value of 0 is taken to mean
                 // all sheets, which is when chart sheets, not being supported, go unreported.
-                int totalSheetCount = Form.GetSourceSheetsIndex;
+                int sourceSheetsIndex = Form.GetSourceSheetsIndex;
                 await Confirm();
 
                 ActiveReportWorkbook.VerifyChartSheets();
-                if ((totalSheetCount == 0) && ActiveReportWorkbook.ExistsChartSheets)
+                if ((sourceSheetsIndex == 0) && ActiveReportWorkbook.ExistsChartSheets)
                 {
                     Log.LogEntry(LoggingLevelType.Info, "Not all Sheets were reported. ObmeVo does not support chart sheets.");
                 }
@@ -526,7 +526,7 @@ namespace MiroRel.Controller.Forms
             try
             {
                 string pieceId = args[0];
-                bool pieceStatus = Convert.ToBoolean(args[2]);
+                bool isInProcess = Convert.ToBoolean(args[2]);
                 // args[1] is the stage marker, and "Done" means this piece has finished. args[2]
                 // is parsed by Convert.ToBoolean, so it must read "True" or "False" or the update
                 // is dropped into the catch below.
@@ -535,7 +535,7 @@ namespace MiroRel.Controller.Forms
                 // dereferencing it throws. That exception is logged by the catch, so an unknown id
                 // skips this update but does not stop the run.
                 var pieceName = Form.Model.DestinationData.Pieces.Where(x => x.PieceId == args[0]).FirstOrDefault().AvailablePiece;
-                if (pieceStatus)
+                if (isInProcess)
                 {
                     // args[3] and args[4] are the completed and total counts. They are parsed only
                     // on this branch, so status messages that carry no counts still work.
@@ -603,10 +603,10 @@ namespace MiroRel.Controller.Forms
         public string BtnBelow { get; set; }
         public string ProgressSinglePiece { get; set; }
         public string ProgressPieces { get; set; }
-        public string ProgressSingularSuccesful { get; set; }
-        public string ProgressSuccesful { get; set; }
+        public string ProgressSingularSuccessful { get; set; }
+        public string ProgressSuccessful { get; set; }
         public string ProgressFail { get; set; }
-        public string WarningOverewriteData { get; set; }
+        public string WarningOverwriteData { get; set; }
         public string LblNoItems { get; set; }
         public string LblRetrievingPieceInfo { get; set; }
     }

@@ -185,12 +185,12 @@ namespace MiroRel.Controller.Forms
             }
         }
 
-        private bool CanConvertStringToRange(string rangestring, out RangeSelection rangSelection)
+        private bool CanConvertStringToRange(string rangestring, out RangeSelection rangeSelection)
         {
-            rangSelection = null;
+            rangeSelection = null;
             try
             {
-                rangSelection = ConvertStringRange(rangestring);
+                rangeSelection = ConvertStringRange(rangestring);
             }
             catch (Exception)
             {
@@ -223,18 +223,18 @@ namespace MiroRel.Controller.Forms
 
             for (var i = 0; i < listDestinationCells.Count; i++)
             {
-                var destínationCell = listDestinationCells[i];
+                var destinationRange = listDestinationCells[i];
 
                 var destinationCellRangeSelection = new RangeSelection()
                 {
-                    IndexFirstColumn = destínationCell.IndexFirstColumn,
-                    IndexFirstRow = destínationCell.IndexFirstRow,
-                    IndexLastColumn = destínationCell.IndexFirstColumn,
-                    IndexLastRow = destínationCell.IndexFirstRow
+                    IndexFirstColumn = destinationRange.IndexFirstColumn,
+                    IndexFirstRow = destinationRange.IndexFirstRow,
+                    IndexLastColumn = destinationRange.IndexFirstColumn,
+                    IndexLastRow = destinationRange.IndexFirstRow
                 };
 
                 var destinationCellStr = ConvertRangeToString(destinationCellRangeSelection);
-                var destinationRangeStr = ConvertRangeToString(destínationCell);
+                var destinationRangeStr = ConvertRangeToString(destinationRange);
                 destinations.Add(new DestinationData() { DestinationCell = destinationCellStr, DestinationRange = destinationRangeStr });
             }
             // Destinations replace any earlier list and are matched to pieces by index, so both
@@ -447,11 +447,11 @@ namespace MiroRel.Controller.Forms
         /// </summary>
         private void Form_OnTyping(object sender, EventArgs e)
         {
-            object textBox = sender.GetType().GetProperty("Text").GetValue(sender);
+            object text = sender.GetType().GetProperty("Text").GetValue(sender);
 
             try
             {
-                Logic.ReportWorkbook.ActiveSheet.SelectRange(textBox.ToString());
+                Logic.ReportWorkbook.ActiveSheet.SelectRange(text.ToString());
             }
             catch (Exception)
             {
@@ -707,7 +707,7 @@ namespace MiroRel.Controller.Forms
                     if (udfs[k].Context.PieceIdOrName != null)
                     {
 
-                        var pieceName = ((Object[])udfs[k].Params)[2];
+                        var pieceName = udfs[k].Params[2];
                         var pieceId = string.Empty;
 
                         var pieceData = piecesData.FirstOrDefault(e => e.Id == udfs[k].Context.PieceIdOrName);

@@ -133,8 +133,8 @@ namespace MiroRel.Controller.Forms
             Form.OnClickConfirm -= Form_OnClickConfirm;
             Form.OnClickConfirm += Form_OnClickConfirm;
 
-            Form.OnOpenSourceSelection -= new EventHandler(FormSource_OnOpenSourceSelectionAsync);
-            Form.OnOpenSourceSelection += new EventHandler(FormSource_OnOpenSourceSelectionAsync);
+            Form.OnOpenSourceSelection -= new EventHandler(Form_OnOpenSourceSelection);
+            Form.OnOpenSourceSelection += new EventHandler(Form_OnOpenSourceSelection);
 
             Form.OnRestartModel -= new EventHandler(Form_OnRestartModel);
             Form.OnRestartModel += new EventHandler(Form_OnRestartModel);
@@ -217,7 +217,7 @@ namespace MiroRel.Controller.Forms
             }
         }
 
-        private void FormSource_OnOpenSourceSelectionAsync(object sender, EventArgs e)
+        private void Form_OnOpenSourceSelection(object sender, EventArgs e)
         {
             // Only one sheet picker at a time; the main form stays disabled until the picker's
             // OnClosed clears SourceController.
@@ -527,14 +527,14 @@ namespace MiroRel.Controller.Forms
             // get logged.
             try
             {
-                var strPiececsId = args[0];
+                var pieceId = args[0];
                 var status = args[1];
                 var isInProcess = Convert.ToBoolean(args[2]);
 
                 var isDone = status == "Done";
                 // A piece id with no destination row causes a null dereference, which the catch
                 // logs.
-                var pieceName = Form.Model.DestinationData.Pieces.FirstOrDefault(x => x.PieceId == strPiececsId).AvailablePiece;
+                var pieceName = Form.Model.DestinationData.Pieces.FirstOrDefault(x => x.PieceId == pieceId).AvailablePiece;
 
                 if (isInProcess)
                 {

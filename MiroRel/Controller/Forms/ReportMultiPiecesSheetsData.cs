@@ -41,7 +41,7 @@ namespace MiroRel.Controller.Forms
             PiecesPerSheet choice = ChoicesData.Items[index];
             warnings.EmptySheetWarning = choice.IsEmptySheet;
             warnings.MultiplePiecesInSheetWarning = choice.Pieces.Count > 1;
-            warnings.DiffentProjectWarning = DifferentProjectData.Any(e => e.ReportSheetId == choice.Sheet.Id);
+            warnings.DifferentProjectWarning = DifferentProjectData.Any(e => e.ReportSheetId == choice.Sheet.Id);
             warnings.RenamedSheetsWarnings = DestinationData.RenamedPieces;
             warnings.HiddenSheetWarning = !choice.Sheet.IsVisible();
             return warnings;
@@ -56,7 +56,7 @@ namespace MiroRel.Controller.Forms
     {
         public bool EmptySheetWarning { get; set; }
         public bool MultiplePiecesInSheetWarning { get; set; }
-        public bool DiffentProjectWarning { get; set; }
+        public bool DifferentProjectWarning { get; set; }
         public bool RenamedSheetsWarnings { get; set; }
         public bool HiddenSheetWarning { get; set; }
     }

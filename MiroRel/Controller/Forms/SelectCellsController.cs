@@ -170,7 +170,7 @@ namespace MiroRel.Controller.Forms
         {
             // The address is read by reflection from the sender's Text property, so any sender
             // without Text throws here, outside the try.
-            string technicalName = sender.GetType().GetProperty("Text").GetValue(sender).ToString();
+            string typedAddress = sender.GetType().GetProperty("Text").GetValue(sender).ToString();
 
             try
             {
@@ -178,7 +178,7 @@ namespace MiroRel.Controller.Forms
                 // not echo back into the form. If SelectRange throws, the handler is not put back
                 // and sheet selection stops updating the form.
                 ActiveSheet.OnSelectionChanged -= Selection_Change;
-                ActiveSheet.SelectRange(technicalName);
+                ActiveSheet.SelectRange(typedAddress);
                 ActiveSheet.OnSelectionChanged += Selection_Change;
             }
             catch (Exception)

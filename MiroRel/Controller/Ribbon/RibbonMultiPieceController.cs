@@ -73,7 +73,7 @@ namespace MiroRel.Controller.Ribbon
         {
             return language.RL0053;
         }
-        public string GetMultiCustomtLabel()
+        public string GetMultiCustomLabel()
         {
             return language.RL0079;
         }

@@ -424,10 +424,10 @@ namespace MiroRel.Controller.TaskPane
                     catch (IMOpenAPI.RestException ex)
                     {
                         Panel.RenderHideLoading();
-                        string TootipMsg;
+                        string tooltipMsg;
                         // The edit-mode message is shown only when the REST error maps to a known
                         // message; the tooltip text itself goes unused.
-                        if (GetRestAPIMsg(ex, out TootipMsg))
+                        if (GetRestAPIMsg(ex, out tooltipMsg))
                         {
                             ShowWarningMessage(LangModel.InspectorEditModeMessage, "");
                         }
@@ -545,7 +545,7 @@ namespace MiroRel.Controller.TaskPane
                 UpdatedPiecesController.ShowUpdatedPieces(updateProject);
         }
 
-        private void OnSveInspectorShowUpdatedPieces(object sender, UpdatedProject e)
+        private void OnInspectorSaveShowUpdatedPieces(object sender, UpdatedProject e)
         {
             if (e.ProjectName != null && e.WorkspaceName != null && e.Pieces != null)
                 UpdatedPiecesController.ShowUpdatedPieces(e);
@@ -557,8 +557,8 @@ namespace MiroRel.Controller.TaskPane
             ObmeVo.OnWorkbookSaved -= ObmeVo_OnWorkbookSaved;
             ObmeVo.OnWorkbookSaved += ObmeVo_OnWorkbookSaved;
 
-            CurrentReport.OnInspectorSave -= OnSveInspectorShowUpdatedPieces;
-            CurrentReport.OnInspectorSave += OnSveInspectorShowUpdatedPieces;
+            CurrentReport.OnInspectorSave -= OnInspectorSaveShowUpdatedPieces;
+            CurrentReport.OnInspectorSave += OnInspectorSaveShowUpdatedPieces;
 
         }
 

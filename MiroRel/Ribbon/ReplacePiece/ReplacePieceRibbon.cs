@@ -73,7 +73,7 @@ namespace MiroRel.Ribbon.ReplacePiece
         /// </summary>
         /// <param name="control">The RibbonControl</param>
         /// <returns></returns>
-        public string GetScreenTip(IRibbonControl contro)
+        public string GetScreenTip(IRibbonControl control)
         {
             return this.RibbonReplacePieceController.GetReplacePieceScreenTip();
         }

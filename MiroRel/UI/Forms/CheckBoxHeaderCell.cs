@@ -24,7 +24,7 @@ namespace MiroRel.UI.Forms
     {
         Point checkBoxLocation;
         Size checkBoxSize;
-        Point cellLocation2;
+        Point cellLocation;
         System.Windows.Forms.VisualStyles.CheckBoxState state = System.Windows.Forms.VisualStyles.CheckBoxState.UncheckedNormal;
 
         public event CheckBoxHeaderClickHandler OnCheckBoxHeaderClick;
@@ -37,7 +37,7 @@ namespace MiroRel.UI.Forms
         public CheckBoxHeaderCell()
         {
             checkBoxLocation = new Point();
-            cellLocation2 = new Point();
+            cellLocation = new Point();
             CheckHeaderState = CheckType.Checked;
         }
 
@@ -45,7 +45,7 @@ namespace MiroRel.UI.Forms
         {
             // Click coordinates are relative to the cell, so the cell's painted location is added
             // to compare them with the checkbox bounds, which are in grid coordinates.
-            Point p = new Point(e.X + cellLocation2.X, e.Y + cellLocation2.Y);
+            Point p = new Point(e.X + cellLocation.X, e.Y + cellLocation.Y);
 
             // The bounds come from the last Paint, so clicks before the first paint never hit.
             // Strict comparisons leave out the edge pixels.
@@ -90,7 +90,7 @@ namespace MiroRel.UI.Forms
             checkBoxLocation.X = cellBounds.X + ((cellBounds.Width/2) - ((checkBoxSize.Width/2)));
             checkBoxLocation.Y = cellBounds.Y + ((cellBounds.Height/2) - ((checkBoxSize.Height/2)));
 
-            cellLocation2 = cellBounds.Location;
+            cellLocation = cellBounds.Location;
 
             Rectangle rect = cellBounds;
             rect.X = cellBounds.X + 1;

@@ -555,7 +555,7 @@ namespace MiroRel.UI.TaskPane
             contextMenu.ItemClicked += HandleOpenPieceClick;
 
             //Link the Closed event
-            contextMenu.Closed += HandleOpenPieck;
+            contextMenu.Closed += HandleContextMenuClosed;
 
             // Attach the ContextMenuStrip to the node
             node.ContextMenuStrip = contextMenu;
@@ -564,7 +564,7 @@ namespace MiroRel.UI.TaskPane
             OnChangePieceMenuDisplayed?.Invoke(node, true);
         }
 
-        private void HandleOpenPieck(object sender, EventArgs e)
+        private void HandleContextMenuClosed(object sender, EventArgs e)
         {
             //UnBlock Change of piece
             OnChangePieceMenuDisplayed?.Invoke(sender, false);

@@ -18,7 +18,7 @@ namespace MiroRel.Controller.Forms.AddPieces
         public NewPiecesData GetSuggestedNames(List<PiecesPerSheet> sheetPieces, PiecesPerSheet selectedChoice = null)
         {
             NewPiecesData newPieces = new NewPiecesData();
-            var pieces = AsyncPieces();
+            var pieces = GetPieces();
             foreach (PieceBase piece in pieces)
             {
                 if (piece.SchemaType == "PieceTemplate")
@@ -70,7 +70,7 @@ namespace MiroRel.Controller.Forms.AddPieces
             return null;
         }
 
-        private List<PieceBase> AsyncPieces()
+        private List<PieceBase> GetPieces()
         {
             return Logic.ReportWorkbook.Context.Pieces;
         }

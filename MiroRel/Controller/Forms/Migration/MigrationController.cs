@@ -340,7 +340,7 @@ namespace MiroRel.Controller.Forms.Migration
         private void SetStrings()
         {
             Form.Model.Strings.Title = Resources.Language.language.RL0212;
-            Form.Model.Strings.Messsage = Resources.Language.language.RL0213;
+            Form.Model.Strings.Message = Resources.Language.language.RL0213;
             Form.Model.Strings.ColPieceId = Resources.Language.language.RL0214;
             Form.Model.Strings.ColPieceName = Resources.Language.language.RL0215;
             Form.Model.Strings.ColProjectName = Resources.Language.language.RL0216;

@@ -77,7 +77,7 @@ namespace MiroRel.Controller.Forms.Migration
     public class MigrationIdsFormLangModel
     {
         public string Title { get; set; }
-        public string Messsage { get; set; }
+        public string Message { get; set; }
         public string ColPieceId { get; set; }
         public string ColPieceName { get; set; }
         public string ColProjectName { get; set; }

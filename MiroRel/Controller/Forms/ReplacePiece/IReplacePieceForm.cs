@@ -40,7 +40,7 @@ namespace MiroRel.Controller.Forms.ReplacePiece
         /// <summary>
         /// Refills the pieces-to-report list with the given names.
         /// </summary>
-        void RefreshPiecesToReport(List<string> piecesToReplace);
+        void RefreshPiecesToReport(List<string> piecesToReport);
 
         /// <summary>
         /// Switches the controls between editing and processing so the user cannot change

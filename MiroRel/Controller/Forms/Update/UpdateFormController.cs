@@ -266,15 +266,15 @@ namespace MiroRel.Controller.Forms.Update
                     // 3/200 is 2%, 4/200 is 2% (no redraw), 5/200 is 3% (redraw). With
                     // TotalProgress still 0 the first value is NaN, which never equals the second,
                     // so the first event always redraws.
-                    var percentajeIndividual = Math.Round((project.CurrentProgress * 1.0 / project.TotalProgress) * 100);
-                    var percentajeTotal = Math.Round(((e.Progress.IndexProgress * 1.0) / e.Progress.TotalProgress) * 100);
+                    var previousPercent = Math.Round((project.CurrentProgress * 1.0 / project.TotalProgress) * 100);
+                    var newPercent = Math.Round(((e.Progress.IndexProgress * 1.0) / e.Progress.TotalProgress) * 100);
 
                     project.Updated = true;
                     project.Pieces = CreatePiecesModel(e);
                     project.CurrentProgress = e.Progress.IndexProgress;
                     project.TotalProgress = e.Progress.TotalProgress;
 
-                    if (percentajeIndividual != percentajeTotal || percentajeTotal == 0)
+                    if (previousPercent != newPercent || newPercent == 0)
                     {
                         Form.DrawProjects();
                     }

@@ -274,7 +274,7 @@ namespace MiroRel.UI.Forms.AddPieces
                 return true;
             }
 
-            return MessageBox.Show(this, Lang?.WarningOverewriteData, Text, MessageBoxButtons.YesNo) == DialogResult.Yes;
+            return MessageBox.Show(this, Lang?.WarningOverwriteData, Text, MessageBoxButtons.YesNo) == DialogResult.Yes;
         }
 
         private IEnumerable<DataGridViewRow> RowsOf(string pieceName)

@@ -176,8 +176,8 @@ namespace MiroRel.UI.Forms.AddPieces
             ToolTip toolTipRow = new ToolTip();
             toolTipRow.SetToolTip(btnInsertDirectionByRow, toolTip2);
 
-            ToolTip toolTipResorceCells = new ToolTip();
-            toolTipResorceCells.SetToolTip(btnSelectedCells, toolTip3);
+            ToolTip toolTipResourceCells = new ToolTip();
+            toolTipResourceCells.SetToolTip(btnSelectedCells, toolTip3);
 
             WarningManyPiecesText = model.LblWarningManyPieces;
             WarningEmptyCellsText = model.LblWarningEmptyCells;
@@ -372,11 +372,11 @@ namespace MiroRel.UI.Forms.AddPieces
                 newPieceselected.Add(piece.Selected);
 
                 DataGridViewRow row = grid.Rows[grid.Rows.Count - 1];
-                DataGridViewCell column = row.Cells[row.Cells.Count - 1];
+                DataGridViewCell lastCell = row.Cells[row.Cells.Count - 1];
                 // The handler is attached to the grid, not to the row. Removing it before adding
                 // keeps exactly one subscription however many rows or re-renders there are.
-                column.DataGridView.CellMouseClick -= NewPiecesGrid_CellContentClick;
-                column.DataGridView.CellMouseClick += NewPiecesGrid_CellContentClick;
+                lastCell.DataGridView.CellMouseClick -= NewPiecesGrid_CellContentClick;
+                lastCell.DataGridView.CellMouseClick += NewPiecesGrid_CellContentClick;
 
                 row.Cells[IndexColumnDestinationCells].Tag = destination.DestinationCell;
 
@@ -930,7 +930,7 @@ namespace MiroRel.UI.Forms.AddPieces
             }
         }
 
-        private void GetOrientationColor(bool isColumn)
+        private void SetInsertDirection(bool isColumn)
         {
             IsColumn = isColumn;
             // The chosen direction is highlighted and the other button's colour is cleared. The
@@ -941,13 +941,13 @@ namespace MiroRel.UI.Forms.AddPieces
 
         private void BtnInsertDirectionByColumn_Click(object sender, EventArgs e)
         {
-            GetOrientationColor(true);
+            SetInsertDirection(true);
             OnInsertDirectionClick?.Invoke(this, InsertDirection.ByColum);
         }
 
         private void BtnInsertDirectionByRow_Click(object sender, EventArgs e)
         {
-            GetOrientationColor(false);
+            SetInsertDirection(false);
             OnInsertDirectionClick?.Invoke(this, InsertDirection.ByRow);
         }
 

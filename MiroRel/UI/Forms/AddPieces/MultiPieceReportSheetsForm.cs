@@ -109,13 +109,13 @@ namespace MiroRel.UI.Forms.AddPieces
         private void ResizeControls()
         {
             using Graphics graphics = CreateGraphics();
-            var intialWidthAddSheets = btnAddSheets.Width;
+            var initialWidthAddSheets = btnAddSheets.Width;
             // Adds 15 px of padding to the measured text. The button only grows to fit translated
             // text, never below its designer width. Example: 92.4 px of text gives 107 px, wider
             // than 80.
             var newWidthAddSheets = (int)graphics.MeasureString(btnAddSheets.Text, btnAddSheets.Font).Width + 15;
 
-            if(newWidthAddSheets > intialWidthAddSheets)
+            if(newWidthAddSheets > initialWidthAddSheets)
             {
                 btnAddSheets.Width = newWidthAddSheets;
             }
@@ -223,11 +223,11 @@ namespace MiroRel.UI.Forms.AddPieces
                     // Used only for the log line; the cell shows an icon.
                     string status = isDone ? "Done" : "Error";
                     Log.LogEntry(LoggingLevelType.Info, $"Piece found {reportName} status: {status}");
-                    DataGridViewImageCell textBoxStatusCell = new DataGridViewImageCell
+                    DataGridViewImageCell imageStatusCell = new DataGridViewImageCell
                     {
                         Value = IconSizeManager.GetStatusIcon(isDone, row.Height, -4)
                     };
-                    row.Cells["ColumnStatus"] = textBoxStatusCell;
+                    row.Cells["ColumnStatus"] = imageStatusCell;
                 }
             }
         }
@@ -268,14 +268,13 @@ namespace MiroRel.UI.Forms.AddPieces
             try
             {
                 // Finds the grid by control names. A failed lookup or a null cell lands in the
-                // catch. Column 2 is NewSheetNames in designer order, and (-1, -1) means not
-                // found.
+                // catch, and (-1, -1) means not found.
                 DataGridView dgRenameSheets = (DataGridView)Controls["tlReportSheets"].Controls["tlBody"].Controls["dgNewSheets"];
                 foreach (DataGridViewRow item in dgRenameSheets.Rows)
                 {
-                    if (item.Cells[2].Value.ToString() == value)
+                    if (item.Cells[NewSheetNames.Index].Value.ToString() == value)
                     {
-                        Rectangle rect = dgRenameSheets.GetCellDisplayRectangle(2, item.Index, false);
+                        Rectangle rect = dgRenameSheets.GetCellDisplayRectangle(NewSheetNames.Index, item.Index, false);
                         return new Point(rect.Left, rect.Top - rect.Height / 2);
                     }
                 }
@@ -340,7 +339,7 @@ namespace MiroRel.UI.Forms.AddPieces
                 if (!sheetData.IsEmptySheet)
                 {
                     sheetString += " (";
-                    int sheetsCountComa = 0;
+                    int piecesWritten = 0;
 
                     if (sheetData.Pieces.Count == 0)
                     {
@@ -353,14 +352,14 @@ namespace MiroRel.UI.Forms.AddPieces
                             // Builds text such as "Sheet1 (A, B)". A non-empty sheet with no
                             // pieces gets the no-pieces description in the parentheses, and an
                             // empty sheet shows only its name.
-                            sheetString += $"{(sheetsCountComa == 0 ? $"{item.BaseName ?? ""}" : $" {item.BaseName}")}";
+                            sheetString += $"{(piecesWritten == 0 ? $"{item.BaseName ?? ""}" : $" {item.BaseName}")}";
 
-                            if (sheetsCountComa < sheetData.Pieces.Count - 1)
+                            if (piecesWritten < sheetData.Pieces.Count - 1)
                             {
                                 sheetString += ",";
                             }
 
-                            sheetsCountComa++;
+                            piecesWritten++;
                         }
                     }
 
@@ -415,13 +414,13 @@ namespace MiroRel.UI.Forms.AddPieces
                 table.Rows.Add(item.Selected, item.AvailablePiece, item.Name, item.PieceDateTime);
                 selectedPieces.Add(item.Selected);
                 int index = table.Rows.Count - 1;
-                int exportColumnSelectedIndex = table.Rows[index].Cells.Count - 1;
+                int lastCellIndex = table.Rows[index].Cells.Count - 1;
 
                 // The grid is rebuilt on every render, so each handler is removed before it is
                 // added to keep exactly one subscription. Cells[...].DataGridView is the grid
                 // itself, not the cell.
-                table.Rows[index].Cells[exportColumnSelectedIndex].DataGridView.CellMouseClick -= NewPiecesGrid_CellContentClick;
-                table.Rows[index].Cells[exportColumnSelectedIndex].DataGridView.CellMouseClick += NewPiecesGrid_CellContentClick;
+                table.Rows[index].Cells[lastCellIndex].DataGridView.CellMouseClick -= NewPiecesGrid_CellContentClick;
+                table.Rows[index].Cells[lastCellIndex].DataGridView.CellMouseClick += NewPiecesGrid_CellContentClick;
                 table.Rows[index].Cells[0].DataGridView.CurrentCellDirtyStateChanged -= NewPiecesGrid_CheckContentChanged;
                 table.Rows[index].Cells[0].DataGridView.CurrentCellDirtyStateChanged += NewPiecesGrid_CheckContentChanged;
                 // Mono's grid raises no dirty state for a checkbox click: its content click runs the
@@ -483,7 +482,7 @@ namespace MiroRel.UI.Forms.AddPieces
             var itemValue = Model.ChoicesData.Items[index];
             var warnings = Model.GetCurrentWarnings();
             bool isShown = warnings.EmptySheetWarning || warnings.MultiplePiecesInSheetWarning ||
-                warnings.RenamedSheetsWarnings || warnings.DiffentProjectWarning || warnings.HiddenSheetWarning;
+                warnings.RenamedSheetsWarnings || warnings.DifferentProjectWarning || warnings.HiddenSheetWarning;
             cbSources.Enabled = true;
             if (isShown)
             {
@@ -491,7 +490,7 @@ namespace MiroRel.UI.Forms.AddPieces
                 lblWarning.Visible = true;
                 lblWarning.Text = GetWarningString(warnings);
                 // Renamed and hidden sheets only warn. These three block Add Sheets.
-                if (warnings.EmptySheetWarning || warnings.MultiplePiecesInSheetWarning || warnings.DiffentProjectWarning)
+                if (warnings.EmptySheetWarning || warnings.MultiplePiecesInSheetWarning || warnings.DifferentProjectWarning)
                 {
                     btnAddSheets.Enabled = false;
                 }
@@ -523,7 +522,7 @@ namespace MiroRel.UI.Forms.AddPieces
             {
                 warningText = WarningManyPiecesText;
             }
-            else if (warnings.DiffentProjectWarning)
+            else if (warnings.DifferentProjectWarning)
             {
                 warningText = WarningNotConnectedProjectText;
             }
@@ -560,7 +559,7 @@ namespace MiroRel.UI.Forms.AddPieces
 
         #region Events (1)
 
-        private void MultiPieceReportForm_Load(object sender, EventArgs e)
+        private void MultiPieceReportSheetsForm_Load(object sender, EventArgs e)
         {
             // Falls back to an empty model so Render does not need a null check.
             Model = Model ?? new ReportMultiPiecesSheetsData();
@@ -704,14 +703,14 @@ namespace MiroRel.UI.Forms.AddPieces
             List<bool> selectedPieces = new List<bool>();
             foreach (DataGridViewRow row in dgNewSheets.Rows)
             {
-                var value = row.Cells[0] as DataGridViewCheckBoxCell;
-                if (value.IsInEditMode)
+                var checkCell = row.Cells[0] as DataGridViewCheckBoxCell;
+                if (checkCell.IsInEditMode)
                 {
-                    selectedPieces.Add(GetRightValue(value.Value));
+                    selectedPieces.Add(GetRightValue(checkCell.Value));
                 }
                 else
                 {
-                    selectedPieces.Add(GetRightValue(value.Value));
+                    selectedPieces.Add(GetRightValue(checkCell.Value));
                 }
             }
             bool isChecked = Convert.ToBoolean(selectedPieces.Find(f => f == true));
@@ -731,7 +730,7 @@ namespace MiroRel.UI.Forms.AddPieces
             {
                 ReportMultiPiecesWarnings warnings = Model.GetCurrentWarnings();
                 bool isShown = warnings.EmptySheetWarning || warnings.MultiplePiecesInSheetWarning ||
-                    warnings.DiffentProjectWarning;
+                    warnings.DifferentProjectWarning;
                 EnableConfirmButton(!isShown);
             }
             if (CheckedInTable)
@@ -1345,7 +1344,7 @@ namespace MiroRel.UI.Forms.AddPieces
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Add Pieces - One Sheet per Piece";
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.MultiPieceReportSheetsForm_FormClosed);
-            this.Load += new System.EventHandler(this.MultiPieceReportForm_Load);
+            this.Load += new System.EventHandler(this.MultiPieceReportSheetsForm_Load);
             this.tlReportSheets.ResumeLayout(false);
             this.tlFooter.ResumeLayout(false);
             this.tlFooter.PerformLayout();

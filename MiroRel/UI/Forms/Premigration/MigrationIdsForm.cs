@@ -43,7 +43,7 @@ namespace MiroRel.UI.Forms.Premigration
         public void Render()
         {
             this.Text = Model.Strings.Title;
-            this.lblMessage.Text = Model.Strings.Messsage;
+            this.lblMessage.Text = Model.Strings.Message;
             this.colPieceId.HeaderText = Model.Strings.ColPieceId;
             this.colPieceName.HeaderText = Model.Strings.ColPieceName;
             this.colProjectName.HeaderText = Model.Strings.ColProjectName;

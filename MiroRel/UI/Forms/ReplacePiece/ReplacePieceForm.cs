@@ -108,14 +108,14 @@ namespace MiroRel.UI.Forms.ReplacePiece
         /// Refills the list, keeping the chosen name when it is still there, and reports the new
         /// position.
         /// </summary>
-        public void RefreshPiecesToReport(List<string> piecesToReplace)
+        public void RefreshPiecesToReport(List<string> piecesToReport)
         {
             UseInvoke(() =>
             {
                 string chosen = cbPieceToReport.SelectedItem as string;
-                FillCombo(cbPieceToReport, piecesToReplace);
+                FillCombo(cbPieceToReport, piecesToReport);
                 filling = true;
-                cbPieceToReport.SelectedIndex = chosen == null ? -1 : piecesToReplace.IndexOf(chosen);
+                cbPieceToReport.SelectedIndex = chosen == null ? -1 : piecesToReport.IndexOf(chosen);
                 filling = false;
                 OnPieceToReportChanged?.Invoke(this, cbPieceToReport.SelectedIndex);
                 EnableReplace();

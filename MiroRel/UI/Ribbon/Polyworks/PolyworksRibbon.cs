@@ -732,7 +732,7 @@ namespace MiroRel.UI.Ribbon.Polyworks
 
         public string GetMultiCustomtLabel(IRibbonControl control)
         {
-            return MultiPieceController.GetMultiCustomtLabel();
+            return MultiPieceController.GetMultiCustomLabel();
         }
 
         public bool SaveAsFirst(Workbook book, ExcelSaveUtil util)
