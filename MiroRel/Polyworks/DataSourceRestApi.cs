@@ -245,8 +245,7 @@ namespace MiroRel.Polyworks
                 if (pieceBase is PieceTemplate)
                 {
                     PieceTemplate pt = (PieceTemplate)pieceBase;
-                    Piece p = new Piece() { PieceName = pt.Name, Id = pt.Id, SchemaType = "Piece" };
-                    return p;
+                    return new Piece() { PieceName = pt.Name, Id = pt.Id, SchemaType = "Piece" };
                 }
                 else if (pieceBase is Piece)
                 {

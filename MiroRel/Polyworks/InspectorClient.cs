@@ -146,8 +146,7 @@ namespace MiroRel.Polyworks
         /// </summary>
         public async Task<List<SPCControl>> GetSPCControl(Workspace ws, Project p, string pieceName, string measurementObjName)
         {
-            List<SPCControl> spcControl =  await this.Api.GetSPCControls(ws.Id, p.Id, pieceName, measurementObjName);
-            return spcControl;
+            return  await this.Api.GetSPCControls(ws.Id, p.Id, pieceName, measurementObjName);
         }
 
         

@@ -126,8 +126,7 @@ namespace MiroRel.Polyworks
             int major = int.Parse(strversion[0]);
             int minor = int.Parse(strversion[1]);
 
-            Version v = new Version(major, minor);
-            return v;
+            return new Version(major, minor);
         }
 
         /// <summary>
@@ -187,7 +186,7 @@ namespace MiroRel.Polyworks
                 }
             }
 
-            DataSourceData dataSourceData = new DataSourceData()
+            return new DataSourceData()
             {
                 DataSource = DefaultDataSource,
                 ProjectId = projectId,
@@ -196,8 +195,6 @@ namespace MiroRel.Polyworks
                 WorkspaceName = workspaceName,
                 WorkspaceFullPath = workspaceFullPath
              };
-
-            return dataSourceData;
         }
 
         /// <summary>
@@ -229,8 +226,7 @@ namespace MiroRel.Polyworks
             try
             {
                 IInspectorCOM com = ComFactory.Create();
-                List<ReturnInstance> sources = com.GetInspectorReviewerInstances();
-                return sources;
+                return com.GetInspectorReviewerInstances();
             }
             catch(Exception ex)
             {

@@ -246,9 +246,7 @@ namespace MiroRel.Util
             dynamic cells = currentSheet.Cells;
             // ExcelReference rows and columns start at 0, while Cells indexing starts at 1.
             dynamic targetCell = cells[caller.RowFirst + 1, caller.ColumnFirst + 1];
-            Range targetRange = currentSheet.Range[targetCell, targetCell];
-
-            return targetRange;
+            return currentSheet.Range[targetCell, targetCell];
         }
 
 

@@ -156,8 +156,7 @@ namespace MiroRel.Controller.TaskPane
 
         private DialogResponse ShowDisconnectDialog()
         {
-            DialogResponse response = DisconnectDlg.ShowForm();
-            return response;
+            return DisconnectDlg.ShowForm();
         }
 
         /// <summary>

@@ -522,8 +522,7 @@ namespace MiroRel.Logic.Core
         public string GetCellFormula(int column, int row)
         {
             var cell = Worksheet.Cells[row + 1, column + 1] as Excel.Range;
-            var formula = cell.Formula;
-            return formula;
+            return cell.Formula;
         }
 
         public int GetUsedRangeCount()

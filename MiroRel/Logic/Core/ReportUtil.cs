@@ -139,13 +139,11 @@ namespace MiroRel.Logic.Core
                 objPerPieceId[pieceIdOrName].Add(obj);
             }
 
-            var objGroupedByPiece = new ObjectsGroupedByPiece()
+            return new ObjectsGroupedByPiece()
             {
                 PieceGroups = objPerPieceId,
                 NoPieceGroup = noPieceObjs,
             };
-
-            return objGroupedByPiece;
 
         }
 

@@ -420,9 +420,7 @@ namespace MiroRel.Logic.Core
 
 			// Relies on the new picture being last in the sheet's Pictures collection; this runs
 			// outside the lock.
-			var pic = GetLastPicture();
-
-			return pic;
+			return GetLastPicture();
 		}
 
 		private Picture RenderNewPictureAdjustingSize(PWSnap tempPW, Image img)
@@ -570,13 +568,11 @@ namespace MiroRel.Logic.Core
 					resultID = reportItemSnapshots[0].Id;
 				}
 
-				var image = await DataSource.GetReportItemSnapshotImage(localPWSnap.Context.Workspace, localPWSnap.Context.Project, localPWSnap.Context.Piece, resultID);
-				return image;
+				return await DataSource.GetReportItemSnapshotImage(localPWSnap.Context.Workspace, localPWSnap.Context.Project, localPWSnap.Context.Piece, resultID);
 			}
 			else
 			{
-				var image = await DataSource.GetControlViewSnapshotImage(localPWSnap.Context.Workspace, localPWSnap.Context.Project, localPWSnap.Context.Piece, localPWSnap.Context.ControlView, localPWSnap.Context.ControlViewSnapshot);
-				return image;
+				return await DataSource.GetControlViewSnapshotImage(localPWSnap.Context.Workspace, localPWSnap.Context.Project, localPWSnap.Context.Piece, localPWSnap.Context.ControlView, localPWSnap.Context.ControlViewSnapshot);
 			}
 		}
 

@@ -31,7 +31,7 @@ namespace MiroRel.Logic.Core
 
 		private Context CreateCtx()
 		{
-			var _context = new Context()
+			return new Context()
 			{
 				Workspace = ActiveWorkspace.Id,
 				WorkspaceName = ActiveWorkspace.Name,
@@ -41,8 +41,6 @@ namespace MiroRel.Logic.Core
 				PieceName = ActivePiece.BaseName,
 				WorkspaceFullPath = ActiveWorkspace.FullPath
 			};
-
-			return _context;
 		}
 	}
 }

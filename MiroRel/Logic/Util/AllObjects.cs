@@ -11,7 +11,7 @@ namespace MiroRel.Logic.Util
     {
         public static List<string> GetList()
         {
-            List<string> list = new List<string>() {
+            return new List<string>() {
                 "Feature",
                 "CrossSection",
                 "ComparisonPoint",
@@ -21,8 +21,6 @@ namespace MiroRel.Logic.Util
                 "Profile",
                 "CustomMeasurement"
             };
-
-            return list;
         }
     }
 }

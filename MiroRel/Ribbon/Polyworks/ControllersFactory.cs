@@ -34,50 +34,42 @@ namespace MiroRel.Ribbon.Polyworks
 
             // The factory passes itself in so the update process can create further controllers,
             // such as update forms, on demand.
-            UpdateProcessController updateProcessController = new UpdateProcessController(updateProcessLogic, this, verifyProjectController, messageBox, pDialog, saveController);
-
-            return updateProcessController;
+            return new UpdateProcessController(updateProcessLogic, this, verifyProjectController, messageBox, pDialog, saveController);
         }
 
         public IUpdateFormController CreateUpdateFormController(IReportWorkbook w, UpdateType p)
         {
             IUpdateForm updateForm = new UpdateForm();
 
-            IUpdateFormController updateFormController = new UpdateFormController(updateForm, w, p);
-
-            return updateFormController;
+            return new UpdateFormController(updateForm, w, p);
         }
 
         public MultiPieceReportSheetsController CreateMultiPieceReportSheet()
         {
             ViewFactory viewFactory = new ViewFactory();
 
-            MultiPieceReportSheetsController controller = new MultiPieceReportSheetsController(viewFactory);
-            return controller;
+            return new MultiPieceReportSheetsController(viewFactory);
         }
 
         public MultiPieceReportController CreateMultiPieceReport()
         {
             ViewFactory viewFactory = new ViewFactory();
 
-            MultiPieceReportController controller = new MultiPieceReportController(viewFactory);
-            return controller;
+            return new MultiPieceReportController(viewFactory);
         }
 
         public MultiPieceReportWorkbookController CreateMultiPieceReportWorkbook()
         {
             ViewFactory viewFactory = new ViewFactory();
 
-            MultiPieceReportWorkbookController controller = new MultiPieceReportWorkbookController(viewFactory);
-            return controller;
+            return new MultiPieceReportWorkbookController(viewFactory);
         }
 
         public MultiPieceReportAcrossSheetsController CreateMultiPieceReportAcrossSheets()
         {
             ViewFactory viewFactory = new ViewFactory();
 
-            MultiPieceReportAcrossSheetsController controller = new MultiPieceReportAcrossSheetsController(viewFactory);
-            return controller;
+            return new MultiPieceReportAcrossSheetsController(viewFactory);
         }
 
         /// <summary>
@@ -93,9 +85,7 @@ namespace MiroRel.Ribbon.Polyworks
             IMigrationForm form = new MigrationLegacyForm();
             IMigrationDialog dialog = new MigrationDialog();
 
-            IMigrationLegacyController migrationController = new MigrationLegacyController(form, dialog, launchController);
-
-            return migrationController;
+            return new MigrationLegacyController(form, dialog, launchController);
         }
 
         /// <summary>
@@ -113,7 +103,7 @@ namespace MiroRel.Ribbon.Polyworks
             // to the controller.
             IMigrationErrorHandler migrationErrorHandler = new MigrationErrorHandler(new MigrationDialog());
 
-            IMigrationController migrationController = new MigrationController(
+            return new MigrationController(
                 App.ActiveWorkbook,
                 form,
                 dialog,
@@ -121,8 +111,6 @@ namespace MiroRel.Ribbon.Polyworks
                 launchController,
                 new SnapPreviewForm(),
                 viewFactory.CreateClipBoard());
-
-            return migrationController;
         }
 
         /// <summary>
@@ -133,9 +121,7 @@ namespace MiroRel.Ribbon.Polyworks
         {
             // The manager receives this factory and builds the legacy or ids migration controllers
             // through it when needed.
-            IMigrationManagerController migrationManagerController = new MigrationManagerController(this);
-
-            return migrationManagerController;
+            return new MigrationManagerController(this);
         }
 
         /// <summary>
@@ -146,9 +132,7 @@ namespace MiroRel.Ribbon.Polyworks
         {
             ViewFactory viewFactory = new ViewFactory();
 
-            ILaunchInstancesController controller = new LaunchInstancesController(wb, viewFactory.CreateLaunchInstancesDialog());
-
-            return controller;
+            return new LaunchInstancesController(wb, viewFactory.CreateLaunchInstancesDialog());
         }
 
         /// <summary>
@@ -166,9 +150,7 @@ namespace MiroRel.Ribbon.Polyworks
         {
             ViewFactory viewFactory = new ViewFactory();
 
-            IConfirmController controller = new ConfirmController(viewFactory.CreateConfirmDialogManager());
-
-            return controller;
+            return new ConfirmController(viewFactory.CreateConfirmDialogManager());
         }
     }
 }

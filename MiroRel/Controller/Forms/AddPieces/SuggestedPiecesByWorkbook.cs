@@ -153,9 +153,7 @@ namespace MiroRel.Controller.Forms.AddPieces
 
         private List<PieceBase> GetPieces()
         {
-            var pieces = Logic.ReportWorkbook.Context.Pieces;
-
-            return pieces;
+            return Logic.ReportWorkbook.Context.Pieces;
         }
 
         private string GetSuggestedName(string name)

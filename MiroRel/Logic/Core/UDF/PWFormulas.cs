@@ -157,8 +157,7 @@ namespace MiroRel.Logic.Core.UDF
 
         private static ExcelReference GetCallerRange()
         {
-            ExcelReference caller = (ExcelReference)XlCall.Excel(XlCall.xlfCaller);
-            return caller;
+            return (ExcelReference)XlCall.Excel(XlCall.xlfCaller);
         }
 
         /// <summary>
@@ -184,8 +183,7 @@ namespace MiroRel.Logic.Core.UDF
         private static object GetCallerValue()
         {
             ExcelReference caller = (ExcelReference)XlCall.Excel(XlCall.xlfCaller);
-            object val = caller.GetValue();
-            return val;
+            return caller.GetValue();
         }
 
         private static CallerData GetCaller(ExcelReference caller)

@@ -112,8 +112,7 @@ namespace MiroRel.Logic.UI.Controls
 
         public async Task<List<DimensionRow>> GetAllControls()
         {
-            var rows = await this.GetRows();
-            return rows;
+            return await this.GetRows();
         }
 
         public string CreateUDFFromCell(int indexRow, int indexColumn)

@@ -62,7 +62,7 @@ namespace MiroRel.Logic.UI.Controls {
     /// </summary>
     public static List<ColumnModel> CreateColumns() {
       DimensionsSentences dimensions = new DimensionsSentences();
-      List<ColumnModel> _Columns = new List<ColumnModel>() {
+      return new List<ColumnModel>() {
                 dimensions.CharNo,
                 dimensions.CharName,
                 dimensions.ObjectName,
@@ -83,7 +83,6 @@ namespace MiroRel.Logic.UI.Controls {
                 dimensions.Note,
                 dimensions.MeasDateAndTime
             };
-      return _Columns;
     }
   }
 
@@ -140,7 +139,7 @@ namespace MiroRel.Logic.UI.Controls {
     /// </summary>
     public static List<ColumnModel> CreateColumns() {
       DimensionsHeaders dimensions = new DimensionsHeaders();
-      List<ColumnModel> _Columns = new List<ColumnModel>() {
+      return new List<ColumnModel>() {
                 dimensions.CharNo,
                 dimensions.CharName,
                 dimensions.ObjectName,
@@ -161,7 +160,6 @@ namespace MiroRel.Logic.UI.Controls {
                 dimensions.Note,
                 dimensions.MeasDateAndTime
             };
-      return _Columns;
     }
   }
 }

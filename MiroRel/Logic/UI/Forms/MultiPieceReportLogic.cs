@@ -729,8 +729,7 @@ namespace MiroRel.Logic.UI.Forms
 
         public async Task<List<PieceBase>> GetPieceList()
         {
-            var uPieces = await Util.GetPieceList(ReportWorkbook, DataSource);
-            return uPieces;
+            return await Util.GetPieceList(ReportWorkbook, DataSource);
         }
 
         public List<IFormula> GetAllFormulas()
@@ -856,8 +855,7 @@ namespace MiroRel.Logic.UI.Forms
         {
             var sheet = ReportWorkbook.ActiveSheet;
             var selection = sheet.ParseRange(rangeInput);
-            var formulas = GetSelectedFormulas(sheet, selection);
-            return formulas;
+            return GetSelectedFormulas(sheet, selection);
         }
 
         public string GetPieceName(string pieceId)
