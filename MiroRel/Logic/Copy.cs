@@ -33,26 +33,26 @@ namespace MiroRel.Logic
 
         #region methods 
 
-        public async Task<IReportSheet> CopySheetAtTheEnd(IReportSheet sheetOrigin, IReportWorkbook worbookTarget)
+        public async Task<IReportSheet> CopySheetAtTheEnd(IReportSheet sheetOrigin, IReportWorkbook workbookTarget)
         {
             //sirve para hacer el copy y el cache en async, tenmer cuidado de si ya termino o no.
             //el cache debe ser inicializado antes del copysheet
-            int countOrigin = worbookTarget.Sheets.Count;
+            int countOrigin = workbookTarget.Sheets.Count;
             // The cache is saved before the copy starts, keyed by the sheet count taken
             // beforehand, so the copied sheet's formulas are registered before Excel raises its
             // events for the new sheet.
-            Cache.SaveCache(worbookTarget, sheetOrigin.GetFormulas(), countOrigin);
+            Cache.SaveCache(workbookTarget, sheetOrigin.GetFormulas(), countOrigin);
             
-            var prevSheet = worbookTarget.GetLastSheet();
+            var prevSheet = workbookTarget.GetLastSheet();
             
             // The copy lands after the current last sheet, so the new sheet becomes the last one.
             await sheetOrigin.CopyAfter(prevSheet);
 
-            IReportSheet newSheet = worbookTarget.GetLastSheet(sheetOrigin.IsVisible());
+            IReportSheet newSheet = workbookTarget.GetLastSheet(sheetOrigin.IsVisible());
             
             // Snapshots are attached only after the cache for this workbook has finished, so the
             // new sheet is complete first.
-            await Cache.WaitForCache(new List<IReportWorkbook> { worbookTarget });
+            await Cache.WaitForCache(new List<IReportWorkbook> { workbookTarget });
 
             try
             {
@@ -62,7 +62,7 @@ namespace MiroRel.Logic
                 // A null new sheet skips the snapshots and is still returned as null.
                 if (newSheet != null)
                 {
-                    newSheet.AsociateSnaps(snaps);
+                    newSheet.AssociateSnaps(snaps);
                     newSheet.ChangeSnapsIds();
                 }
             }

@@ -12,6 +12,6 @@ namespace MiroRel.Logic
         /// The task completes with the new sheet in the target workbook, so callers must await it
         /// before touching the copy.
         /// </summary>
-        Task<IReportSheet> CopySheetAtTheEnd(IReportSheet activeSheet, IReportWorkbook worbookTarget);
+        Task<IReportSheet> CopySheetAtTheEnd(IReportSheet activeSheet, IReportWorkbook workbookTarget);
     }
 }

@@ -219,7 +219,7 @@ namespace MiroRel.Controller.Forms
             List<DestinationData> destinations = new List<DestinationData>();
             RangeSelection currentSelectRange = ConvertStringRange(model.SourceInfoData.SelectedCells);
 
-            var listDestinationCells = Destination.SuggestDestionations(currentSelectRange, model.NewPiecesData.Pieces.Count, direction);
+            var listDestinationCells = Destination.SuggestDestinations(currentSelectRange, model.NewPiecesData.Pieces.Count, direction);
 
             for (var i = 0; i < listDestinationCells.Count; i++)
             {

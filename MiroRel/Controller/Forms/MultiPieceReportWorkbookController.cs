@@ -428,7 +428,7 @@ namespace MiroRel.Controller.Forms
                 CurrentCancel = new CancellationTokenSource();
                 // Clearing the clipboard happens only when the run ends without an exception;
                 // errors are logged and not rethrown.
-                await Logic.ReplaceInputInNewWorbook(replacements, CurrentCancel.Token);
+                await Logic.ReplaceInputInNewWorkbook(replacements, CurrentCancel.Token);
                 ClipBoard.Clear();
             }
             catch (Exception ex)

@@ -30,7 +30,7 @@ namespace MiroRel.Logic.Core
         private string ToString(IFormula formula, bool preferNames, IConvertRangeToString convert = null)
         {
             var funcName = formula.FuncName;
-            var parameters = preferNames ? formula.GetParamsPreferingNames() : formula.Arguments;
+            var parameters = preferNames ? formula.GetParamsPreferringNames() : formula.Arguments;
             var args = "";
             for (var i = 0; i < parameters.Count; ++i)
             {

@@ -51,7 +51,7 @@ namespace MiroRel.Logic.Core
         /// <summary>
         /// Uses the name where one exists and falls back to the id otherwise.
         /// </summary>
-        List<Argument> GetParamsPreferingNames();
+        List<Argument> GetParamsPreferringNames();
 
         List<Argument> CopyArguments(object[] newParms);
 

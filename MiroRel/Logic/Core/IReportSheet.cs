@@ -42,7 +42,7 @@ namespace MiroRel.Logic.Core
 
         void AddFormula(IFormula formula);
 
-        void AsociateSnaps(List<PWSnap> listnap);
+        void AssociateSnaps(List<PWSnap> listnap);
         /// <summary>
         /// Copy, CopyAfter and CopyCells copy the sheet content, and CopySnapsAndPics copies the
         /// pictures.

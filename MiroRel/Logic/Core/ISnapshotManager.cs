@@ -16,7 +16,7 @@ namespace MiroRel.Logic.Core
         IReportSheet ReportSheet { get; set; }
 
         //Snapshot management methods
-        void AsociateSnaps(List<PWSnap> listSnap);
+        void AssociateSnaps(List<PWSnap> listSnap);
 
         /// <summary>
         /// Removes the data of snapshots whose pictures were deleted from the sheet.

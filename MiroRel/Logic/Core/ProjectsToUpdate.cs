@@ -8,7 +8,7 @@ namespace MiroRel.Logic.Core
         /// <summary>
         /// The scope holds no report object at all.
         /// </summary>
-        public bool EmtpySelection { get; set; }
+        public bool EmptySelection { get; set; }
 
         /// <summary>
         /// None of the projects the scope refers to is open.
@@ -22,7 +22,7 @@ namespace MiroRel.Logic.Core
 
         public ProjectsToUpdate()
         {
-            this.EmtpySelection = false;
+            this.EmptySelection = false;
             this.NoProjectFound = false;
             this.AtLeastOneProjectNotFound = false;
         }

@@ -191,9 +191,9 @@ namespace MiroRel.Logic.Core
 
         }
 
-        public void AsociateSnaps(List<PWSnap> listnap)
+        public void AssociateSnaps(List<PWSnap> listnap)
         {
-            Snapshots.AsociateSnaps(listnap);
+            Snapshots.AssociateSnaps(listnap);
         }
 
         public List<PWSnap> GetSnaps(Excel.Pictures selection)

@@ -1344,7 +1344,7 @@ namespace MiroRel.Logic.Core
 
                 foreach (IReportSheet sheet in Sheets)
                 {
-                    sheet.AsociateSnaps(reportInfo.Snaps);
+                    sheet.AssociateSnaps(reportInfo.Snaps);
                 }
             }
 

@@ -198,7 +198,7 @@ namespace MiroRel.Logic.Core
 		/// We Delete all data saved in a Snap store in a sheet and we Update all store data of a sheet
 		/// with the data of the snapshots in the sheet
 		/// </summary>
-		public void AsociateSnaps(List<PWSnap> listSnap)
+		public void AssociateSnaps(List<PWSnap> listSnap)
 		{
 			var reportSheet = ReportSheet;
 			try

@@ -86,7 +86,7 @@ namespace MiroRel.Logic.Core
             List<IReportObject> objects = this.GetObjects(updateType);
             if (objects.Count == 0)
             {
-                result.EmtpySelection = true;
+                result.EmptySelection = true;
                 return result;
             }
 

@@ -85,7 +85,7 @@ namespace MiroRel.Controller.Forms.Update
                 // gives a message specific to the update type; a missing project gives the
                 // not-found message. Any missing project also aborts the run, even if other data
                 // was found.
-                if (verifyresult.DataToUpdate.Count() <= 0 && verifyresult.ProjectsToUpdate.EmtpySelection)
+                if (verifyresult.DataToUpdate.Count() <= 0 && verifyresult.ProjectsToUpdate.EmptySelection)
                 {
                     ShowMessage(t);
                     IsInProgress = false;

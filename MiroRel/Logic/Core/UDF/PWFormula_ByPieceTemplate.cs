@@ -22,7 +22,7 @@ namespace MiroRel.Logic.Core.UDF
         /// <summary>
         /// Obtiene una lista con los ids o nombres que hacen referencia o parten de una pieza de acuerdo a si es un id o un nombre
         /// </summary>
-        public abstract List<Argument> GetParamsPreferingNames();
+        public abstract List<Argument> GetParamsPreferringNames();
 
         /// <summary>
         /// True routes the topic to the piece-switching path of UpdateAlgorithmChangePiece.

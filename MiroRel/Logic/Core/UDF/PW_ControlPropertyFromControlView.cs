@@ -118,7 +118,7 @@ namespace MiroRel.Logic.Core.UDF
             return new List<string>() { Context.Workspace, Context.Project, Context.Piece, Context.ControlView, Context.FeatureName, Context.Control, PropertyParam };
         }
 
-        public override List<Argument> GetParamsPreferingNames()
+        public override List<Argument> GetParamsPreferringNames()
         {
             string newWorkspace = Context.WorkspaceName ?? WorkspaceParam;
             string newProject = Context.ProjectName ?? ProjectParam;

@@ -115,7 +115,7 @@ namespace MiroRel.Logic.Core.UDF
             };
         }
 
-        public override List<Argument> GetParamsPreferingNames()
+        public override List<Argument> GetParamsPreferringNames()
         {
             string newWorkspace = Context.WorkspaceName ?? WorkspaceParam;
             string newProject = Context.ProjectName ?? ProjectParam;

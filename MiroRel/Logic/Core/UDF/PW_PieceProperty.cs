@@ -65,7 +65,7 @@ namespace MiroRel.Logic.Core.UDF
             PieceBase piece = await client.GetPieceBaseAsync(ws, p, PieceParam);
             string pieceName = string.Empty;
             // Templates carry their name in Name, pieces in PieceName; an unknown subtype keeps
-            // the empty name, and GetParamsPreferingNames then writes that empty name rather than
+            // the empty name, and GetParamsPreferringNames then writes that empty name rather than
             // the raw input.
             if (piece is Piece)
             {
@@ -107,7 +107,7 @@ namespace MiroRel.Logic.Core.UDF
             };
         }
 
-        public override List<Argument> GetParamsPreferingNames()
+        public override List<Argument> GetParamsPreferringNames()
         {
             string newWorkspace = Context.WorkspaceName ?? WorkspaceParam;
             string newProject = Context.ProjectName ?? ProjectParam;

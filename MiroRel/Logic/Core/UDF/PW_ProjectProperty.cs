@@ -85,7 +85,7 @@ namespace MiroRel.Logic.Core.UDF
             };
         }
 
-        public override List<Argument> GetParamsPreferingNames()
+        public override List<Argument> GetParamsPreferringNames()
         {
             // Resolved names are used when present so the rewritten formula refers to the
             // workspace and project by name; otherwise the original inputs are kept.

@@ -38,7 +38,7 @@ namespace MiroRel.Logic.UI.Forms
         /// Raised separately from OnProgress so snapshot image transfers can be reported on their
         /// own.
         /// </summary>
-        event EventHandler<SnapshotProgress> OnSnapshotProgess;
+        event EventHandler<SnapshotProgress> OnSnapshotProgress;
 
         /// <summary>
         /// Raised when a snapshot image cannot be found for a target piece.
@@ -71,7 +71,7 @@ namespace MiroRel.Logic.UI.Forms
 
         Task<List<PieceBase>> GetPieceList();
 
-        Task ReplaceInputInNewWorbook(List<NewWorkbookInfo> replacements, CancellationToken token = default(CancellationToken));
+        Task ReplaceInputInNewWorkbook(List<NewWorkbookInfo> replacements, CancellationToken token = default(CancellationToken));
 
         /// <summary>
         /// Reports whether writing the replacements for the source piece would land on cells that

@@ -8,7 +8,7 @@ namespace MiroRel.Logic.UI.Forms
     /// </summary>
     public class MultiPieceDestination
     {
-        public List<RangeSelection> SuggestDestionations(RangeSelection selection, int numberPieces, InsertDirection direction)
+        public List<RangeSelection> SuggestDestinations(RangeSelection selection, int numberPieces, InsertDirection direction)
         {
             int incrementColumn = 0;
             int incrementRow = 0;

@@ -251,10 +251,10 @@ namespace MiroRel.Logic.UI.Forms
 
             // Only workbooks that were connected and still notifying are recorded, so the finally
             // block turns notifications back on for just those and leaves others as they were.
-            var workbooksDisabledNofit = ExcelApp.Workbooks.Where(e => e.IsConnected && !e.DisableNotifications).ToList();
+            var workbooksDisabledNotifications = ExcelApp.Workbooks.Where(e => e.IsConnected && !e.DisableNotifications).ToList();
             try
             {
-                workbooksDisabledNofit.ForEach(e => e.DisableNotifications = true);
+                workbooksDisabledNotifications.ForEach(e => e.DisableNotifications = true);
 
                 await ds.StopListening();
 
@@ -360,7 +360,7 @@ namespace MiroRel.Logic.UI.Forms
             }
             finally
             {
-                workbooksDisabledNofit.ForEach(e => e.DisableNotifications = false);
+                workbooksDisabledNotifications.ForEach(e => e.DisableNotifications = false);
                 NotifyFinish();
             }
         }
@@ -404,7 +404,7 @@ namespace MiroRel.Logic.UI.Forms
                 sourceCells[i].Col = col;
                 sourceCells[i].Row = row;
 
-                var udfParams = f.GetParamsPreferingNames();
+                var udfParams = f.GetParamsPreferringNames();
                 var replacedFormula = f.ReplaceInput(piece, udfParams);
 
                 var cachedValue = await CreateCacheData(currentSheet, replacedFormula, col, row);
@@ -455,7 +455,7 @@ namespace MiroRel.Logic.UI.Forms
             await currentSheet.InsertUDFTableAsync(udfTableObj, firstCol, firstRow, false, type, piece.Id);
         }
 
-        public event EventHandler<SnapshotProgress> OnSnapshotProgess;
+        public event EventHandler<SnapshotProgress> OnSnapshotProgress;
         public event EventHandler OnSnapshotMissing;
         /// <summary>
         /// Copies the formulas in a range of the active sheet, taken from the open project and
@@ -485,13 +485,13 @@ namespace MiroRel.Logic.UI.Forms
             var activePiece = ctx.ActivePiece;
             var activePieceId = activePiece.Id;
 
-            var workbooksDisabledNofit = ExcelApp.Workbooks.Where(e => e.IsConnected && !e.DisableNotifications).ToList();
+            var workbooksDisabledNotifications = ExcelApp.Workbooks.Where(e => e.IsConnected && !e.DisableNotifications).ToList();
             // If an exception is thrown before InteractiveMode is read, the finally block restores
             // it to true.
             var interactiveModeBackup = true;
             try
             {
-                workbooksDisabledNofit.ForEach(e => e.DisableNotifications = true);
+                workbooksDisabledNotifications.ForEach(e => e.DisableNotifications = true);
 
                 interactiveModeBackup = ExcelApp.InteractiveMode;
                 ExcelApp.InteractiveMode = false;
@@ -567,7 +567,7 @@ namespace MiroRel.Logic.UI.Forms
             }
             finally
             {
-                workbooksDisabledNofit.ForEach(e => e.DisableNotifications = false);
+                workbooksDisabledNotifications.ForEach(e => e.DisableNotifications = false);
                 ExcelApp.InteractiveMode = interactiveModeBackup;
                 NotifyFinish();
             }
@@ -610,7 +610,7 @@ namespace MiroRel.Logic.UI.Forms
             {
                 if (token.IsCancellationRequested) break;
 
-                var udfParams = formula.GetParamsPreferingNames();
+                var udfParams = formula.GetParamsPreferringNames();
                 var newformula = formula.ReplaceInput(piece, udfParams);
 
                 int rowPosIndex = formula.RowIndex - inputRange.IndexFirstRow;
@@ -659,7 +659,7 @@ namespace MiroRel.Logic.UI.Forms
 
         private void NotifySnapshotProgress(int current, int total)
         {
-            OnSnapshotProgess?.Invoke(this, new SnapshotProgress { Current = current, Total = total });
+            OnSnapshotProgress?.Invoke(this, new SnapshotProgress { Current = current, Total = total });
         }
 
         private void NotifyMissingSnap()
@@ -959,7 +959,7 @@ namespace MiroRel.Logic.UI.Forms
         /// formulas and snapshots switched to that piece, then saves it beside the source and
         /// closes it.
         /// </summary>
-        public async Task ReplaceInputInNewWorbook(List<NewWorkbookInfo> replacements, CancellationToken token = default(CancellationToken))
+        public async Task ReplaceInputInNewWorkbook(List<NewWorkbookInfo> replacements, CancellationToken token = default(CancellationToken))
         {
             var wb = ReportWorkbook;
             var ds = wb.DataSource;
@@ -972,14 +972,14 @@ namespace MiroRel.Logic.UI.Forms
             var formulasToReplace = Util.FilterByProject(ReportWorkbook, sheetFormulas);
             var formulasWithNoName = Util.FilterIfNeedsNameUpdate(formulasToReplace);
 
-            var workbooksDisabledNofit = ExcelApp.Workbooks.Where(e => e.IsConnected && !e.DisableNotifications).ToList();
+            var workbooksDisabledNotifications = ExcelApp.Workbooks.Where(e => e.IsConnected && !e.DisableNotifications).ToList();
             var interactiveModeBackup = true;
 
             try
             {
                 interactiveModeBackup = ExcelApp.InteractiveMode;
                 ExcelApp.InteractiveMode = false;
-                workbooksDisabledNofit.ForEach(e => e.DisableNotifications = true);
+                workbooksDisabledNotifications.ForEach(e => e.DisableNotifications = true);
                 await ds.StopListening();
 
                 var obj = new List<IReportObject>();
@@ -1088,7 +1088,7 @@ namespace MiroRel.Logic.UI.Forms
             finally
             {
                 ExcelApp.InteractiveMode = interactiveModeBackup;
-                workbooksDisabledNofit.ForEach(e => e.DisableNotifications = false);
+                workbooksDisabledNotifications.ForEach(e => e.DisableNotifications = false);
                 NotifyFinish();
             }
         }
@@ -1118,11 +1118,11 @@ namespace MiroRel.Logic.UI.Forms
         /// folder or the default folder, with the source's format and extension, and a free file
         /// name is found first.
         /// </summary>
-        public void SaveNewWorkbook(IReportWorkbook newWb, string worbookName)
+        public void SaveNewWorkbook(IReportWorkbook newWb, string workbookName)
         {
             var sourceWB = ReportWorkbook;
 
-            if (string.IsNullOrEmpty(worbookName))
+            if (string.IsNullOrEmpty(workbookName))
             {
                 newWb.Save(null);
                 return;
@@ -1131,7 +1131,7 @@ namespace MiroRel.Logic.UI.Forms
             var extension = GetNewWorkbookExtension();
             var path = sourceWB.Path ?? sourceWB.DefaultPath;
 
-            var newPath = worbookName + extension;
+            var newPath = workbookName + extension;
             if (!string.IsNullOrEmpty(path))
             {
                 newPath = (path.EndsWith(@"\") ? path : path + @"\") + newPath;
@@ -1177,7 +1177,7 @@ namespace MiroRel.Logic.UI.Forms
                 var col = f.Cell.ColumnFirst;
                 var row = f.Cell.RowFirst;
 
-                var udfParams = f.GetParamsPreferingNames();
+                var udfParams = f.GetParamsPreferringNames();
                 var replacedFormula = f.ReplaceInput(piece, udfParams);
 
                 var cachedValue = await CreateCacheData(newSheet, replacedFormula, col, row);
@@ -1237,14 +1237,14 @@ namespace MiroRel.Logic.UI.Forms
             var snaps = sourceSheet.GetSnaps();
             var formulasWithNoName = Util.FilterIfNeedsNameUpdate(formulas);
 
-            var workbooksDisabledNofit = ExcelApp.Workbooks.Where(e => e.IsConnected && !e.DisableNotifications).ToList();
+            var workbooksDisabledNotifications = ExcelApp.Workbooks.Where(e => e.IsConnected && !e.DisableNotifications).ToList();
             // This starts as false, unlike the other methods, so an exception before
             // InteractiveMode is read leaves interactive mode turned off.
             var interactiveModeBackup = false;
 
             try
             {
-                workbooksDisabledNofit.ForEach(e => e.DisableNotifications = true);
+                workbooksDisabledNotifications.ForEach(e => e.DisableNotifications = true);
 
                 interactiveModeBackup = ExcelApp.InteractiveMode;
                 ExcelApp.InteractiveMode = false;
@@ -1277,7 +1277,7 @@ namespace MiroRel.Logic.UI.Forms
             }
             finally
             {
-                workbooksDisabledNofit.ForEach(e => e.DisableNotifications = false);
+                workbooksDisabledNotifications.ForEach(e => e.DisableNotifications = false);
                 ExcelApp.InteractiveMode = interactiveModeBackup;
                 NotifyFinish();
             }
@@ -1354,7 +1354,7 @@ namespace MiroRel.Logic.UI.Forms
 
             foreach (var item in formulas)
             {
-                var udfParams = item.GetParamsPreferingNames();
+                var udfParams = item.GetParamsPreferringNames();
                 var newFormula = item.ReplaceInput(piece, udfParams);
 
                 var cachedValue = await CreateCacheData(destinySheet, newFormula, item.Cell.ColumnFirst, item.Cell.RowFirst);

@@ -206,7 +206,7 @@ namespace MiroRel.Logic.UI.Forms.ReplacePiece {
         // Link to Logic Events Progess Info
         MultiPieceLogic.OnProgress += OnSheetFormulaProgress;
         MultiPieceLogic.OnError += OnSheetError;
-        MultiPieceLogic.OnSnapshotProgess += OnSheetSnapshotProgress;
+        MultiPieceLogic.OnSnapshotProgress += OnSheetSnapshotProgress;
         MultiPieceLogic.OnSnapshotMissing += OnSnapshotMissing;
         OnReplaceStart?.Invoke(this, new EventArgs());
         // Loop through all Sheets
@@ -240,7 +240,7 @@ namespace MiroRel.Logic.UI.Forms.ReplacePiece {
         // Unlink to Logic Events Progess Info
         MultiPieceLogic.OnProgress -= OnSheetFormulaProgress;
         MultiPieceLogic.OnError -= OnSheetError;
-        MultiPieceLogic.OnSnapshotProgess -= OnSheetSnapshotProgress;
+        MultiPieceLogic.OnSnapshotProgress -= OnSheetSnapshotProgress;
         MultiPieceLogic.OnSnapshotMissing -= OnSnapshotMissing;
         // Final UI update
         NotifyProgress();
