@@ -311,9 +311,9 @@ namespace MiroRel.UI.TaskPane
             return returnValue;
         }
 
-        private void FillTree(TreeNode treeView, TreeNodeObj tree, bool recursive = true)
+        private void FillTree(TreeNode guiNode, TreeNodeObj tree, bool recursive = true)
         {
-            UseInvoke(() => FillTree_(treeView, tree, recursive));
+            UseInvoke(() => FillTree_(guiNode, tree, recursive));
         }
 
         private void UpdateTreeView(TreeNode windowsRoot)
@@ -325,11 +325,11 @@ namespace MiroRel.UI.TaskPane
         /// Copies name, id and model onto the GUI node and builds its children. The active piece's
         /// node is bolded and remembered for ApplyFontActivePieceNode.
         /// </summary>
-        private void FillTree_(TreeNode treeView, TreeNodeObj tree, bool recursive = true)
+        private void FillTree_(TreeNode guiNode, TreeNodeObj tree, bool recursive = true)
         {
-            treeView.Text = tree.Name;
-            treeView.Name = tree.Id;
-            treeView.Tag = tree;
+            guiNode.Text = tree.Name;
+            guiNode.Name = tree.Id;
+            guiNode.Tag = tree;
 
             foreach (var c in tree.Children)
             {
@@ -344,7 +344,7 @@ namespace MiroRel.UI.TaskPane
                         ActivePieceNode = tn;
                     }
                 }
-                treeView.Nodes.Add(tn);
+                guiNode.Nodes.Add(tn);
                 if (c.Type == TreeNodeObj.TreeNodeType.Piece || c.Type == TreeNodeObj.TreeNodeType.PieceTemplate)
                 {
                     // Drops the model children of every piece except the active one, so only the
