@@ -874,7 +874,6 @@ namespace PWInspectorCOM
             }
 
             //Launch Process with MSCOM does not work for the reviewer
-            MSCLCommands wknComsCmdHndlr = new MSCLCommands();
 
             if (listReviewInstances.Count() <= 0)
             { // first instance with free license, Next call to the Dll factort will open the application
