@@ -550,14 +550,9 @@ namespace MiroRel.Polyworks
             };
 
             queryImage = FilterTime(queryImage, "GetControlViewSnapshotImage");
-            // The stream from the pool is copied into memory and disposed. The image keeps the copy.
-            using (Stream stream = await Pool.Execute(queryImage))
-            {
-                MemoryStream memory = new MemoryStream();
-                stream.CopyTo(memory);
-                memory.Position = 0;
-                return Image.FromStream(memory);
-            }
+            // The stream from the pool holds the whole image in memory and is not disposed: the image
+            // reads from it for as long as it lives.
+            return Image.FromStream(await Pool.Execute(queryImage));
         }
 
         public virtual async Task<ReportItemTable> GetReportItemTable(string workspace, string project, string piece, string report)
@@ -585,13 +580,7 @@ namespace MiroRel.Polyworks
             };
 
             queryReportImage = FilterTime(queryReportImage, "GetReportItemSnapshotImage");
-            using (Stream stream = await Pool.Execute(queryReportImage))
-            {
-                MemoryStream memory = new MemoryStream();
-                stream.CopyTo(memory);
-                memory.Position = 0;
-                return Image.FromStream(memory);
-            }
+            return Image.FromStream(await Pool.Execute(queryReportImage));
         }
 
         /// <summary>
