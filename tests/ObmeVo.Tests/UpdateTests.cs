@@ -109,6 +109,7 @@ namespace ObmeVo.Tests
             using (var server = new StandInServer("--instance-ports"))
             {
                 Range cells = StartExcel(out XlApplication app);
+                Assert.Null(await ObmeVoApp.App.ActiveWorkbook.UpdateWorkbookAsync());
                 IReportWorkbook report = await ConnectedWorkbook(cells, new[] { HousingPlane, CoverName });
                 Assert.Equal("#MISSING!", cells[2, 1].Value);
 

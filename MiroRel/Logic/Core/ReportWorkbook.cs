@@ -1499,8 +1499,7 @@ namespace MiroRel.Logic.Core
         /// <param name="token">cancellation token</param>
         private async Task<UpdatedProject> UpdateProcess(List<IReportObject> objs, UpdateFilter filter = null, CancellationToken token = default)
         {
-            // DataSource is used before IsConnected is checked, so this method requires a data
-            // source to be set.
+            // Without a data source the connection does not count as stable, so null is returned.
             if (!await IsConnectionStable())
             {
                 return null;
@@ -1766,8 +1765,8 @@ namespace MiroRel.Logic.Core
         /// <returns>True, is the connection is stable.</returns>
         private async Task<bool> IsConnectionStable()
         {
-            // Any status other than Unstable counts as stable.
-            return (await DataSource.TestConnection()).Status != ConnectionState.State.Unstable;
+            // Any status other than Unstable counts as stable; no data source is not stable.
+            return DataSource != null && (await DataSource.TestConnection()).Status != ConnectionState.State.Unstable;
         }
 
         /// <summary>
